@@ -1,0 +1,19 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace GalnoVo.Common.Model
+{
+    /// <summary>
+    /// Response Model of Invite Professional
+    /// </summary>
+    public class ResponseInviteProfessional 
+    {
+        /// <summary>
+        /// Success/ Fail message
+        /// </summary>
+        public string Message { get; set; }
+        /// <summary>
+        /// Get and set success or failed
+        /// </summary>
+        public bool IsSuccess { get; set; }
+    }
+}
