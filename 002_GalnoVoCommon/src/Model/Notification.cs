@@ -14,6 +14,36 @@ namespace GalnoVo.Common.Model
     }
 
     /// <summary>
+    /// The keys every push payload carries under "aps": the text shown, the badge count and the
+    /// push type (a PushType value).
+    /// </summary>
+    public class NotificationDefaultKeys
+    {
+        public string alert { get; set; }
+        public int badge { get; set; }
+        public int pushType { get; set; }
+    }
+
+    /// <summary>
+    /// Tells a device that its user has signed in elsewhere.
+    /// </summary>
+    public class LogoutNotification : NotificationDefaultKeys
+    {
+        public long UserId { get; set; }
+    }
+
+    /// <summary>
+    /// Tells the receiver of a chat message who sent it; the badge is the receiver's unread chat
+    /// count.
+    /// </summary>
+    public class ChatMessageNotification : NotificationDefaultKeys
+    {
+        public string senderName { get; set; }
+        public long senderId { get; set; }
+        public long receiverId { get; set; }
+    }
+
+    /// <summary>
     /// Carries a user id on top of the default notification keys.
     /// </summary>
     public class PushTypeOne : NotificationDefaultKeys

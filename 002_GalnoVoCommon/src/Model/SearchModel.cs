@@ -41,6 +41,7 @@ namespace GalnoVo.Common.Model
         public int DepartmentId { get; set; }
         public List<DepartmentList> DepartmentList { get; set; }
         public string Departments { get; set; }
+        public string SocialId { get; set; }
     }
     public class RequestSearchUser
     {

@@ -11,6 +11,15 @@ namespace GalnoVo.Common.Utilities
         Image = 1,
 
         [Display(Name = "2")] 
-        Video = 2
+        Video = 2,
+
+        /// <summary>
+        /// Upper-case names for the same two values.
+        /// </summary>
+        [Display(Name = "1")]
+        IMAGE = Image,
+
+        [Display(Name = "2")]
+        VIDEO = Video
     }
 }

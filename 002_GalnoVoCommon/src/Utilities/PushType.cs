@@ -26,6 +26,18 @@ namespace GalnoVo.Common.Utilities
 
         FollowRequestAccept = 8,
 
-        ChatMessage = 9
+        ChatMessage = 9,
+
+        /// <summary>
+        /// The names below are other names for the values above, used where notifications are
+        /// stored.
+        /// </summary>
+        UserCreatedNewPost = NewPost,
+
+        like = Like,
+
+        TaggedInPost = UserTagged,
+
+        comment = PostComment
     }
 }

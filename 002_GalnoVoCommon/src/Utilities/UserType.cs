@@ -12,6 +12,15 @@ namespace GalnoVo.Common.Utilities
         Professional = 1,
 
         [Display(Name = "0")]
-        Individual = 0
+        Individual = 0,
+
+        /// <summary>
+        /// Other names for the same two values: a Doctor is a professional, a USER an individual.
+        /// </summary>
+        [Display(Name = "1")]
+        Doctor = Professional,
+
+        [Display(Name = "0")]
+        USER = Individual
     }
 }

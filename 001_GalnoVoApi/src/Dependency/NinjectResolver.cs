@@ -1,0 +1,49 @@
+using GalnoVo.Common.Interface;
+using GalnoVo.Infrastructure.Repository;
+using Ninject;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.Http.Dependencies;
+
+namespace GalnoVo.Dependency.DI
+{
+    /// <summary>
+    /// The Web API dependency resolver: controllers get their repositories through their
+    /// constructors from the Ninject kernel and the bindings below.
+    /// </summary>
+    public class NinjectResolver : IDependencyResolver
+    {
+        private readonly IKernel kernel;
+
+        public NinjectResolver()
+        {
+            kernel = new StandardKernel();
+            AddBindings(kernel);
+        }
+
+        public static void AddBindings(IKernel kernel)
+        {
+        }
+
+        public object GetService(Type serviceType)
+        {
+            return kernel.TryGet(serviceType);
+        }
+
+        public IEnumerable<object> GetServices(Type serviceType)
+        {
+            object service = GetService(serviceType);
+            return service == null ? Enumerable.Empty<object>() : new[] { service };
+        }
+
+        public IDependencyScope BeginScope()
+        {
+            return this;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}

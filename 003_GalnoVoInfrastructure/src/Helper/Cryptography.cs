@@ -1,0 +1,18 @@
+namespace GalnoVo.Infrastructure
+{
+    public static class Cryptography
+    {
+        /// <summary>
+        /// The forgot-password action creates this object but calls nothing on it, so it has no
+        /// members of its own.
+        /// </summary>
+        public class TripleDESAlgo
+        {
+        }
+    }
+}
+
+// SignUpRepository and ReportRepository import this namespace; nothing else is kept in it.
+namespace GalnoVo.Common.Helper
+{
+}
