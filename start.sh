@@ -18,7 +18,7 @@ MONO_IOMAP=all setsid fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:1
 sed -e "s|RUN/|$RUN/|g" -e "s|ROOT|$root|g" "$here/host/nginx.conf" >"$RUN/nginx.conf"
 nginx -c "$RUN/nginx.conf" -p "$RUN"
 for i in $(seq 1 120); do
-    curl -s -o /dev/null "http://127.0.0.1:8080/Home/Index" && break
+    curl -sf -o /dev/null "http://127.0.0.1:8080/Home/Index" && break
     sleep 1
 done
 echo "GalnoVo back end: http://127.0.0.1:8080/ (logs in $RUN; ./stop.sh stops it)"

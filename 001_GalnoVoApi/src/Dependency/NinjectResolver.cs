@@ -24,6 +24,16 @@ namespace GalnoVo.Dependency.DI
 
         public static void AddBindings(IKernel kernel)
         {
+            kernel.Bind<ITokenRepository>().To<TokenRepository>();
+            kernel.Bind<ILoginRepository>().To<LoginRepository>();
+            kernel.Bind<ISearchRepository>().To<SearchRepository>();
+            kernel.Bind<ISignUpRepository>().To<SignUpRepository>();
+            kernel.Bind<ISignUpV1Repository>().To<SignUpV1Repository>();
+            kernel.Bind<IUserPost>().To<UserPostRepository>();
+            kernel.Bind<IUserPostComment>().To<UserPostCommentRepository>();
+            kernel.Bind<IUserProfile>().To<UserProfileRepository>();
+            kernel.Bind<IReportUser>().To<ReportUserRepository>();
+            kernel.Bind<IUserFeedback>().To<UserFeedbackRepository>();
         }
 
         public object GetService(Type serviceType)
