@@ -53,6 +53,26 @@ namespace GalnoVo.Tests
 
         public static string PushLog() { return File.ReadAllText(Path.Combine(RunFolder, "push.log")); }
 
+        /// <summary>
+        /// A temp token for a device, as the app gets before it signs anybody in.
+        /// </summary>
+        public static string TempToken()
+        {
+            return (string)Post("api/generatetemptoken", new { DeviceToken = "device-" + Guid.NewGuid(), DeviceType = 1 })["result"]["TokenValue"];
+        }
+
+        /// <summary>
+        /// A new user signed up with email and password and logged in: the login's result row,
+        /// with UserId, EmailId and the session TokenValue.
+        /// </summary>
+        public static JObject NewUser(string password = "Secret123")
+        {
+            string email = Unique("user") + "@example.com";
+            string temp = TempToken();
+            Post("api/signup", new { EmailId = email, Password = password, DeviceType = 1, DeviceToken = "device-" + email, RegistrationStep = 1, loginType = 1 }, temp);
+            return (JObject)Post("api/emaillogin", new { EmailId = email, Password = password, deviceType = 1, deviceToken = "device-" + email }, temp)["result"][0];
+        }
+
         public static string Unique(string prefix)
         {
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
