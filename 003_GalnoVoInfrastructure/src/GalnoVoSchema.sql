@@ -449,3 +449,146 @@ CREATE TABLE tblUserSocialMediaSetting (
     UserSocialMediaSettingId bigserial PRIMARY KEY,
     SocialMediaTypeId bigint
 );
+
+-- Chat
+
+-- Chat procedures (issue 12), called from ChatRepository.
+-- Shared rules, the same way the C# writes the tables:
+--   friends: a tblFollow row with IsFriend = true and IsDeleted not true, in either direction
+--            (CommonMethods.GetUser);
+--   a chat row the user put in tblDeletedChat (userId, chatId) is gone for that user
+--            (deleteChatConversation; it may write the same pair twice, so NOT EXISTS);
+--   unread: receiverId = the user and isRead not true (as GetUser counts unReadChat);
+--   one-to-one chats have groupId 0 (saveChat); users with IsDeleted or IsInvisible (DeleteProfile)
+--   and users blocked either way are left out of the user lists;
+--   "time" is client text, so the order is by id.
+
+-- usp_getFriends: the user's friends with the count of unread messages each sent to the user
+CREATE OR REPLACE FUNCTION usp_getFriends(p_userId bigint)
+RETURNS TABLE ("chatCount" integer, "userName" text, "designation" text, "userId" bigint,
+               "email" text, "firstName" text, "lastName" text, "chatId" text,
+               "isActive" boolean, "isGroup" boolean, "isFriend" boolean, "requestSent" boolean,
+               "request" text, "firstChar" text, "requestType" integer)
+LANGUAGE sql AS $$
+    SELECT (SELECT count(*) FROM tblChat c
+             WHERE c.senderId = u.UserId AND c.receiverId = p_userId AND c.isRead IS NOT TRUE
+               AND COALESCE(c.groupId, 0) = 0
+               AND NOT EXISTS (SELECT 1 FROM tblDeletedChat d WHERE d.userId = p_userId AND d.chatId = c.id))::integer,
+           COALESCE(u.UserName, ''), COALESCE(cu.designation, ''), u.UserId,
+           COALESCE(u.EmailId, ''), COALESCE(u.FirstName, ''), COALESCE(u.LastName, ''),
+           COALESCE(cu.chatId, ''), COALESCE(cu.isActive, false), COALESCE(cu.isGroup, false),
+           true,
+           mine.FollowId IS NOT NULL,
+           '',
+           upper(left(COALESCE(u.UserName, ''), 1)),
+           -- FriendRequestStatus of the user's own follow of this friend: 0 none, 1 pending, 2 confirmed
+           CASE WHEN mine.FollowId IS NULL THEN 0 WHEN mine.IsFriend THEN 2 ELSE 1 END
+    FROM tblUser u
+    LEFT JOIN tblChatUser cu ON cu.userId = u.UserId
+    LEFT JOIN LATERAL (SELECT f.FollowId, f.IsFriend IS TRUE AS IsFriend FROM tblFollow f
+                        WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userId AND f.IsDeleted IS NOT TRUE
+                        ORDER BY f.FollowId LIMIT 1) mine ON true
+    WHERE u.UserId <> p_userId
+      AND u.IsDeleted IS NOT TRUE AND u.IsInvisible IS NOT TRUE
+      AND EXISTS (SELECT 1 FROM tblFollow f
+                   WHERE f.IsFriend = true AND f.IsDeleted IS NOT TRUE
+                     AND ((f.UserId = p_userId AND f.FollowByUserId = u.UserId)
+                       OR (f.UserId = u.UserId AND f.FollowByUserId = p_userId)))
+      AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b
+                       WHERE (b.UserId = p_userId AND b.BlockedUserId = u.UserId)
+                          OR (b.UserId = u.UserId AND b.BlockedUserId = p_userId))
+    ORDER BY lower(u.UserName), u.UserId
+$$;
+
+-- usp_GetLastChat: per person the user has chatted with, the newest message the user has not deleted,
+-- newest conversation first; UserId/UserName/ProfileImage are the other person
+CREATE OR REPLACE FUNCTION usp_GetLastChat(p_userId bigint)
+RETURNS TABLE ("id" bigint, "receiverId" bigint, "message" text, "time" text, "senderId" bigint,
+               "ChatType" integer, "statusCode" integer, "timeAgo" text, "receiverName" text,
+               "isReceive" boolean, "isRead" boolean, "UserPostId" bigint, "self" boolean,
+               "ProfileImage" text, "UserName" text, "UserId" bigint)
+LANGUAGE sql AS $$
+    SELECT c.id, c.receiverId, COALESCE(c.message, ''), COALESCE(c."time", ''), c.senderId,
+           COALESCE(c.chatType, 1),
+           CASE WHEN c.senderId = p_userId THEN 1 ELSE 2 END,
+           '', COALESCE(r.UserName, ''),
+           c.senderId <> p_userId, COALESCE(c.isRead, false),
+           CASE WHEN c.chatType = 2
+                THEN COALESCE(substring(c.message from '"UserPostId"\s*:\s*(\d+)')::bigint, 0) ELSE 0 END,
+           c.senderId = p_userId,
+           COALESCE(o.ProfileImage, ''), COALESCE(o.UserName, ''), o.UserId
+    FROM (SELECT DISTINCT ON (x.otherId) x.*
+            FROM (SELECT t.*, CASE WHEN t.senderId = p_userId THEN t.receiverId ELSE t.senderId END AS otherId
+                    FROM tblChat t
+                   WHERE (t.senderId = p_userId OR t.receiverId = p_userId)
+                     AND COALESCE(t.groupId, 0) = 0
+                     AND NOT EXISTS (SELECT 1 FROM tblDeletedChat d WHERE d.userId = p_userId AND d.chatId = t.id)) x
+           ORDER BY x.otherId, x.id DESC) c
+    JOIN tblUser o ON o.UserId = c.otherId
+    LEFT JOIN tblUser r ON r.UserId = c.receiverId
+    WHERE o.IsDeleted IS NOT TRUE AND o.IsInvisible IS NOT TRUE
+      AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b
+                       WHERE (b.UserId = p_userId AND b.BlockedUserId = o.UserId)
+                          OR (b.UserId = o.UserId AND b.BlockedUserId = p_userId))
+    ORDER BY c.id DESC
+$$;
+
+-- usp_getChat: the conversation of the user with the friend, less what the user deleted; one page of
+-- pageSize messages counted back from the newest: with lastMessageId > 0 the page is the pageSize
+-- messages just before that id (the oldest the client holds), otherwise page pageNo (from 1).
+-- The page comes oldest first. Opening the conversation marks the friend's messages to the user read.
+CREATE OR REPLACE FUNCTION usp_getChat(p_userId bigint, p_friendId bigint, p_pageNo integer,
+                                       p_pageSize integer, p_lastMessageId bigint)
+RETURNS TABLE ("id" bigint, "receiverId" bigint, "message" text, "time" text, "senderId" bigint,
+               "ChatType" integer, "statusCode" integer, "timeAgo" text, "receiverName" text,
+               "isReceive" boolean, "isRead" boolean, "UserPostId" bigint, "self" boolean)
+LANGUAGE sql AS $$
+    UPDATE tblChat SET isRead = true
+     WHERE senderId = p_friendId AND receiverId = p_userId AND isRead IS NOT TRUE;
+
+    SELECT c.id, c.receiverId, COALESCE(c.message, ''), COALESCE(c."time", ''), c.senderId,
+           COALESCE(c.chatType, 1),
+           CASE WHEN c.senderId = p_userId THEN 1 ELSE 2 END,
+           '', COALESCE(r.UserName, ''),
+           c.senderId <> p_userId, COALESCE(c.isRead, false),
+           CASE WHEN c.chatType = 2
+                THEN COALESCE(substring(c.message from '"UserPostId"\s*:\s*(\d+)')::bigint, 0) ELSE 0 END,
+           c.senderId = p_userId
+    FROM (SELECT t.* FROM tblChat t
+           WHERE ((t.senderId = p_userId AND t.receiverId = p_friendId)
+               OR (t.senderId = p_friendId AND t.receiverId = p_userId))
+             AND COALESCE(t.groupId, 0) = 0
+             AND (COALESCE(p_lastMessageId, 0) <= 0 OR t.id < p_lastMessageId)
+             AND NOT EXISTS (SELECT 1 FROM tblDeletedChat d WHERE d.userId = p_userId AND d.chatId = t.id)
+           ORDER BY t.id DESC
+           LIMIT GREATEST(p_pageSize, 0)
+           OFFSET CASE WHEN COALESCE(p_lastMessageId, 0) > 0 THEN 0
+                       ELSE (GREATEST(p_pageNo, 1) - 1) * GREATEST(p_pageSize, 0) END) c
+    LEFT JOIN tblUser r ON r.UserId = c.receiverId
+    ORDER BY c.id
+$$;
+
+-- usp_getUsers: every other user the user may see (the chat user picker), with unread counts
+CREATE OR REPLACE FUNCTION usp_getUsers(p_userId bigint)
+RETURNS TABLE ("uid" text, "userId" bigint, "firstChar" text, "userName" text, "designation" text,
+               "imageUrl" text, "chatCount" integer, "isActive" boolean, "isGroup" boolean,
+               "DepartmentId" integer)
+LANGUAGE sql AS $$
+    SELECT u.UserId::text, u.UserId, upper(left(COALESCE(u.UserName, ''), 1)), COALESCE(u.UserName, ''),
+           COALESCE(cu.designation, ''), COALESCE(u.ProfileImage, ''),
+           (SELECT count(*) FROM tblChat c
+             WHERE c.senderId = u.UserId AND c.receiverId = p_userId AND c.isRead IS NOT TRUE
+               AND COALESCE(c.groupId, 0) = 0
+               AND NOT EXISTS (SELECT 1 FROM tblDeletedChat d WHERE d.userId = p_userId AND d.chatId = c.id))::integer,
+           COALESCE(cu.isActive, false), COALESCE(cu.isGroup, false),
+           COALESCE((SELECT min(ud.DepartmentId) FROM tblUserDepartment ud
+                      WHERE ud.UserId = u.UserId AND ud.IsDeleted IS NOT TRUE), 0)::integer
+    FROM tblUser u
+    LEFT JOIN tblChatUser cu ON cu.userId = u.UserId
+    WHERE u.UserId <> p_userId
+      AND u.IsDeleted IS NOT TRUE AND u.IsInvisible IS NOT TRUE
+      AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b
+                       WHERE (b.UserId = p_userId AND b.BlockedUserId = u.UserId)
+                          OR (b.UserId = u.UserId AND b.BlockedUserId = p_userId))
+    ORDER BY lower(u.UserName), u.UserId
+$$;

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -51,7 +52,20 @@ namespace GalnoVo.Tests
         /// </summary>
         public static string MailLog() { return File.ReadAllText(Path.Combine(RunFolder, "mail.log")); }
 
-        public static string PushLog() { return File.ReadAllText(Path.Combine(RunFolder, "push.log")); }
+        /// <summary>
+        /// Each push the gateway stand-in received: the posted model, with its message parsed.
+        /// </summary>
+        public static List<JObject> Pushes()
+        {
+            var pushes = new List<JObject>();
+            foreach (string line in File.ReadAllLines(Path.Combine(RunFolder, "push.log")))
+            {
+                var push = JObject.Parse((string)JObject.Parse(line)["body"]);
+                push["message"] = JToken.Parse((string)push["message"]);
+                pushes.Add(push);
+            }
+            return pushes;
+        }
 
         /// <summary>
         /// A temp token for a device, as the app gets before it signs anybody in.
