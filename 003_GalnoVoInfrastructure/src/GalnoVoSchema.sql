@@ -450,6 +450,375 @@ CREATE TABLE tblUserSocialMediaSetting (
     SocialMediaTypeId bigint
 );
 
+-- Posts, the home feed, comments and replies
+
+-- Posts, user pickers and comments (UserPostRepository, UserPostCommentRepository).
+-- Readings shared by these functions, taken from how the C# code writes the tables:
+--   tblFollow: UserId is followed by FollowByUserId; IsFriend (= IsFollow) true is an accepted
+--     follow, false a pending request (protected account); removed rows are deleted, IsDeleted
+--     stays false. "Friends" = an accepted follow either way (CommonMethods.GetUser).
+--   RequestStatus (viewer -> other): 0 self, 4 viewer follows (accepted), 2 viewer's request
+--     pending, 3 other's request to the viewer pending, 1 no connection (Add).
+--   A post is gone when IsDeleted (deletePost) or IsActive false; isHide = hidden by an admin;
+--     isDraft = saved draft; IsPublish false = not in feeds (e.g. a post made for chat only).
+--   A user is gone when IsDeleted, IsBlock (admin), IsInvisible (DeleteProfile) or IsActive false.
+--   Likes: tblPostLike isLiked and not isDelete; comments and replies: IsDeleted false and
+--     IsActive true; saved: tblSavedPost not IsDeleted; views: tblPostView not isDelete.
+--   Paging: pages start at 1 (0 is read as 1, as the repositories do).
+--   Dates sent as strings use "yyyy-MM-dd HH:mm:ss" (as Notification.CreatedDate does).
+--   The XML strings follow the parsers in UserPostRepository (TaggedUsers, Comments,
+--   Categories, Departments).
+
+-- usp_GetHomeScreenFeeds: one page of the home feed of @userId (UserFeedViewModel): the user's own
+-- posts and the posts of the users whose follow the user has had accepted, newest first; drafts,
+-- unpublished, deleted, admin-hidden posts, other users' private posts, and posts of gone or
+-- blocked (either way) users are left out.
+CREATE OR REPLACE FUNCTION usp_GetHomeScreenFeeds(p_userId bigint, p_page integer, p_rowsPerPage integer)
+RETURNS TABLE ("UserPostId" bigint, "UserId" bigint, "PostTitle" text, "PostMessage" text, "FileType" integer,
+    "mylikeStatus" boolean, "mySaveStatus" boolean, "LikeCount" bigint, "CommentCount" bigint,
+    "ReportedCount" bigint, "ViewCount" bigint, "FirstName" text, "LastName" text, "ProfileImage" text,
+    "City" text, "State" text, "Country" text, "ZipCode" text, "UserName" text, "attachment" text,
+    "taggeduser" text, "comment" text, "IsNotificationsOn" boolean, "IsFollowing" boolean,
+    "UpdatedDate" text, "IsPublish" boolean, "IsPrivate" boolean, "IsDeleted" boolean, "IsHide" boolean,
+    "DepartmentId" integer, "UserType" integer, "RequestStatus" integer, "Url" text, "Departments" text,
+    "Categories" text, "isSavedFromChat" boolean, "videoDuration" text, "FileUrl" text)
+LANGUAGE sql STABLE AS $$
+SELECT p.UserPostId, p.UserId, p.PostTitle, p.PostMessage, COALESCE(p.FileType, 0),
+    EXISTS (SELECT 1 FROM tblPostLike l WHERE l.UserPostId = p.UserPostId AND l.likeBy = p_userId AND l.isLiked AND NOT l.isDelete),
+    s.SavedPostId IS NOT NULL,
+    (SELECT count(*) FROM tblPostLike l WHERE l.UserPostId = p.UserPostId AND l.isLiked AND NOT l.isDelete),
+    (SELECT count(*) FROM tblPostComment c WHERE c.UserPostId = p.UserPostId AND c.IsDeleted IS NOT TRUE AND c.IsActive IS NOT FALSE),
+    (SELECT count(*) FROM tblReportOnPost r WHERE r.UserPostId = p.UserPostId AND r.IsDeleted IS NOT TRUE),
+    (SELECT count(*) FROM tblPostView v WHERE v.UserPostId = p.UserPostId AND NOT v.isDelete),
+    u.FirstName, u.LastName, u.ProfileImage, u.City, u.State, u.Country, u.ZipCode, u.UserName,
+    COALESCE((SELECT a.AttachmentUrl FROM tblUserPostAttachment a WHERE a.UserPostId = p.UserPostId AND a.isDeleted IS NOT TRUE
+              ORDER BY a.UserPostAttachmentId LIMIT 1), p.FileUrl, ''),
+    (SELECT xmlelement(name "parentNode", xmlagg(xmlelement(name "row", xmlforest(t.fkUserId AS "userID",
+                COALESCE(tu.UserName, '') AS "UserName", COALESCE(tu.UserType, 0) AS "UserType",
+                COALESCE(tu.ProfileImage, '') AS "profileImage")) ORDER BY t.pkId))::text
+       FROM tblPostTaggedUser t JOIN tblUser tu ON tu.UserId = t.fkUserId
+      WHERE t.fkUserPostId = p.UserPostId AND t.isDeleted IS NOT TRUE AND t.isActive IS NOT FALSE
+        AND tu.IsDeleted IS NOT TRUE AND tu.IsBlock IS NOT TRUE AND tu.IsInvisible IS NOT TRUE AND tu.IsActive IS NOT FALSE
+        AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = tu.UserId)
+                                                         OR (b.UserId = tu.UserId AND b.BlockedUserId = p_userId))
+      HAVING count(*) > 0),
+    (SELECT xmlelement(name "parentNode", xmlagg(xmlelement(name "row", xmlforest(c.CommentId AS "CommentId",
+                c.CommentByUserId AS "userID", to_char(c.CreatedDate, 'YYYY-MM-DD HH24:MI:SS') AS "CreatedDate",
+                COALESCE(c.CommentText, '') AS "CommentText", COALESCE(cu.UserName, '') AS "UserName",
+                COALESCE(cu.ProfileImage, '') AS "profileImage")) ORDER BY c.CreatedDate, c.CommentId))::text
+       FROM tblPostComment c JOIN tblUser cu ON cu.UserId = c.CommentByUserId
+      WHERE c.UserPostId = p.UserPostId AND c.IsDeleted IS NOT TRUE AND c.IsActive IS NOT FALSE
+        AND cu.IsDeleted IS NOT TRUE AND cu.IsBlock IS NOT TRUE AND cu.IsInvisible IS NOT TRUE AND cu.IsActive IS NOT FALSE
+        AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = cu.UserId)
+                                                         OR (b.UserId = cu.UserId AND b.BlockedUserId = p_userId))
+      HAVING count(*) > 0),
+    COALESCE(f.IsNotificationsOn, false), COALESCE(f.IsFriend, false),
+    to_char(p.UpdatedDate, 'YYYY-MM-DD HH24:MI:SS'),
+    COALESCE(p.IsPublish, false), COALESCE(p.IsPrivate, false), COALESCE(p.IsDeleted, false), COALESCE(p.isHide, false),
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = p.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer,
+    COALESCE(u.UserType, 0),
+    CASE WHEN p.UserId = p_userId THEN 0 WHEN f.IsFriend THEN 4 ELSE 2 END,
+    p.Url,
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = p.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    (SELECT xmlelement(name "Categories", xmlagg(xmlelement(name "CategoryId", xmlelement(name "PostCategoryId", pc.PostCategoryId)) ORDER BY pc.CategoryId))::text
+       FROM tblPostCategory pc WHERE pc.UserPostId = p.UserPostId AND pc.IsDeleted IS NOT TRUE AND pc.PostCategoryId IS NOT NULL HAVING count(*) > 0),
+    COALESCE(s.IsSavedFromChat, false), p.videoDuration, p.FileUrl
+FROM tblUserPost p
+JOIN tblUser u ON u.UserId = p.UserId
+LEFT JOIN LATERAL (SELECT fo.IsFriend, fo.IsNotificationsOn FROM tblFollow fo
+                    WHERE fo.UserId = p.UserId AND fo.FollowByUserId = p_userId AND fo.IsDeleted IS NOT TRUE
+                    ORDER BY fo.IsFriend DESC NULLS LAST LIMIT 1) f ON true
+LEFT JOIN LATERAL (SELECT sp.SavedPostId, sp.IsSavedFromChat FROM tblSavedPost sp
+                    WHERE sp.UserPostId = p.UserPostId AND sp.UserId = p_userId AND sp.IsDeleted IS NOT TRUE
+                    ORDER BY sp.SavedPostId DESC LIMIT 1) s ON true
+WHERE p.IsDeleted IS NOT TRUE AND p.IsActive IS NOT FALSE AND p.isDraft IS NOT TRUE
+  AND p.IsPublish IS NOT FALSE AND p.isHide IS NOT TRUE
+  AND (p.UserId = p_userId
+       OR (f.IsFriend IS TRUE AND p.IsPrivate IS NOT TRUE
+           AND u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+           AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b
+                            WHERE (b.UserId = p_userId AND b.BlockedUserId = p.UserId)
+                               OR (b.UserId = p.UserId AND b.BlockedUserId = p_userId))))
+ORDER BY p.CreatedDate DESC NULLS LAST, p.UserPostId DESC
+LIMIT p_rowsPerPage OFFSET (GREATEST(p_page, 1) - 1) * p_rowsPerPage
+$$;
+
+-- usp_GetUserFeedDetail: the post @UserPostId as seen by @UserId (PostDetailResponse), or no row
+-- when it is deleted, or (for another viewer) a draft, or its author is gone or blocked either way.
+-- Private, hidden and unpublished posts come back with their flags: the controller decides.
+CREATE OR REPLACE FUNCTION usp_GetUserFeedDetail(p_userPostId bigint, p_userId bigint)
+RETURNS TABLE ("IsSaved" boolean, "UserPostId" bigint, "UserId" bigint, "PostTitle" text, "PostMessage" text,
+    "FileType" integer, "mylikeStatus" boolean, "mySaveStatus" boolean, "LikeCount" bigint, "CommentCount" bigint,
+    "ReportedCount" bigint, "ViewCount" bigint, "UserType" integer, "FirstName" text, "LastName" text,
+    "ProfileImage" text, "City" text, "State" text, "Country" text, "ZipCode" text, "UserName" text,
+    "attachment" text, "updateddate" text, "IsNotificationsOn" boolean, "IsFollowing" boolean,
+    "IsPublish" boolean, "IsPrivate" boolean, "IsDeleted" boolean, "IsHide" boolean, "DepartmentId" integer,
+    "RequestStatus" integer, "Url" text, "Departments" text, "Categories" text, "comment" text,
+    "taggeduser" text, "isSavedFromChat" boolean, "videoDuration" text)
+LANGUAGE sql STABLE AS $$
+SELECT s.SavedPostId IS NOT NULL, p.UserPostId, p.UserId, p.PostTitle, p.PostMessage, COALESCE(p.FileType, 0),
+    EXISTS (SELECT 1 FROM tblPostLike l WHERE l.UserPostId = p.UserPostId AND l.likeBy = p_userId AND l.isLiked AND NOT l.isDelete),
+    s.SavedPostId IS NOT NULL,
+    (SELECT count(*) FROM tblPostLike l WHERE l.UserPostId = p.UserPostId AND l.isLiked AND NOT l.isDelete),
+    (SELECT count(*) FROM tblPostComment c WHERE c.UserPostId = p.UserPostId AND c.IsDeleted IS NOT TRUE AND c.IsActive IS NOT FALSE),
+    (SELECT count(*) FROM tblReportOnPost r WHERE r.UserPostId = p.UserPostId AND r.IsDeleted IS NOT TRUE),
+    (SELECT count(*) FROM tblPostView v WHERE v.UserPostId = p.UserPostId AND NOT v.isDelete),
+    COALESCE(u.UserType, 0), u.FirstName, u.LastName, u.ProfileImage, u.City, u.State, u.Country, u.ZipCode, u.UserName,
+    COALESCE((SELECT a.AttachmentUrl FROM tblUserPostAttachment a WHERE a.UserPostId = p.UserPostId AND a.isDeleted IS NOT TRUE
+              ORDER BY a.UserPostAttachmentId LIMIT 1), p.FileUrl, ''),
+    to_char(p.UpdatedDate, 'YYYY-MM-DD HH24:MI:SS'),
+    COALESCE(f.IsNotificationsOn, false), COALESCE(f.IsFriend, false),
+    COALESCE(p.IsPublish, false), COALESCE(p.IsPrivate, false), COALESCE(p.IsDeleted, false), COALESCE(p.isHide, false),
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = p.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer,
+    CASE WHEN p.UserId = p_userId THEN 0
+         WHEN f.IsFriend THEN 4
+         WHEN f.found THEN 2
+         WHEN EXISTS (SELECT 1 FROM tblFollow r WHERE r.UserId = p_userId AND r.FollowByUserId = p.UserId
+                         AND r.IsDeleted IS NOT TRUE AND r.IsFriend IS NOT TRUE) THEN 3
+         ELSE 1 END,
+    p.Url,
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = p.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    (SELECT xmlelement(name "Categories", xmlagg(xmlelement(name "CategoryId", xmlelement(name "PostCategoryId", pc.PostCategoryId)) ORDER BY pc.CategoryId))::text
+       FROM tblPostCategory pc WHERE pc.UserPostId = p.UserPostId AND pc.IsDeleted IS NOT TRUE AND pc.PostCategoryId IS NOT NULL HAVING count(*) > 0),
+    (SELECT xmlelement(name "parentNode", xmlagg(xmlelement(name "row", xmlforest(c.CommentId AS "CommentId",
+                c.CommentByUserId AS "userID", to_char(c.CreatedDate, 'YYYY-MM-DD HH24:MI:SS') AS "CreatedDate",
+                COALESCE(c.CommentText, '') AS "CommentText", COALESCE(cu.UserName, '') AS "UserName",
+                COALESCE(cu.ProfileImage, '') AS "profileImage")) ORDER BY c.CreatedDate, c.CommentId))::text
+       FROM tblPostComment c JOIN tblUser cu ON cu.UserId = c.CommentByUserId
+      WHERE c.UserPostId = p.UserPostId AND c.IsDeleted IS NOT TRUE AND c.IsActive IS NOT FALSE
+        AND cu.IsDeleted IS NOT TRUE AND cu.IsBlock IS NOT TRUE AND cu.IsInvisible IS NOT TRUE AND cu.IsActive IS NOT FALSE
+        AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = cu.UserId)
+                                                         OR (b.UserId = cu.UserId AND b.BlockedUserId = p_userId))
+      HAVING count(*) > 0),
+    (SELECT xmlelement(name "parentNode", xmlagg(xmlelement(name "row", xmlforest(t.fkUserId AS "userID",
+                COALESCE(tu.UserName, '') AS "UserName", COALESCE(tu.UserType, 0) AS "UserType",
+                COALESCE(tu.ProfileImage, '') AS "profileImage")) ORDER BY t.pkId))::text
+       FROM tblPostTaggedUser t JOIN tblUser tu ON tu.UserId = t.fkUserId
+      WHERE t.fkUserPostId = p.UserPostId AND t.isDeleted IS NOT TRUE AND t.isActive IS NOT FALSE
+        AND tu.IsDeleted IS NOT TRUE AND tu.IsBlock IS NOT TRUE AND tu.IsInvisible IS NOT TRUE AND tu.IsActive IS NOT FALSE
+        AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = tu.UserId)
+                                                         OR (b.UserId = tu.UserId AND b.BlockedUserId = p_userId))
+      HAVING count(*) > 0),
+    COALESCE(s.IsSavedFromChat, false), p.videoDuration
+FROM tblUserPost p
+JOIN tblUser u ON u.UserId = p.UserId
+LEFT JOIN LATERAL (SELECT true AS found, fo.IsFriend, fo.IsNotificationsOn FROM tblFollow fo
+                    WHERE fo.UserId = p.UserId AND fo.FollowByUserId = p_userId AND fo.IsDeleted IS NOT TRUE
+                    ORDER BY fo.IsFriend DESC NULLS LAST LIMIT 1) f ON true
+LEFT JOIN LATERAL (SELECT sp.SavedPostId, sp.IsSavedFromChat FROM tblSavedPost sp
+                    WHERE sp.UserPostId = p.UserPostId AND sp.UserId = p_userId AND sp.IsDeleted IS NOT TRUE
+                    ORDER BY sp.SavedPostId DESC LIMIT 1) s ON true
+WHERE p.UserPostId = p_userPostId AND p.IsDeleted IS NOT TRUE AND p.IsActive IS NOT FALSE
+  AND (p.UserId = p_userId
+       OR (p.isDraft IS NOT TRUE
+           AND u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+           AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b
+                            WHERE (b.UserId = p_userId AND b.BlockedUserId = p.UserId)
+                               OR (b.UserId = p.UserId AND b.BlockedUserId = p_userId))))
+$$;
+
+-- usp_GetUsersList: one page of the users @userId can tag (ResponseTaggedUsers): the user's friends
+-- (an accepted follow either way) whose user name or name contains @SearchText, by user name;
+-- gone and blocked (either way) users left out.
+CREATE OR REPLACE FUNCTION usp_GetUsersList(p_userId bigint, p_searchText text, p_pageSize integer, p_pageNo integer)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text, "LastName" text,
+    "IsProfessional" boolean, "IsFriend" boolean, "zipCode" text, "City" text, "State" text, "Country" text,
+    "RequestStatus" integer, "Messaging" smallint, "PhotoTagging" smallint, "DepartmentId" integer, "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT u.UserId, u.ProfileImage, COALESCE(u.UserName, ''), COALESCE(u.FirstName, ''), COALESCE(u.LastName, ''),
+    COALESCE(u.UserType, 0) = 1, true, u.ZipCode, u.City, u.State, u.Country,
+    CASE WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userId AND f.IsDeleted IS NOT TRUE AND f.IsFriend) THEN 4
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userId AND f.IsDeleted IS NOT TRUE) THEN 2
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = p_userId AND f.FollowByUserId = u.UserId AND f.IsDeleted IS NOT TRUE AND f.IsFriend IS NOT TRUE) THEN 3
+         ELSE 1 END,
+    COALESCE(st.Messaging, 0::smallint), COALESCE(st.PhotoTagging, 0::smallint),
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer,
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0)
+FROM tblUser u
+LEFT JOIN LATERAL (SELECT se.Messaging, se.PhotoTagging FROM tblSetting se WHERE se.UserId = u.UserId ORDER BY se.SettingId LIMIT 1) st ON true
+WHERE u.UserId <> p_userId
+  AND u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+  AND EXISTS (SELECT 1 FROM tblFollow f WHERE f.IsFriend AND f.IsDeleted IS NOT TRUE
+               AND ((f.UserId = u.UserId AND f.FollowByUserId = p_userId) OR (f.UserId = p_userId AND f.FollowByUserId = u.UserId)))
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = u.UserId)
+                                                   OR (b.UserId = u.UserId AND b.BlockedUserId = p_userId))
+  AND strpos(lower(concat_ws(' ', u.UserName, u.FirstName, u.LastName, u.FirstName || ' ' || u.LastName)),
+             lower(btrim(COALESCE(p_searchText, '')))) > 0
+ORDER BY lower(u.UserName), u.UserId
+LIMIT p_pageSize OFFSET (GREATEST(p_pageNo, 1) - 1) * p_pageSize
+$$;
+
+-- usp_GetChatUsersList: one page of the users @userId can start a chat with (ResponseTaggedUsers):
+-- as usp_GetUsersList, less the users whose Messaging setting is "no one" (0).
+CREATE OR REPLACE FUNCTION usp_GetChatUsersList(p_userId bigint, p_searchText text, p_pageSize integer, p_pageNo integer)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text, "LastName" text,
+    "IsProfessional" boolean, "IsFriend" boolean, "zipCode" text, "City" text, "State" text, "Country" text,
+    "RequestStatus" integer, "Messaging" smallint, "PhotoTagging" smallint, "DepartmentId" integer, "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT x.* FROM usp_GetUsersList(p_userId, p_searchText, 2147483647, 1) x
+WHERE x."Messaging" <> 0
+ORDER BY lower(x."UserName"), x."UserId"
+LIMIT p_pageSize OFFSET (GREATEST(p_pageNo, 1) - 1) * p_pageSize
+$$;
+
+-- usp_GetFeedTaggedUsers: one page of the users tagged in post @UserPostId (ResponseTaggedUsers),
+-- IsFriend and RequestStatus as seen by @UserId; gone users, users blocked either way with @UserId
+-- and names not containing @searchText left out; in tagging order.
+CREATE OR REPLACE FUNCTION usp_GetFeedTaggedUsers(p_userId bigint, p_userPostId bigint, p_pageSize integer, p_pageNo integer, p_searchText text)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text, "LastName" text,
+    "IsProfessional" boolean, "IsFriend" boolean, "zipCode" text, "City" text, "State" text, "Country" text,
+    "RequestStatus" integer, "Messaging" smallint, "PhotoTagging" smallint, "DepartmentId" integer, "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT u.UserId, u.ProfileImage, COALESCE(u.UserName, ''), COALESCE(u.FirstName, ''), COALESCE(u.LastName, ''),
+    COALESCE(u.UserType, 0) = 1,
+    EXISTS (SELECT 1 FROM tblFollow f WHERE f.IsFriend AND f.IsDeleted IS NOT TRUE
+             AND ((f.UserId = u.UserId AND f.FollowByUserId = p_userId) OR (f.UserId = p_userId AND f.FollowByUserId = u.UserId))),
+    u.ZipCode, u.City, u.State, u.Country,
+    CASE WHEN u.UserId = p_userId THEN 0
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userId AND f.IsDeleted IS NOT TRUE AND f.IsFriend) THEN 4
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userId AND f.IsDeleted IS NOT TRUE) THEN 2
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = p_userId AND f.FollowByUserId = u.UserId AND f.IsDeleted IS NOT TRUE AND f.IsFriend IS NOT TRUE) THEN 3
+         ELSE 1 END,
+    COALESCE(st.Messaging, 0::smallint), COALESCE(st.PhotoTagging, 0::smallint),
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer,
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0)
+FROM (SELECT t.fkUserId, min(t.pkId) AS pkId FROM tblPostTaggedUser t
+       WHERE t.fkUserPostId = p_userPostId AND t.isDeleted IS NOT TRUE AND t.isActive IS NOT FALSE GROUP BY t.fkUserId) t
+JOIN tblUser u ON u.UserId = t.fkUserId
+LEFT JOIN LATERAL (SELECT se.Messaging, se.PhotoTagging FROM tblSetting se WHERE se.UserId = u.UserId ORDER BY se.SettingId LIMIT 1) st ON true
+WHERE u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = u.UserId)
+                                                   OR (b.UserId = u.UserId AND b.BlockedUserId = p_userId))
+  AND strpos(lower(concat_ws(' ', u.UserName, u.FirstName, u.LastName, u.FirstName || ' ' || u.LastName)),
+             lower(btrim(COALESCE(p_searchText, '')))) > 0
+ORDER BY t.pkId
+LIMIT p_pageSize OFFSET (GREATEST(p_pageNo, 1) - 1) * p_pageSize
+$$;
+
+-- usp_GetPostLikedUserList: one page of the users who like post @UserPostId (ResponseTaggedUsers),
+-- IsFriend and RequestStatus as seen by @UserId; gone users, users blocked either way with @UserId
+-- and names not containing @SearchText left out; latest like first.
+CREATE OR REPLACE FUNCTION usp_GetPostLikedUserList(p_userPostId bigint, p_userId bigint, p_searchText text, p_pageSize integer, p_pageNo integer)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text, "LastName" text,
+    "IsProfessional" boolean, "IsFriend" boolean, "zipCode" text, "City" text, "State" text, "Country" text,
+    "RequestStatus" integer, "Messaging" smallint, "PhotoTagging" smallint, "DepartmentId" integer, "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT u.UserId, u.ProfileImage, COALESCE(u.UserName, ''), COALESCE(u.FirstName, ''), COALESCE(u.LastName, ''),
+    COALESCE(u.UserType, 0) = 1,
+    EXISTS (SELECT 1 FROM tblFollow f WHERE f.IsFriend AND f.IsDeleted IS NOT TRUE
+             AND ((f.UserId = u.UserId AND f.FollowByUserId = p_userId) OR (f.UserId = p_userId AND f.FollowByUserId = u.UserId))),
+    u.ZipCode, u.City, u.State, u.Country,
+    CASE WHEN u.UserId = p_userId THEN 0
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userId AND f.IsDeleted IS NOT TRUE AND f.IsFriend) THEN 4
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userId AND f.IsDeleted IS NOT TRUE) THEN 2
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = p_userId AND f.FollowByUserId = u.UserId AND f.IsDeleted IS NOT TRUE AND f.IsFriend IS NOT TRUE) THEN 3
+         ELSE 1 END,
+    COALESCE(st.Messaging, 0::smallint), COALESCE(st.PhotoTagging, 0::smallint),
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer,
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0)
+FROM (SELECT l.likeBy, max(COALESCE(l.updatedDate, l.createdDate)) AS likedAt FROM tblPostLike l
+       WHERE l.UserPostId = p_userPostId AND l.isLiked AND NOT l.isDelete GROUP BY l.likeBy) l
+JOIN tblUser u ON u.UserId = l.likeBy
+LEFT JOIN LATERAL (SELECT se.Messaging, se.PhotoTagging FROM tblSetting se WHERE se.UserId = u.UserId ORDER BY se.SettingId LIMIT 1) st ON true
+WHERE u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = u.UserId)
+                                                   OR (b.UserId = u.UserId AND b.BlockedUserId = p_userId))
+  AND strpos(lower(concat_ws(' ', u.UserName, u.FirstName, u.LastName, u.FirstName || ' ' || u.LastName)),
+             lower(btrim(COALESCE(p_searchText, '')))) > 0
+ORDER BY l.likedAt DESC NULLS LAST, u.UserId
+LIMIT p_pageSize OFFSET (GREATEST(p_pageNo, 1) - 1) * p_pageSize
+$$;
+
+-- usp_GetPostSharable: post @UserPostId as a chat card (ResponsePostChat): title, message, its first
+-- attachment (else FileUrl) and that file's type, the author; no row when deleted or admin-hidden.
+-- Caption is the caller's (NULL here); unpublished (chat-only) posts are sharable.
+CREATE OR REPLACE FUNCTION usp_GetPostSharable(p_userPostId bigint)
+RETURNS TABLE ("Title" text, "Description" text, "MediaFile" text, "FileType" integer, "UserPostId" bigint,
+    "UserName" text, "Caption" text, "UserId" bigint, "CreatedDate" text, "IsPublish" boolean)
+LANGUAGE sql STABLE AS $$
+SELECT p.PostTitle, p.PostMessage, COALESCE(a.AttachmentUrl, p.FileUrl, ''), COALESCE(a.AttachmentType, p.FileType, 0),
+    p.UserPostId, u.UserName, NULL::text, COALESCE(p.UserId, 0), to_char(p.CreatedDate, 'YYYY-MM-DD HH24:MI:SS'),
+    COALESCE(p.IsPublish, false)
+FROM tblUserPost p
+LEFT JOIN tblUser u ON u.UserId = p.UserId
+LEFT JOIN LATERAL (SELECT at.AttachmentUrl, at.AttachmentType FROM tblUserPostAttachment at
+                    WHERE at.UserPostId = p.UserPostId AND at.isDeleted IS NOT TRUE
+                    ORDER BY at.UserPostAttachmentId LIMIT 1) a ON true
+WHERE p.UserPostId = p_userPostId AND p.IsDeleted IS NOT TRUE AND p.IsActive IS NOT FALSE AND p.isHide IS NOT TRUE
+$$;
+
+-- usp_GetPostComments: one page of the comments on post @userPostId (ResponseComment), oldest first;
+-- rowNo is the place in that order, totalCount the number of comments listed in all pages,
+-- totalReply the comment's replies; comments of gone users or users blocked either way with
+-- @UserId left out.
+CREATE OR REPLACE FUNCTION usp_GetPostComments(p_userId bigint, p_userPostId bigint, p_pageSize integer, p_pageNo integer)
+RETURNS TABLE ("rowNo" bigint, "CommentId" bigint, "UserPostId" bigint, "CommentByUserId" bigint, "CommentText" text,
+    "userName" text, "ProfileImage" text, "CreatedDate" text, "totalReply" integer, "totalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT row_number() OVER w, c.CommentId, c.UserPostId, COALESCE(c.CommentByUserId, 0), COALESCE(c.CommentText, ''),
+    COALESCE(u.UserName, ''), COALESCE(u.ProfileImage, ''), COALESCE(to_char(c.CreatedDate, 'YYYY-MM-DD HH24:MI:SS'), ''),
+    (SELECT count(*) FROM tblPostCommentReply r JOIN tblUser ru ON ru.UserId = r.UserId
+      WHERE r.CommentId = c.CommentId AND r.IsDeleted IS NOT TRUE AND r.IsActive IS NOT FALSE
+        AND ru.IsDeleted IS NOT TRUE AND ru.IsBlock IS NOT TRUE AND ru.IsInvisible IS NOT TRUE AND ru.IsActive IS NOT FALSE)::integer,
+    (count(*) OVER ())::integer
+FROM tblPostComment c
+JOIN tblUser u ON u.UserId = c.CommentByUserId
+WHERE c.UserPostId = p_userPostId AND c.IsDeleted IS NOT TRUE AND c.IsActive IS NOT FALSE
+  AND u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = u.UserId)
+                                                   OR (b.UserId = u.UserId AND b.BlockedUserId = p_userId))
+WINDOW w AS (ORDER BY c.CreatedDate, c.CommentId)
+ORDER BY c.CreatedDate, c.CommentId
+LIMIT p_pageSize OFFSET (GREATEST(p_pageNo, 1) - 1) * p_pageSize
+$$;
+
+-- usp_GetNewComments: the comments on post @userPostId from comment @commentId on (CommentId >=
+-- @commentId, so an edited comment comes back itself; 0 gives all), as in usp_GetPostComments
+-- (rowNo and totalCount over all the post's comments), no viewer, so no block filter.
+CREATE OR REPLACE FUNCTION usp_GetNewComments(p_userPostId bigint, p_commentId bigint)
+RETURNS TABLE ("rowNo" bigint, "CommentId" bigint, "UserPostId" bigint, "CommentByUserId" bigint, "CommentText" text,
+    "userName" text, "ProfileImage" text, "CreatedDate" text, "totalReply" integer, "totalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT x.* FROM usp_GetPostComments(0, p_userPostId, 2147483647, 1) x
+WHERE x."CommentId" >= COALESCE(p_commentId, 0)
+ORDER BY x."rowNo"
+$$;
+
+-- usp_GetPostCommentReplies: one page of the replies to comment @commentId (ResponseCommentReplyList),
+-- oldest first; rowNo is the place in that order, totalCount the number of replies; replies of
+-- gone users left out.
+CREATE OR REPLACE FUNCTION usp_GetPostCommentReplies(p_commentId bigint, p_pageSize integer, p_pageNo integer)
+RETURNS TABLE ("rowNo" bigint, "CommentReplyId" bigint, "CommentId" bigint, "UserId" bigint, "ReplyText" text,
+    "userName" text, "ProfileImage" text, "CreatedDate" text, "totalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT row_number() OVER w, r.CommentReplyId, COALESCE(r.CommentId, 0), COALESCE(r.UserId, 0), COALESCE(r.ReplyText, ''),
+    COALESCE(u.UserName, ''), COALESCE(u.ProfileImage, ''), COALESCE(to_char(r.CreatedDate, 'YYYY-MM-DD HH24:MI:SS'), ''),
+    (count(*) OVER ())::integer
+FROM tblPostCommentReply r
+JOIN tblUser u ON u.UserId = r.UserId
+WHERE r.CommentId = p_commentId AND r.IsDeleted IS NOT TRUE AND r.IsActive IS NOT FALSE
+  AND u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+WINDOW w AS (ORDER BY r.CreatedDate, r.CommentReplyId)
+ORDER BY r.CreatedDate, r.CommentReplyId
+LIMIT p_pageSize OFFSET (GREATEST(p_pageNo, 1) - 1) * p_pageSize
+$$;
+
+-- usp_GetNewCommentReplies: the replies to comment @commentId from reply @commentReplyId on
+-- (CommentReplyId >= @commentReplyId; 0 gives all), as in usp_GetPostCommentReplies.
+CREATE OR REPLACE FUNCTION usp_GetNewCommentReplies(p_commentId bigint, p_commentReplyId bigint)
+RETURNS TABLE ("rowNo" bigint, "CommentReplyId" bigint, "CommentId" bigint, "UserId" bigint, "ReplyText" text,
+    "userName" text, "ProfileImage" text, "CreatedDate" text, "totalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT x.* FROM usp_GetPostCommentReplies(p_commentId, 2147483647, 1) x
+WHERE x."CommentReplyId" >= COALESCE(p_commentReplyId, 0)
+ORDER BY x."rowNo"
+$$;
+
 -- Chat
 
 -- Chat procedures (issue 12), called from ChatRepository.
