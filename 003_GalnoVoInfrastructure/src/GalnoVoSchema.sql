@@ -819,6 +819,472 @@ WHERE x."CommentReplyId" >= COALESCE(p_commentReplyId, 0)
 ORDER BY x."rowNo"
 $$;
 
+-- Discover and search
+
+-- Discover and search procedures (SignUpRepository, SearchRepository).
+-- Shared reading of the tables, as the C# code writes them:
+--   a visible user: IsDeleted, IsBlock (admin block) and IsInvisible (DeleteProfile) not true, IsActive not false;
+--   blocked either way: a tblBlockedUser row in either direction between the asking user and the other;
+--   tblFollow: UserId is followed by FollowByUserId; IsFollow true = following, false = request pending;
+--   RequestStatus: 4 following, 2 my request pending, 3 their request to me pending, 1 no connection (Add);
+--   a visible post: published (IsPublish), not a draft, not hidden, not deleted, active, not private, and
+--   its owner's posts not protected (tblSetting.ProtectMyPosts) unless the asking user follows the owner;
+--   showFbUser = 1: only the asking user's Facebook friends (tblFacebookFriend.FacebookId = tblUser.SocialId);
+--   pages are 1-based (pageNo below 1 gives the first page).
+-- XML columns are read by the callers with XDocument: Departments <Departments><DepartmentId><DepartmentId>n,
+-- Categories <Categories><CategoryId><PostCategoryId>n, comment and taggeduser <parentNode><row>...
+
+-- usp_GetDiscoverUserList: other visible users, not blocked either way (only Facebook friends when
+-- showFbUser = 1), each with its latest visible post; nearest first (km) when location is enabled.
+CREATE OR REPLACE FUNCTION usp_GetDiscoverUserList(p_userid bigint, p_pagesize integer, p_pageno integer,
+    p_showfbuser integer, p_islocationenabled boolean, p_currentlat text, p_currentlng text)
+RETURNS TABLE ("UserId" bigint, "UserType" integer, "AttachmentType" integer, "FirstName" text, "LastName" text,
+    "EmailId" text, "ProfileImage" text, "zipCode" text, "PostTitle" text, "PostMessage" text, "AttachmentUrl" text,
+    "City" text, "State" text, "Country" text, "Speciality" text, "OtherSpeciality" text, "IsFBFriend" boolean,
+    "IsFriend" boolean, "RequestStatus" integer, "DepartmentId" integer, "Departments" text,
+    "ProtectMyPosts" boolean, "distance" numeric)
+LANGUAGE sql STABLE AS $$
+WITH me AS (
+    SELECT CASE WHEN p_currentlat ~ '^\s*[-+]?[0-9]+(\.[0-9]+)?\s*$' THEN p_currentlat::float8 END AS lat,
+           CASE WHEN p_currentlng ~ '^\s*[-+]?[0-9]+(\.[0-9]+)?\s*$' THEN p_currentlng::float8 END AS lng
+), u AS (
+    SELECT u.*,
+        EXISTS (SELECT 1 FROM tblFacebookFriend f WHERE f.UserId = p_userid AND f.IsDeleted IS NOT TRUE
+                AND f.FacebookId = u.SocialId AND u.SocialId <> '') AS isfb,
+        EXISTS (SELECT 1 FROM tblSetting s WHERE s.UserId = u.UserId AND s.ProtectMyPosts IS TRUE) AS protect,
+        (SELECT f.IsFollow IS TRUE FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userid
+            AND f.IsDeleted IS NOT TRUE ORDER BY f.IsFollow IS TRUE DESC LIMIT 1) AS ifollow,
+        EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = p_userid AND f.FollowByUserId = u.UserId
+            AND f.IsDeleted IS NOT TRUE AND f.IsFollow IS NOT TRUE) AS theyrequest,
+        CASE WHEN p_islocationenabled AND me.lat IS NOT NULL AND me.lng IS NOT NULL
+              AND u.latitude ~ '^\s*[-+]?[0-9]+(\.[0-9]+)?\s*$' AND u.longitude ~ '^\s*[-+]?[0-9]+(\.[0-9]+)?\s*$'
+            THEN 6371.0 * 2 * asin(least(1.0, sqrt(
+                power(sin(radians(u.latitude::float8 - me.lat) / 2), 2)
+                + cos(radians(me.lat)) * cos(radians(u.latitude::float8))
+                  * power(sin(radians(u.longitude::float8 - me.lng) / 2), 2))))
+        END AS km
+    FROM tblUser u CROSS JOIN me
+    WHERE u.UserId <> p_userid
+      AND u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+      AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b
+                      WHERE (b.UserId = p_userid AND b.BlockedUserId = u.UserId)
+                         OR (b.UserId = u.UserId AND b.BlockedUserId = p_userid))
+)
+SELECT u.UserId, COALESCE(u.UserType, 0), COALESCE(lp.FileType, 0), COALESCE(u.FirstName, ''), COALESCE(u.LastName, ''),
+    COALESCE(u.EmailId, ''), COALESCE(u.ProfileImage, ''), COALESCE(u.ZipCode, ''),
+    COALESCE(lp.PostTitle, ''), COALESCE(lp.PostMessage, ''), COALESCE(lp.FileUrl, ''),
+    COALESCE(u.City, ''), COALESCE(u.State, ''), COALESCE(u.Country, ''), COALESCE(u.Speciality, ''),
+    COALESCE(u.OtherSpeciality, ''), u.isfb,
+    EXISTS (SELECT 1 FROM tblFollow f WHERE f.IsFriend IS TRUE AND f.IsDeleted IS NOT TRUE
+            AND ((f.UserId = u.UserId AND f.FollowByUserId = p_userid) OR (f.UserId = p_userid AND f.FollowByUserId = u.UserId))),
+    CASE WHEN u.ifollow THEN 4 WHEN u.ifollow IS NOT NULL THEN 2 WHEN u.theyrequest THEN 3 ELSE 1 END,
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE)::integer, 0),
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId))
+            ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    u.protect,
+    COALESCE(round(u.km::numeric, 2), 0)
+FROM u
+LEFT JOIN LATERAL (
+    SELECT p.PostTitle, p.PostMessage, p.FileType,
+           COALESCE(NULLIF(p.FileUrl, ''), (SELECT a.AttachmentUrl FROM tblUserPostAttachment a
+               WHERE a.UserPostId = p.UserPostId AND a.isDeleted IS NOT TRUE ORDER BY a.UserPostAttachmentId LIMIT 1)) AS FileUrl
+    FROM tblUserPost p
+    WHERE p.UserId = u.UserId AND p.IsPublish IS TRUE AND p.isDraft IS NOT TRUE AND p.isHide IS NOT TRUE
+      AND p.IsDeleted IS NOT TRUE AND p.IsActive IS NOT FALSE AND p.IsPrivate IS NOT TRUE
+      AND (NOT u.protect OR u.ifollow IS TRUE)
+    ORDER BY p.CreatedDate DESC NULLS LAST, p.UserPostId DESC LIMIT 1
+) lp ON true
+WHERE (p_showfbuser IS DISTINCT FROM 1 OR u.isfb)
+ORDER BY u.km ASC NULLS LAST, u.UserId DESC
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
+-- usp_SearchUserPost: visible posts of other visible users, not blocked either way (only Facebook friends'
+-- posts when ShowFbUser = 1), whose title, message or owner's user name contains the search text (all when
+-- empty) and that have one of the given categories (comma list of PostCategoryId; all when empty); newest first.
+CREATE OR REPLACE FUNCTION usp_SearchUserPost(p_userid bigint, p_searchtext text, p_showfbuser integer,
+    p_category text, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserPostId" bigint, "UserId" bigint, "PostTitle" text, "UserName" text, "PostMessage" text,
+    "LikeCount" bigint, "CommentCount" bigint, "ViewCount" bigint, "AttachmentUrl" text, "AttachmentType" integer,
+    "UserType" integer, "Categories" text, "videoDuration" text)
+LANGUAGE sql STABLE AS $$
+SELECT p.UserPostId, p.UserId, COALESCE(p.PostTitle, ''), COALESCE(u.UserName, ''), COALESCE(p.PostMessage, ''),
+    COALESCE(p.LikeCount, 0), COALESCE(p.CommentCount, 0), COALESCE(p.ViewCount, 0),
+    COALESCE(NULLIF(p.FileUrl, ''), (SELECT a.AttachmentUrl FROM tblUserPostAttachment a
+        WHERE a.UserPostId = p.UserPostId AND a.isDeleted IS NOT TRUE ORDER BY a.UserPostAttachmentId LIMIT 1), ''),
+    COALESCE(p.FileType, 0), COALESCE(u.UserType, 0),
+    (SELECT xmlelement(name "Categories", xmlagg(xmlelement(name "CategoryId", xmlelement(name "PostCategoryId", pc.PostCategoryId))
+            ORDER BY pc.CategoryId))::text
+       FROM tblPostCategory pc WHERE pc.UserPostId = p.UserPostId AND pc.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    COALESCE(p.videoDuration, '')
+FROM tblUserPost p
+JOIN tblUser u ON u.UserId = p.UserId
+WHERE p.UserId <> p_userid
+  AND p.IsPublish IS TRUE AND p.isDraft IS NOT TRUE AND p.isHide IS NOT TRUE AND p.IsDeleted IS NOT TRUE
+  AND p.IsActive IS NOT FALSE AND p.IsPrivate IS NOT TRUE
+  AND u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b
+                  WHERE (b.UserId = p_userid AND b.BlockedUserId = u.UserId)
+                     OR (b.UserId = u.UserId AND b.BlockedUserId = p_userid))
+  AND (NOT EXISTS (SELECT 1 FROM tblSetting s WHERE s.UserId = u.UserId AND s.ProtectMyPosts IS TRUE)
+       OR EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userid
+                  AND f.IsFollow IS TRUE AND f.IsDeleted IS NOT TRUE))
+  AND (p_showfbuser IS DISTINCT FROM 1
+       OR EXISTS (SELECT 1 FROM tblFacebookFriend f WHERE f.UserId = p_userid AND f.IsDeleted IS NOT TRUE
+                  AND f.FacebookId = u.SocialId AND u.SocialId <> ''))
+  AND (COALESCE(trim(p_searchtext), '') = ''
+       OR strpos(lower(COALESCE(p.PostTitle, '')), lower(trim(p_searchtext))) > 0
+       OR strpos(lower(COALESCE(p.PostMessage, '')), lower(trim(p_searchtext))) > 0
+       OR strpos(lower(COALESCE(u.UserName, '')), lower(trim(p_searchtext))) > 0)
+  AND (COALESCE(p_category, '') = ''
+       OR EXISTS (SELECT 1 FROM tblPostCategory pc WHERE pc.UserPostId = p.UserPostId AND pc.IsDeleted IS NOT TRUE
+                  AND pc.PostCategoryId::text = ANY (string_to_array(replace(p_category, ' ', ''), ','))))
+ORDER BY p.CreatedDate DESC NULLS LAST, p.UserPostId DESC
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
+-- usp_SearchUserPost (ShowFbUser as a bool, from SearchRepository.GetSearchUserPost): the same rows.
+CREATE OR REPLACE FUNCTION usp_SearchUserPost(p_userid bigint, p_searchtext text, p_showfbuser boolean,
+    p_category text, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserPostId" bigint, "UserId" bigint, "PostTitle" text, "UserName" text, "PostMessage" text,
+    "LikeCount" bigint, "CommentCount" bigint, "ViewCount" bigint, "AttachmentUrl" text, "AttachmentType" integer,
+    "UserType" integer, "Categories" text, "videoDuration" text)
+LANGUAGE sql STABLE AS $$
+SELECT * FROM usp_SearchUserPost(p_userid, p_searchtext, p_showfbuser::integer, p_category, p_pagesize, p_pageno)
+$$;
+
+-- usp_GetDiscoverUserPosts: visible posts of other visible users, not blocked either way (only Facebook
+-- friends' posts when showFbUser = 1), newest first.
+CREATE OR REPLACE FUNCTION usp_GetDiscoverUserPosts(p_userid bigint, p_pagesize integer, p_pageno integer, p_showfbuser integer)
+RETURNS TABLE ("UserPostId" bigint, "UserId" bigint, "PostTitle" text, "UserName" text, "PostMessage" text,
+    "LikeCount" bigint, "CommentCount" bigint, "ViewCount" bigint, "AttachmentUrl" text, "AttachmentType" integer,
+    "UserType" integer, "Categories" text, "videoDuration" text)
+LANGUAGE sql STABLE AS $$
+SELECT * FROM usp_SearchUserPost(p_userid, NULL, p_showfbuser, NULL, p_pagesize, p_pageno)
+$$;
+
+-- usp_GetDiscoverUserPostsV2: the same posts as usp_GetDiscoverUserPosts, as feed rows (owner, my like,
+-- save and follow state, latest 3 comments, tagged users, categories, departments).
+CREATE OR REPLACE FUNCTION usp_GetDiscoverUserPostsV2(p_userid bigint, p_pagesize integer, p_pageno integer, p_showfbuser integer)
+RETURNS TABLE ("UserPostId" bigint, "UserId" bigint, "PostTitle" text, "PostMessage" text, "FileType" integer,
+    "mylikeStatus" boolean, "mySaveStatus" boolean, "LikeCount" bigint, "CommentCount" bigint, "ReportedCount" bigint,
+    "ViewCount" bigint, "FirstName" text, "LastName" text, "ProfileImage" text, "City" text, "State" text,
+    "Country" text, "ZipCode" text, "UserName" text, "attachment" text, "taggeduser" text, "comment" text,
+    "IsNotificationsOn" boolean, "IsFollowing" boolean, "UpdatedDate" text, "IsPublish" boolean, "IsPrivate" boolean,
+    "IsDeleted" boolean, "IsHide" boolean, "DepartmentId" integer, "UserType" integer, "RequestStatus" integer,
+    "Url" text, "Departments" text, "Categories" text, "isSavedFromChat" boolean, "videoDuration" text, "FileUrl" text)
+LANGUAGE sql STABLE AS $$
+SELECT p.UserPostId, p.UserId, COALESCE(p.PostTitle, ''), COALESCE(p.PostMessage, ''), COALESCE(p.FileType, 0),
+    EXISTS (SELECT 1 FROM tblPostLike l WHERE l.UserPostId = p.UserPostId AND l.likeBy = p_userid AND l.isLiked IS TRUE AND NOT l.isDelete),
+    sv.UserPostId IS NOT NULL,
+    COALESCE(p.LikeCount, 0), COALESCE(p.CommentCount, 0), COALESCE(p.ReportedCount, 0), COALESCE(p.ViewCount, 0),
+    COALESCE(u.FirstName, ''), COALESCE(u.LastName, ''), COALESCE(u.ProfileImage, ''), COALESCE(u.City, ''),
+    COALESCE(u.State, ''), COALESCE(u.Country, ''), COALESCE(u.ZipCode, ''), COALESCE(u.UserName, ''),
+    COALESCE(p.FileUrl, ''),
+    (SELECT xmlelement(name "parentNode", xmlagg(xmlelement(name "row",
+                xmlelement(name "userID", tu.UserId), xmlelement(name "UserName", COALESCE(tu.UserName, '')),
+                xmlelement(name "UserType", COALESCE(tu.UserType, 0)), xmlelement(name "profileImage", COALESCE(tu.ProfileImage, '')))
+            ORDER BY t.pkId))::text
+       FROM tblPostTaggedUser t JOIN tblUser tu ON tu.UserId = t.fkUserId
+      WHERE t.fkUserPostId = p.UserPostId AND t.isDeleted IS NOT TRUE AND t.isActive IS NOT FALSE HAVING count(*) > 0),
+    (SELECT xmlelement(name "parentNode", xmlagg(xmlelement(name "row",
+                xmlelement(name "CommentId", c.CommentId), xmlelement(name "userID", c.CommentByUserId),
+                xmlelement(name "CreatedDate", c.CreatedDate), xmlelement(name "CommentText", COALESCE(c.CommentText, '')),
+                xmlelement(name "UserName", COALESCE(c.UserName, '')), xmlelement(name "profileImage", COALESCE(c.ProfileImage, '')))
+            ORDER BY c.CreatedDate DESC, c.CommentId DESC))::text
+       FROM (SELECT pc.CommentId, pc.CommentByUserId, COALESCE(pc.CreatedDate, pc.UpdatedDate, timestamp '1900-01-01') AS CreatedDate,
+                    pc.CommentText, cu.UserName, cu.ProfileImage
+               FROM tblPostComment pc JOIN tblUser cu ON cu.UserId = pc.CommentByUserId
+              WHERE pc.UserPostId = p.UserPostId AND pc.IsDeleted IS NOT TRUE AND pc.IsActive IS NOT FALSE
+                AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b
+                                WHERE (b.UserId = p_userid AND b.BlockedUserId = pc.CommentByUserId)
+                                   OR (b.UserId = pc.CommentByUserId AND b.BlockedUserId = p_userid))
+              ORDER BY pc.CreatedDate DESC NULLS LAST, pc.CommentId DESC LIMIT 3) c HAVING count(*) > 0),
+    EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = p.UserId AND f.FollowByUserId = p_userid
+            AND f.IsDeleted IS NOT TRUE AND f.IsNotificationsOn IS TRUE),
+    fw.ifollow IS TRUE,
+    COALESCE(to_char(COALESCE(p.UpdatedDate, p.CreatedDate), 'YYYY-MM-DD"T"HH24:MI:SS.MS'), ''),
+    COALESCE(p.IsPublish, false), false, false, false,
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE)::integer, 0),
+    COALESCE(u.UserType, 0),
+    CASE WHEN fw.ifollow THEN 4 WHEN fw.ifollow IS NOT NULL THEN 2
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = p_userid AND f.FollowByUserId = p.UserId
+                      AND f.IsDeleted IS NOT TRUE AND f.IsFollow IS NOT TRUE) THEN 3 ELSE 1 END,
+    p.Url,
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId))
+            ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    (SELECT xmlelement(name "Categories", xmlagg(xmlelement(name "CategoryId", xmlelement(name "PostCategoryId", pc.PostCategoryId))
+            ORDER BY pc.CategoryId))::text
+       FROM tblPostCategory pc WHERE pc.UserPostId = p.UserPostId AND pc.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    COALESCE(sv.IsSavedFromChat, false),
+    COALESCE(p.videoDuration, ''),
+    COALESCE(p.FileUrl, '')
+FROM usp_SearchUserPost(p_userid, NULL, p_showfbuser, NULL, p_pagesize, p_pageno) d
+JOIN tblUserPost p ON p.UserPostId = d."UserPostId"
+JOIN tblUser u ON u.UserId = p.UserId
+LEFT JOIN LATERAL (SELECT f.IsFollow IS TRUE AS ifollow FROM tblFollow f
+                   WHERE f.UserId = p.UserId AND f.FollowByUserId = p_userid AND f.IsDeleted IS NOT TRUE
+                   ORDER BY f.IsFollow IS TRUE DESC LIMIT 1) fw ON true
+LEFT JOIN LATERAL (SELECT s.UserPostId, s.IsSavedFromChat FROM tblSavedPost s
+                   WHERE s.UserPostId = p.UserPostId AND s.UserId = p_userid AND s.IsDeleted IS NOT TRUE
+                   ORDER BY s.SavedPostId DESC LIMIT 1) sv ON true
+ORDER BY p.CreatedDate DESC NULLS LAST, p.UserPostId DESC
+$$;
+
+-- usp_GlobalSearch: other visible users, not blocked either way, whose name or user name contains the
+-- search text (e-mail only when their FindByMail is on, zip code only when FindByZip is on), and who have
+-- one of the given interests (comma list of InterestId) when any is given; ordered by name.
+CREATE OR REPLACE FUNCTION usp_GlobalSearch(p_userid bigint, p_searchtext text, p_userintrest text,
+    p_pagesize integer, p_pageno bigint)
+RETURNS TABLE ("UserId" bigint, "EmailId" text, "ProfileImage" text, "UserName" text, "FirstName" text,
+    "LastName" text, "IsProfessional" boolean, "IsFriend" boolean, "zipCode" text, "City" text, "State" text,
+    "Country" text, "RequestStatus" integer, "DepartmentId" integer, "Departments" text, "SocialId" text)
+LANGUAGE sql STABLE AS $$
+SELECT u.UserId, COALESCE(u.EmailId, ''), COALESCE(u.ProfileImage, ''), COALESCE(u.UserName, ''),
+    COALESCE(u.FirstName, ''), COALESCE(u.LastName, ''), COALESCE(u.UserType, 0) = 1,
+    EXISTS (SELECT 1 FROM tblFollow f WHERE f.IsFriend IS TRUE AND f.IsDeleted IS NOT TRUE
+            AND ((f.UserId = u.UserId AND f.FollowByUserId = p_userid) OR (f.UserId = p_userid AND f.FollowByUserId = u.UserId))),
+    COALESCE(u.ZipCode, ''), COALESCE(u.City, ''), COALESCE(u.State, ''), COALESCE(u.Country, ''),
+    CASE WHEN fw.ifollow THEN 4 WHEN fw.ifollow IS NOT NULL THEN 2
+         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = p_userid AND f.FollowByUserId = u.UserId
+                      AND f.IsDeleted IS NOT TRUE AND f.IsFollow IS NOT TRUE) THEN 3 ELSE 1 END,
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE)::integer, 0),
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId))
+            ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    u.SocialId
+FROM tblUser u
+LEFT JOIN LATERAL (SELECT f.IsFollow IS TRUE AS ifollow FROM tblFollow f
+                   WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userid AND f.IsDeleted IS NOT TRUE
+                   ORDER BY f.IsFollow IS TRUE DESC LIMIT 1) fw ON true
+WHERE u.UserId <> p_userid
+  AND u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b
+                  WHERE (b.UserId = p_userid AND b.BlockedUserId = u.UserId)
+                     OR (b.UserId = u.UserId AND b.BlockedUserId = p_userid))
+  AND (COALESCE(trim(p_searchtext), '') = ''
+       OR strpos(lower(COALESCE(u.FirstName, '') || ' ' || COALESCE(u.LastName, '')), lower(trim(p_searchtext))) > 0
+       OR strpos(lower(COALESCE(u.UserName, '')), lower(trim(p_searchtext))) > 0
+       OR (lower(u.EmailId) = lower(trim(p_searchtext))
+           AND EXISTS (SELECT 1 FROM tblSetting s WHERE s.UserId = u.UserId AND s.FindByMail IS TRUE))
+       OR (lower(u.ZipCode) = lower(trim(p_searchtext))
+           AND EXISTS (SELECT 1 FROM tblSetting s WHERE s.UserId = u.UserId AND s.FindByZip IS TRUE)))
+  AND (COALESCE(p_userintrest, '') = ''
+       OR EXISTS (SELECT 1 FROM tblUserInterest i WHERE i.UserId = u.UserId AND i.IsDeleted IS NOT TRUE
+                  AND i.InterestId::text = ANY (string_to_array(replace(p_userintrest, ' ', ''), ','))))
+ORDER BY lower(COALESCE(u.UserName, '')), u.UserId
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
+-- Admin repositories
+
+-- Admin procedures (AdminPostReportedRepository, Admin/ReportRepository, Admin/InviteRepository,
+-- AdminReferralRepository, USerFeedBackAdminRepository). Where two callers pass different argument lists to
+-- one name and read different classes, the name has one overload per argument list.
+-- A reported post: at least one tblReportOnPost row not deleted, the post not deleted, active and not hidden,
+-- its owner not deleted, active and not blocked (as the reported-post detail reads it). ReportedCount counts
+-- those report rows. Pages are 1-based (PageNo below 1 gives the first page); TotalCount is the count of all
+-- matching rows, repeated on each row. Search text matches case-insensitively anywhere; empty or null = all.
+
+-- usp_GetReportedPosts: every reported post, most reported first (AdminPostReportedModel).
+CREATE OR REPLACE FUNCTION usp_GetReportedPosts()
+RETURNS TABLE ("UserPostId" bigint, "Username" text, "PostCategory" text, "PostDate" timestamp,
+    "ReportedCount" bigint, "Likes" bigint, "Comments" bigint, "FileType" integer)
+LANGUAGE sql STABLE AS $$
+SELECT p.UserPostId, COALESCE(u.UserName, ''),
+    COALESCE((SELECT string_agg(cm.CategoryName, ',' ORDER BY pc.CategoryId) FROM tblPostCategory pc
+              JOIN tblCategoryMaster cm ON cm.CategoryId = pc.PostCategoryId
+              WHERE pc.UserPostId = p.UserPostId AND pc.IsDeleted IS NOT TRUE), ''),
+    COALESCE(p.CreatedDate, p.UpdatedDate, timestamp '1900-01-01'),
+    r.n, COALESCE(p.LikeCount, 0), COALESCE(p.CommentCount, 0), COALESCE(p.FileType, 0)
+FROM (SELECT UserPostId, count(*) AS n FROM tblReportOnPost WHERE IsDeleted IS NOT TRUE GROUP BY UserPostId) r
+JOIN tblUserPost p ON p.UserPostId = r.UserPostId
+JOIN tblUser u ON u.UserId = p.UserId
+WHERE p.IsDeleted IS NOT TRUE AND p.IsActive IS NOT FALSE AND p.isHide IS NOT TRUE
+  AND u.IsDeleted IS NOT TRUE AND u.IsActive IS NOT FALSE AND u.IsBlock IS NOT TRUE
+ORDER BY r.n DESC, p.CreatedDate DESC NULLS LAST, p.UserPostId DESC
+$$;
+
+-- usp_GetReportedPosts (@PageNo,@PageSize): one page of the same posts, PostDate as MM/DD/YYYY text (ReportedPostList).
+CREATE OR REPLACE FUNCTION usp_GetReportedPosts(p_pageno integer, p_pagesize integer)
+RETURNS TABLE ("Username" text, "PostCategory" text, "PostDate" text, "ReportedCount" bigint, "Likes" bigint,
+    "Comments" bigint, "UserPostId" bigint, "FileType" integer, "TotalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT r."Username", r."PostCategory", to_char(r."PostDate", 'MM/DD/YYYY'), r."ReportedCount", r."Likes",
+    r."Comments", r."UserPostId", r."FileType", (count(*) OVER ())::integer
+FROM usp_GetReportedPosts() r
+ORDER BY r."ReportedCount" DESC, r."PostDate" DESC, r."UserPostId" DESC
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
+-- usp_GetUserReportedPosts: the reported posts of one user, most reported first (AdminPostReportedModel).
+CREATE OR REPLACE FUNCTION usp_GetUserReportedPosts(p_userid bigint)
+RETURNS TABLE ("UserPostId" bigint, "Username" text, "PostCategory" text, "PostDate" timestamp,
+    "ReportedCount" bigint, "Likes" bigint, "Comments" bigint, "FileType" integer)
+LANGUAGE sql STABLE AS $$
+SELECT r.* FROM usp_GetReportedPosts() r JOIN tblUserPost p ON p.UserPostId = r."UserPostId"
+WHERE p.UserId = p_userid
+ORDER BY r."ReportedCount" DESC, r."PostDate" DESC, r."UserPostId" DESC
+$$;
+
+-- usp_GetReportedPostCount: how many reported posts and how many reported (not deleted) users (ResponseDasboard).
+CREATE OR REPLACE FUNCTION usp_GetReportedPostCount()
+RETURNS TABLE ("ReportedPostCount" integer, "ReportedUserCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT (SELECT count(*) FROM usp_GetReportedPosts())::integer,
+       (SELECT count(DISTINCT ru.ReportedToUserId) FROM tblReportedUser ru JOIN tblUser u ON u.UserId = ru.ReportedToUserId
+        WHERE u.IsDeleted IS NOT TRUE)::integer
+$$;
+
+-- usp_GetReportedUserList (@SearchText,@PageNo,@PageSize): one page of the same users (Admin.ReportedUserList).
+CREATE OR REPLACE FUNCTION usp_GetReportedUserList(p_searchtext text, p_pageno integer, p_pagesize integer)
+RETURNS TABLE ("Username" text, "ReportedCount" integer, "ReportedToUserId" bigint, "TotalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT COALESCE(u.UserName, ''), r.n::integer, u.UserId, (count(*) OVER ())::integer
+FROM (SELECT ReportedToUserId, count(*) AS n FROM tblReportedUser GROUP BY ReportedToUserId) r
+JOIN tblUser u ON u.UserId = r.ReportedToUserId
+WHERE u.IsDeleted IS NOT TRUE
+  AND (COALESCE(trim(p_searchtext), '') = ''
+       OR strpos(lower(COALESCE(u.UserName, '')), lower(trim(p_searchtext))) > 0
+       OR strpos(lower(COALESCE(u.EmailId, '')), lower(trim(p_searchtext))) > 0)
+ORDER BY r.n DESC, lower(COALESCE(u.UserName, '')), u.UserId
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
+-- usp_GetReportedUserList (@searchText): every reported (not deleted) user whose user name or e-mail contains
+-- the text, with the number of reports, most reported first (Model.ReportedUserList; UserId = ReportedToUserId).
+CREATE OR REPLACE FUNCTION usp_GetReportedUserList(p_searchtext text)
+RETURNS TABLE ("Username" text, "ReportedCount" integer, "ReportedToUserId" integer, "UserId" bigint)
+LANGUAGE sql STABLE AS $$
+SELECT r."Username", r."ReportedCount", r."ReportedToUserId"::integer, r."ReportedToUserId"
+FROM usp_GetReportedUserList(p_searchtext, 1, NULL) r
+ORDER BY r."ReportedCount" DESC, lower(r."Username"), r."ReportedToUserId"
+$$;
+
+-- usp_GetUserDetails: one user for the admin (AdminUserModel): type, interests, follower/following/post
+-- counts, reported posts, who invited them (by e-mail; InvitedById 0 and no e-mail when the admin did),
+-- ActionType 1 when an admin acted on the account (tblUser.isAdminAction), joining date.
+CREATE OR REPLACE FUNCTION usp_GetUserDetails(p_userid bigint)
+RETURNS TABLE ("UserId" bigint, "UserName" text, "UserType" text, "Interests" text, "FollowerCount" integer,
+    "PostCount" integer, "FollowingCount" integer, "IsProfessional" integer, "EmailId" text, "Zipcode" text,
+    "ReportedPostCount" integer, "ProfileImage" text, "IsBlock" boolean, "InvitedById" bigint,
+    "InvitedByEmail" text, "ActionType" integer, "JoiningDate" timestamp, "JoiningDateDisplay" text,
+    "TotalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT u.UserId, COALESCE(u.UserName, ''),
+    CASE WHEN u.UserType = 1 THEN 'Professional' ELSE 'Individual' END,
+    COALESCE((SELECT string_agg(mi.Interest, ',' ORDER BY mi.Interest) FROM tblUserInterest ui
+              JOIN tblMasterInterest mi ON mi.InterestId = ui.InterestId
+              WHERE ui.UserId = u.UserId AND ui.IsDeleted IS NOT TRUE), ''),
+    (SELECT count(*) FROM tblFollow f WHERE f.UserId = u.UserId AND f.IsFollow IS TRUE AND f.IsDeleted IS NOT TRUE)::integer,
+    (SELECT count(*) FROM tblUserPost p WHERE p.UserId = u.UserId AND p.IsDeleted IS NOT TRUE AND p.isDraft IS NOT TRUE)::integer,
+    (SELECT count(*) FROM tblFollow f WHERE f.FollowByUserId = u.UserId AND f.IsFollow IS TRUE AND f.IsDeleted IS NOT TRUE)::integer,
+    CASE WHEN u.UserType = 1 THEN 1 ELSE 0 END,
+    COALESCE(u.EmailId, ''), COALESCE(u.ZipCode, ''),
+    (SELECT count(DISTINCT p.UserPostId) FROM tblUserPost p JOIN tblReportOnPost r ON r.UserPostId = p.UserPostId
+     WHERE p.UserId = u.UserId AND p.IsDeleted IS NOT TRUE AND r.IsDeleted IS NOT TRUE)::integer,
+    COALESCE(u.ProfileImage, ''), COALESCE(u.IsBlock, false),
+    COALESCE(inv.InvitedBy, 0), COALESCE(iu.EmailId, ''),
+    CASE WHEN u.isAdminAction IS TRUE THEN 1 ELSE 0 END,
+    COALESCE(u.CreatedDate, timestamp '1900-01-01'), COALESCE(to_char(u.CreatedDate, 'MM/DD/YYYY'), ''),
+    1
+FROM tblUser u
+LEFT JOIN LATERAL (SELECT i.InvitedBy FROM tblInvite i WHERE lower(i.EmailId) = lower(u.EmailId) AND i.IsDeleted IS NOT TRUE
+                   ORDER BY i.IsAccepted IS TRUE DESC, i.CreatedDate DESC NULLS LAST, i.InviteId DESC LIMIT 1) inv ON true
+LEFT JOIN tblUser iu ON iu.UserId = inv.InvitedBy
+WHERE u.UserId = p_userid
+$$;
+
+-- usp_GetReportedUserMessage (@UserId,@PageNo,@PageSize): one page of the same reports (ReportedByUserModel).
+CREATE OR REPLACE FUNCTION usp_GetReportedUserMessage(p_userid bigint, p_pageno integer, p_pagesize integer)
+RETURNS TABLE ("Username" text, "ReportText" text, "TotalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT COALESCE(u.UserName, ''), COALESCE(ru.ReportMessage, ''), (count(*) OVER ())::integer
+FROM tblReportedUser ru LEFT JOIN tblUser u ON u.UserId = ru.ReportedByUserId
+WHERE ru.ReportedToUserId = p_userid
+ORDER BY ru.CreatedDate DESC NULLS LAST, ru.ReportedUserId DESC
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
+-- usp_GetReportedUserMessage (@userid): who reported the user and what they wrote, newest first (ReportedMessage).
+CREATE OR REPLACE FUNCTION usp_GetReportedUserMessage(p_userid bigint)
+RETURNS TABLE ("UserName" text, "ReportMessage" text)
+LANGUAGE sql STABLE AS $$
+SELECT r."Username", r."ReportText" FROM usp_GetReportedUserMessage(p_userid, 1, NULL) r
+$$;
+
+-- usp_GetPostReportedUsers: who reported the post and why, newest first, one page (ReportedByUserModel).
+CREATE OR REPLACE FUNCTION usp_GetPostReportedUsers(p_postid bigint, p_pageno integer, p_pagesize integer)
+RETURNS TABLE ("Username" text, "ReportText" text, "TotalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT COALESCE(u.UserName, ''), COALESCE(r.ReportText, ''), (count(*) OVER ())::integer
+FROM tblReportOnPost r LEFT JOIN tblUser u ON u.UserId = r.UserId
+WHERE r.UserPostId = p_postid AND r.IsDeleted IS NOT TRUE
+ORDER BY r.CreatedDate DESC NULLS LAST, r.ReportOnPostId DESC
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
+-- usp_GetReferralRequest (@UserId[,@SearchText,@PageNo,@PageSize]): invitations sent by users (not by the
+-- admin), not deleted; by that user when UserId > 0, by every user when 0; full name, e-mail or inviter's
+-- name containing the text; newest first; all rows when no page size is given (AdminReferralRequestModel).
+CREATE OR REPLACE FUNCTION usp_GetReferralRequest(p_userid bigint, p_searchtext text DEFAULT NULL,
+    p_pageno integer DEFAULT 1, p_pagesize integer DEFAULT NULL)
+RETURNS TABLE ("InviteId" bigint, "FullName" text, "EmailId" text, "IdentificationNo" text, "IsProfessional" boolean,
+    "IsAccepted" boolean, "InvitedByName" text, "CreatedDate" timestamp, "TotalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT i.InviteId, COALESCE(i.FullName, ''), COALESCE(i.EmailId, ''), COALESCE(i.IdentificationNo, ''),
+    COALESCE(i.IsProfessional, false), COALESCE(i.IsAccepted, false), COALESCE(u.UserName, ''),
+    COALESCE(i.CreatedDate, i.UpdatedDate, timestamp '1900-01-01'), (count(*) OVER ())::integer
+FROM tblInvite i LEFT JOIN tblUser u ON u.UserId = i.InvitedBy
+WHERE i.IsDeleted IS NOT TRUE AND i.IsInvitedByAdmin IS NOT TRUE
+  AND (COALESCE(p_userid, 0) = 0 OR i.InvitedBy = p_userid)
+  AND (COALESCE(trim(p_searchtext), '') = ''
+       OR strpos(lower(COALESCE(i.FullName, '')), lower(trim(p_searchtext))) > 0
+       OR strpos(lower(COALESCE(i.EmailId, '')), lower(trim(p_searchtext))) > 0
+       OR strpos(lower(COALESCE(u.UserName, '')), lower(trim(p_searchtext))) > 0)
+ORDER BY i.CreatedDate DESC NULLS LAST, i.InviteId DESC
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
+-- usp_GetAdminReferralRequest: invitations sent by the admin, not deleted, for one user type (1 professional:
+-- IsProfessional, 0 individual), full name or e-mail containing the text, newest first, one page
+-- (AdminReferralRequestModel; InvitedByName 'Admin').
+CREATE OR REPLACE FUNCTION usp_GetAdminReferralRequest(p_usertype integer, p_searchtext text, p_pageno integer, p_pagesize integer)
+RETURNS TABLE ("InviteId" bigint, "FullName" text, "EmailId" text, "IdentificationNo" text, "IsProfessional" boolean,
+    "IsAccepted" boolean, "InvitedByName" text, "CreatedDate" timestamp, "TotalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT i.InviteId, COALESCE(i.FullName, ''), COALESCE(i.EmailId, ''), COALESCE(i.IdentificationNo, ''),
+    COALESCE(i.IsProfessional, false), COALESCE(i.IsAccepted, false), 'Admin',
+    COALESCE(i.CreatedDate, i.UpdatedDate, timestamp '1900-01-01'), (count(*) OVER ())::integer
+FROM tblInvite i
+WHERE i.IsDeleted IS NOT TRUE AND i.IsInvitedByAdmin IS TRUE
+  AND COALESCE(i.IsProfessional, false) = (p_usertype = 1)
+  AND (COALESCE(trim(p_searchtext), '') = ''
+       OR strpos(lower(COALESCE(i.FullName, '')), lower(trim(p_searchtext))) > 0
+       OR strpos(lower(COALESCE(i.EmailId, '')), lower(trim(p_searchtext))) > 0)
+ORDER BY i.CreatedDate DESC NULLS LAST, i.InviteId DESC
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
+-- usp_GetUserFeedbackList: users' feedback whose user name or message contains the text, newest first,
+-- one page (FeedbackResponse).
+CREATE OR REPLACE FUNCTION usp_GetUserFeedbackList(p_searchtext text, p_pageno integer, p_pagesize integer)
+RETURNS TABLE ("UserFeedbackId" bigint, "UserId" bigint, "UserName" text, "FeebackMessage" text,
+    "FeedBackImage" text, "IsReplied" boolean, "CreatedDate" timestamp, "TotalCount" integer)
+LANGUAGE sql STABLE AS $$
+SELECT f.UserFeedbackId, COALESCE(f.UserId, 0), COALESCE(u.UserName, ''), COALESCE(f.FeebackMessage, ''),
+    COALESCE(f.FeedBackImage, ''), COALESCE(f.IsReplied, false),
+    COALESCE(f.CreatedDate, f.UpdatedDate, timestamp '1900-01-01'), (count(*) OVER ())::integer
+FROM tblUserFeedback f LEFT JOIN tblUser u ON u.UserId = f.UserId
+WHERE COALESCE(trim(p_searchtext), '') = ''
+   OR strpos(lower(COALESCE(u.UserName, '')), lower(trim(p_searchtext))) > 0
+   OR strpos(lower(COALESCE(f.FeebackMessage, '')), lower(trim(p_searchtext))) > 0
+ORDER BY f.CreatedDate DESC NULLS LAST, f.UserFeedbackId DESC
+LIMIT p_pagesize OFFSET (greatest(p_pageno, 1) - 1) * p_pagesize
+$$;
+
 -- Chat
 
 -- Chat procedures (issue 12), called from ChatRepository.
