@@ -450,6 +450,490 @@ CREATE TABLE tblUserSocialMediaSetting (
     SocialMediaTypeId bigint
 );
 
+-- Profiles, a user's posts, follows, notifications and blocks
+
+-- Procedures of UserProfileRepository (issue 8), as PostgreSQL functions.
+-- Readings used throughout (taken from how the C# code writes the tables):
+--   tblFollow: UserId is followed by FollowByUserId; IsFollow = IsFriend = true once accepted,
+--     both false while the request is pending (ProtectMyPosts); IsDeleted is never set true.
+--   RequestStatus = FriendRequestStatus of the asking user towards the listed user:
+--     0 no follow row, 1 pending, 2 accepted.
+--   IsFriend = CommonMethods.GetUser: an accepted follow either way between the two users.
+--   A user is shown when not IsDeleted, not IsBlock (admin) and not IsInvisible (DeleteProfile).
+--   tblBlockedUser is honoured both ways.
+--   A post is gone when IsDeleted or isHide (admin); others see it only when published, not a
+--     draft, and (not private or friends); the owner sees all of it, drafts included.
+--   Packed lists are XML text as the C# helpers parse it (FOR XML PATH shapes).
+--   Paging: pageNo starts at 1 (the repository turns 0 into 1).
+
+-- usp_GetUserProfileOther: one row, the profile of p_userid as p_senderuserid sees it (with the
+-- sender's RequestStatus and IsFriend); a row of zeros (UserId 0, "data not found") when the
+-- user does not exist, is hidden, or the two have blocked each other.
+CREATE OR REPLACE FUNCTION usp_GetUserProfileOther(p_userid bigint, p_senderuserid bigint)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
+    "LastName" text, "EmailId" text, "City" text, "State" text, "Country" text, "SocialId" text,
+    "ZipCode" text, "PhoneNumber" text, "IsProfessional" boolean, "IsFriend" boolean,
+    "totalPost" integer, "totalFollow" integer, "totalFollowwers" integer, "Philosophy" text,
+    "Bio" text, "Education" text, "Website" text, "Speciality" text, "OtherSpeciality" text,
+    "ProtectMyPosts" boolean, "Interests" text, "Departments" text, "Categories" text,
+    "RequestStatus" integer, "DepartmentId" integer)
+LANGUAGE sql STABLE AS $$
+SELECT COALESCE(u.UserId, 0), COALESCE(u.ProfileImage, ''), COALESCE(u.UserName, ''),
+    COALESCE(u.FirstName, ''), COALESCE(u.LastName, ''), COALESCE(u.EmailId, ''),
+    COALESCE(u.City, ''), COALESCE(u.State, ''), COALESCE(u.Country, ''), COALESCE(u.SocialId, ''),
+    COALESCE(u.ZipCode, ''), COALESCE(u.PhoneNumber, ''), COALESCE(u.UserType = 1, false),
+    EXISTS (SELECT 1 FROM tblFollow f WHERE f.IsFriend AND f.IsDeleted IS NOT TRUE
+            AND ((f.UserId = u.UserId AND f.FollowByUserId = p_senderuserid)
+              OR (f.UserId = p_senderuserid AND f.FollowByUserId = u.UserId))),
+    (SELECT count(*) FROM tblUserPost p WHERE p.UserId = u.UserId AND p.IsDeleted IS NOT TRUE
+        AND p.isHide IS NOT TRUE AND p.isDraft IS NOT TRUE
+        AND (u.UserId = p_senderuserid OR (p.IsPublish IS TRUE AND (p.IsPrivate IS NOT TRUE
+             OR EXISTS (SELECT 1 FROM tblFollow f WHERE f.IsFriend AND f.IsDeleted IS NOT TRUE
+                 AND ((f.UserId = u.UserId AND f.FollowByUserId = p_senderuserid)
+                   OR (f.UserId = p_senderuserid AND f.FollowByUserId = u.UserId)))))))::integer,
+    (SELECT count(*) FROM tblFollow f JOIN tblUser x ON x.UserId = f.UserId
+      WHERE f.FollowByUserId = u.UserId AND f.IsFriend AND f.IsDeleted IS NOT TRUE
+        AND x.IsDeleted IS NOT TRUE AND x.IsBlock IS NOT TRUE AND x.IsInvisible IS NOT TRUE
+        AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = x.UserId AND b.BlockedUserId = u.UserId)
+                                                          OR (b.UserId = u.UserId AND b.BlockedUserId = x.UserId)))::integer,
+    (SELECT count(*) FROM tblFollow f JOIN tblUser x ON x.UserId = f.FollowByUserId
+      WHERE f.UserId = u.UserId AND f.IsFriend AND f.IsDeleted IS NOT TRUE
+        AND x.IsDeleted IS NOT TRUE AND x.IsBlock IS NOT TRUE AND x.IsInvisible IS NOT TRUE
+        AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = x.UserId AND b.BlockedUserId = u.UserId)
+                                                          OR (b.UserId = u.UserId AND b.BlockedUserId = x.UserId)))::integer,
+    COALESCE(u.Philosophy, ''), COALESCE(u.Bio, ''), COALESCE(u.Education, ''), COALESCE(u.Website, ''),
+    u.Speciality, u.OtherSpeciality,
+    COALESCE((SELECT s.ProtectMyPosts FROM tblSetting s WHERE s.UserId = u.UserId ORDER BY s.SettingId LIMIT 1), false),
+    COALESCE((SELECT xmlelement(name "Interests", xmlagg(xmlelement(name "InterestId",
+                  xmlelement(name "InterestId", i.InterestId)) ORDER BY i.InterestId))::text
+              FROM tblUserInterest i WHERE i.UserId = u.UserId AND i.IsDeleted IS NOT TRUE HAVING count(*) > 0), ''),
+    COALESCE((SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId",
+                  xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+              FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0), ''),
+    COALESCE((SELECT xmlelement(name "Categories", xmlagg(xmlelement(name "CategoryId",
+                  xmlelement(name "CategoryId", c.CategoryId)) ORDER BY c.CategoryId))::text
+              FROM tblUserCategory c WHERE c.UserId = u.UserId HAVING count(*) > 0), ''),
+    COALESCE((SELECT CASE WHEN f.IsFriend THEN 2 ELSE 1 END FROM tblFollow f
+              WHERE f.UserId = u.UserId AND f.FollowByUserId = p_senderuserid AND f.IsDeleted IS NOT TRUE
+              ORDER BY f.IsFriend DESC LIMIT 1), 0),
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d
+              WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer
+FROM (SELECT 1) one
+LEFT JOIN tblUser u ON u.UserId = p_userid
+    AND (u.UserId = p_senderuserid OR (u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE
+         AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = u.UserId AND b.BlockedUserId = p_senderuserid)
+                                                           OR (b.UserId = p_senderuserid AND b.BlockedUserId = u.UserId))))
+$$;
+
+-- usp_GetUserProfileSelf: one row, the user's own profile (the other view with sender = user).
+CREATE OR REPLACE FUNCTION usp_GetUserProfileSelf(p_userid bigint)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
+    "LastName" text, "EmailId" text, "City" text, "State" text, "Country" text, "SocialId" text,
+    "ZipCode" text, "PhoneNumber" text, "IsProfessional" boolean, "IsFriend" boolean,
+    "totalPost" integer, "totalFollow" integer, "totalFollowwers" integer, "Philosophy" text,
+    "Bio" text, "Education" text, "Website" text, "Speciality" text, "OtherSpeciality" text,
+    "ProtectMyPosts" boolean, "Interests" text, "Departments" text, "Categories" text,
+    "RequestStatus" integer, "DepartmentId" integer)
+LANGUAGE sql STABLE AS $$ SELECT * FROM usp_GetUserProfileOther(p_userid, p_userid) $$;
+
+-- usp_GetUserFeedsByUserIdOtherV2: a page of posts for the profile of p_userid as p_senderid
+-- sees it. isSaved = false: p_userid's own posts (the owner sees all of them, drafts and private
+-- ones included; others only published, non-draft ones, private ones and those of a
+-- ProtectMyPosts owner only when friends, nothing when hidden or blocked). isSaved = true: the
+-- posts p_userid saved, only when the asking user is p_userid. The viewer fields (like, save,
+-- follow, notifications, RequestStatus) are those of p_senderid towards the post and its author.
+CREATE OR REPLACE FUNCTION usp_GetUserFeedsByUserIdOtherV2(p_userid bigint, p_senderid bigint,
+    p_searchtext text, p_issaved boolean, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserPostId" bigint, "UserId" bigint, "PostTitle" text, "PostMessage" text,
+    "FileType" integer, "mylikeStatus" boolean, "mySaveStatus" boolean, "LikeCount" bigint,
+    "CommentCount" bigint, "ReportedCount" bigint, "ViewCount" bigint, "FirstName" text,
+    "LastName" text, "ProfileImage" text, "City" text, "State" text, "Country" text,
+    "ZipCode" text, "UserName" text, "attachment" text, "taggeduser" text, "comment" text,
+    "IsNotificationsOn" boolean, "IsFollowing" boolean, "UpdatedDate" text, "IsPublish" boolean,
+    "IsPrivate" boolean, "IsDeleted" boolean, "IsHide" boolean, "DepartmentId" integer,
+    "UserType" integer, "RequestStatus" integer, "Url" text, "Departments" text,
+    "Categories" text, "isSavedFromChat" boolean, "videoDuration" text, "FileUrl" text)
+LANGUAGE sql STABLE AS $$
+WITH v AS (SELECT p_senderid AS id)
+SELECT p.UserPostId, p.UserId, p.PostTitle, p.PostMessage, COALESCE(p.FileType, 0),
+    EXISTS (SELECT 1 FROM tblPostLike l WHERE l.UserPostId = p.UserPostId AND l.likeBy = v.id
+            AND l.isLiked IS TRUE AND l.isDelete IS NOT TRUE),
+    EXISTS (SELECT 1 FROM tblSavedPost s WHERE s.UserPostId = p.UserPostId AND s.UserId = v.id
+            AND s.IsDeleted IS NOT TRUE),
+    COALESCE(p.LikeCount, 0)::bigint, COALESCE(p.CommentCount, 0)::bigint,
+    COALESCE(p.ReportedCount, 0)::bigint, COALESCE(p.ViewCount, 0)::bigint,
+    o.FirstName, o.LastName, o.ProfileImage, o.City, o.State, o.Country, o.ZipCode, o.UserName,
+    COALESCE(p.FileUrl, ''),
+    (SELECT xmlelement(name "parentNode", xmlagg(xmlelement(name "row", xmlforest(
+                tu.UserId AS "userID", COALESCE(tu.UserName, '') AS "UserName",
+                COALESCE(tu.UserType, 0) AS "UserType", COALESCE(tu.ProfileImage, '') AS "profileImage"))
+            ORDER BY t.pkId))::text
+       FROM tblPostTaggedUser t JOIN tblUser tu ON tu.UserId = t.fkUserId
+      WHERE t.fkUserPostId = p.UserPostId AND t.isDeleted IS NOT TRUE AND t.isActive IS NOT FALSE
+     HAVING count(*) > 0),
+    (SELECT xmlelement(name "parentNode", xmlagg(xmlelement(name "row", xmlforest(
+                c.CommentId AS "CommentId", c.CommentByUserId AS "userID",
+                COALESCE(c.CreatedDate, '0001-01-01') AS "CreatedDate",
+                COALESCE(c.CommentText, '') AS "CommentText", COALESCE(cu.UserName, '') AS "UserName",
+                COALESCE(cu.ProfileImage, '') AS "profileImage"))
+            ORDER BY c.CreatedDate DESC, c.CommentId DESC))::text
+       FROM tblPostComment c JOIN tblUser cu ON cu.UserId = c.CommentByUserId
+      WHERE c.UserPostId = p.UserPostId AND c.IsDeleted IS NOT TRUE AND c.IsActive IS NOT FALSE
+        AND cu.IsDeleted IS NOT TRUE AND cu.IsBlock IS NOT TRUE AND cu.IsInvisible IS NOT TRUE
+        AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = cu.UserId AND b.BlockedUserId = v.id)
+                                                          OR (b.UserId = v.id AND b.BlockedUserId = cu.UserId))
+     HAVING count(*) > 0),
+    EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = o.UserId AND f.FollowByUserId = v.id
+            AND f.IsNotificationsOn IS TRUE AND f.IsDeleted IS NOT TRUE),
+    EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = o.UserId AND f.FollowByUserId = v.id
+            AND f.IsFollow IS TRUE AND f.IsDeleted IS NOT TRUE),
+    COALESCE(to_char(COALESCE(p.UpdatedDate, p.CreatedDate), 'YYYY-MM-DD HH24:MI:SS'), ''),
+    COALESCE(p.IsPublish, false), COALESCE(p.IsPrivate, false), COALESCE(p.IsDeleted, false),
+    COALESCE(p.isHide, false),
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d
+              WHERE d.UserId = o.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer,
+    COALESCE(o.UserType, 0),
+    COALESCE((SELECT CASE WHEN f.IsFriend THEN 2 ELSE 1 END FROM tblFollow f
+              WHERE f.UserId = o.UserId AND f.FollowByUserId = v.id AND f.IsDeleted IS NOT TRUE
+              ORDER BY f.IsFriend DESC LIMIT 1), 0),
+    p.Url,
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId",
+                xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = o.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    (SELECT xmlelement(name "Categories", xmlagg(xmlelement(name "CategoryId",
+                xmlelement(name "PostCategoryId", pc.PostCategoryId)) ORDER BY pc.PostCategoryId))::text
+       FROM tblPostCategory pc WHERE pc.UserPostId = p.UserPostId AND pc.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    COALESCE((SELECT bool_or(s.IsSavedFromChat IS TRUE) FROM tblSavedPost s
+              WHERE s.UserPostId = p.UserPostId AND s.UserId = v.id AND s.IsDeleted IS NOT TRUE), false),
+    p.videoDuration, p.FileUrl
+FROM v
+JOIN tblUserPost p ON p.IsDeleted IS NOT TRUE AND p.isHide IS NOT TRUE
+JOIN tblUser o ON o.UserId = p.UserId
+LEFT JOIN tblSavedPost sp ON p_issaved AND sp.UserPostId = p.UserPostId AND sp.UserId = p_userid
+    AND sp.IsDeleted IS NOT TRUE
+WHERE strpos(lower(concat(p.PostTitle, ' ', p.PostMessage)), lower(COALESCE(p_searchtext, ''))) > 0
+  AND CASE WHEN p_issaved THEN
+        -- posts the user saved, for the user only: not drafts, authors shown and not blocked
+        sp.SavedPostId IS NOT NULL AND v.id = p_userid AND p.isDraft IS NOT TRUE
+        AND (o.UserId = v.id OR (o.IsDeleted IS NOT TRUE AND o.IsBlock IS NOT TRUE AND o.IsInvisible IS NOT TRUE
+             AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = o.UserId AND b.BlockedUserId = v.id)
+                                                               OR (b.UserId = v.id AND b.BlockedUserId = o.UserId))))
+      ELSE
+        -- the user's own posts: all of them for the user, the visible ones for others
+        p.UserId = p_userid
+        AND (o.UserId = v.id OR (p.isDraft IS NOT TRUE AND p.IsPublish IS TRUE
+             AND o.IsDeleted IS NOT TRUE AND o.IsBlock IS NOT TRUE AND o.IsInvisible IS NOT TRUE
+             AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = o.UserId AND b.BlockedUserId = v.id)
+                                                               OR (b.UserId = v.id AND b.BlockedUserId = o.UserId))
+             AND ((p.IsPrivate IS NOT TRUE
+                   AND NOT EXISTS (SELECT 1 FROM tblSetting st WHERE st.UserId = o.UserId AND st.ProtectMyPosts IS TRUE))
+                  OR EXISTS (SELECT 1 FROM tblFollow f WHERE f.IsFriend AND f.IsDeleted IS NOT TRUE
+                             AND ((f.UserId = o.UserId AND f.FollowByUserId = v.id)
+                               OR (f.UserId = v.id AND f.FollowByUserId = o.UserId))))))
+      END
+ORDER BY COALESCE(sp.UpdatedDate, sp.CreatedDate, p.CreatedDate) DESC NULLS LAST, p.UserPostId DESC
+OFFSET (GREATEST(p_pageno, 1) - 1) * p_pagesize LIMIT p_pagesize
+$$;
+
+-- usp_GetUserFeedsByUserIdSelfV2: a page of the user's own posts (drafts and private ones
+-- included) or, with isSaved, of the posts the user saved.
+CREATE OR REPLACE FUNCTION usp_GetUserFeedsByUserIdSelfV2(p_userid bigint, p_searchtext text,
+    p_issaved boolean, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserPostId" bigint, "UserId" bigint, "PostTitle" text, "PostMessage" text,
+    "FileType" integer, "mylikeStatus" boolean, "mySaveStatus" boolean, "LikeCount" bigint,
+    "CommentCount" bigint, "ReportedCount" bigint, "ViewCount" bigint, "FirstName" text,
+    "LastName" text, "ProfileImage" text, "City" text, "State" text, "Country" text,
+    "ZipCode" text, "UserName" text, "attachment" text, "taggeduser" text, "comment" text,
+    "IsNotificationsOn" boolean, "IsFollowing" boolean, "UpdatedDate" text, "IsPublish" boolean,
+    "IsPrivate" boolean, "IsDeleted" boolean, "IsHide" boolean, "DepartmentId" integer,
+    "UserType" integer, "RequestStatus" integer, "Url" text, "Departments" text,
+    "Categories" text, "isSavedFromChat" boolean, "videoDuration" text, "FileUrl" text)
+LANGUAGE sql STABLE AS $$
+SELECT * FROM usp_GetUserFeedsByUserIdOtherV2(p_userid, p_userid, p_searchtext, p_issaved, p_pagesize, p_pageno)
+$$;
+
+-- usp_GetUserFeedsByUserIdOther: the same page as usp_GetUserFeedsByUserIdOtherV2, in the
+-- shape of UserFeedsByUserIdResponse (first attachment of each post, draft flag).
+CREATE OR REPLACE FUNCTION usp_GetUserFeedsByUserIdOther(p_userid bigint, p_senderid bigint,
+    p_searchtext text, p_issaved boolean, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserPostId" bigint, "UserName" text, "PostTitle" text, "PostMessage" text,
+    "AttachmentId" bigint, "AttachmentUrl" text, "Url" text, "AttachmentType" integer,
+    "IsDraft" boolean, "UserId" bigint, "mySaveStatus" boolean, "IsPrivate" boolean,
+    "LikeCount" bigint, "ViewCount" bigint, "CommentCount" bigint, "Categories" text,
+    "Departments" text, "isSavedFromChat" boolean)
+LANGUAGE sql STABLE AS $$
+SELECT f."UserPostId", f."UserName", f."PostTitle", f."PostMessage",
+    COALESCE(a.UserPostAttachmentId, 0), COALESCE(a.AttachmentUrl, f."FileUrl", ''), f."Url",
+    COALESCE(a.AttachmentType, f."FileType"), COALESCE(p.isDraft, false), f."UserId",
+    f."mySaveStatus", f."IsPrivate", f."LikeCount", f."ViewCount", f."CommentCount",
+    f."Categories", f."Departments", f."isSavedFromChat"
+FROM usp_GetUserFeedsByUserIdOtherV2(p_userid, p_senderid, p_searchtext, p_issaved, p_pagesize, p_pageno)
+     WITH ORDINALITY f
+JOIN tblUserPost p ON p.UserPostId = f."UserPostId"
+LEFT JOIN LATERAL (SELECT * FROM tblUserPostAttachment x WHERE x.UserPostId = f."UserPostId"
+                   AND x.isDeleted IS NOT TRUE ORDER BY x.UserPostAttachmentId LIMIT 1) a ON true
+ORDER BY f.ordinality
+$$;
+
+-- usp_GetUserFeedsByUserIdSelf: a page of the user's own posts (drafts and private ones
+-- included) or, with isSaved, of the posts the user saved.
+CREATE OR REPLACE FUNCTION usp_GetUserFeedsByUserIdSelf(p_userid bigint, p_searchtext text,
+    p_issaved boolean, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserPostId" bigint, "UserName" text, "PostTitle" text, "PostMessage" text,
+    "AttachmentId" bigint, "AttachmentUrl" text, "Url" text, "AttachmentType" integer,
+    "IsDraft" boolean, "UserId" bigint, "mySaveStatus" boolean, "IsPrivate" boolean,
+    "LikeCount" bigint, "ViewCount" bigint, "CommentCount" bigint, "Categories" text,
+    "Departments" text, "isSavedFromChat" boolean)
+LANGUAGE sql STABLE AS $$
+SELECT * FROM usp_GetUserFeedsByUserIdOther(p_userid, p_userid, p_searchtext, p_issaved, p_pagesize, p_pageno)
+$$;
+
+-- usp_GetUserFeedsByUserId: for chat, a page of the user's own posts without drafts or, with
+-- isSaved, of the posts the user saved.
+CREATE OR REPLACE FUNCTION usp_GetUserFeedsByUserId(p_userid bigint, p_searchtext text,
+    p_issaved boolean, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserPostId" bigint, "UserName" text, "PostTitle" text, "PostMessage" text,
+    "AttachmentId" bigint, "AttachmentUrl" text, "Url" text, "AttachmentType" integer,
+    "IsDraft" boolean, "UserId" bigint, "mySaveStatus" boolean, "IsPrivate" boolean,
+    "LikeCount" bigint, "ViewCount" bigint, "CommentCount" bigint, "Categories" text,
+    "Departments" text, "isSavedFromChat" boolean)
+LANGUAGE sql STABLE AS $$
+SELECT f."UserPostId", f."UserName", f."PostTitle", f."PostMessage", f."AttachmentId",
+    f."AttachmentUrl", f."Url", f."AttachmentType", f."IsDraft", f."UserId", f."mySaveStatus",
+    f."IsPrivate", f."LikeCount", f."ViewCount", f."CommentCount", f."Categories",
+    f."Departments", f."isSavedFromChat"
+FROM usp_GetUserFeedsByUserIdOther(p_userid, p_userid, p_searchtext, p_issaved, 2147483647, 1)
+     WITH ORDINALITY f
+WHERE NOT f."IsDraft"
+ORDER BY f.ordinality
+OFFSET (GREATEST(p_pageno, 1) - 1) * p_pagesize LIMIT p_pagesize
+$$;
+
+-- usp_GetFollowersListOther: a page of the accepted followers of p_userid as p_senderid sees
+-- them (IsFriend and RequestStatus of p_senderid towards each); empty when p_userid is hidden or
+-- the two have blocked each other; users blocked with either of them are left out.
+CREATE OR REPLACE FUNCTION usp_GetFollowersListOther(p_userid bigint, p_senderid bigint,
+    p_searchtext text, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
+    "LastName" text, "EmailId" text, "City" text, "State" text, "Country" text, "SocialId" text,
+    "zipCode" text, "IsProfessional" boolean, "IsFriend" boolean, "RequestStatus" integer,
+    "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT x.UserId, COALESCE(x.ProfileImage, ''), COALESCE(x.UserName, ''), COALESCE(x.FirstName, ''),
+    COALESCE(x.LastName, ''), COALESCE(x.EmailId, ''), COALESCE(x.City, ''), COALESCE(x.State, ''),
+    COALESCE(x.Country, ''), COALESCE(x.SocialId, ''), COALESCE(x.ZipCode, ''),
+    COALESCE(x.UserType = 1, false),
+    EXISTS (SELECT 1 FROM tblFollow g WHERE g.IsFriend AND g.IsDeleted IS NOT TRUE
+            AND ((g.UserId = x.UserId AND g.FollowByUserId = p_senderid)
+              OR (g.UserId = p_senderid AND g.FollowByUserId = x.UserId))),
+    COALESCE((SELECT CASE WHEN g.IsFriend THEN 2 ELSE 1 END FROM tblFollow g
+              WHERE g.UserId = x.UserId AND g.FollowByUserId = p_senderid AND g.IsDeleted IS NOT TRUE
+              ORDER BY g.IsFriend DESC LIMIT 1), 0),
+    COALESCE((SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId",
+                  xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+              FROM tblUserDepartment d WHERE d.UserId = x.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0), '')
+FROM tblUser u
+JOIN tblFollow f ON f.UserId = u.UserId AND f.IsFriend AND f.IsDeleted IS NOT TRUE
+JOIN tblUser x ON x.UserId = f.FollowByUserId
+WHERE u.UserId = p_userid
+  AND (u.UserId = p_senderid OR (u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE
+       AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = u.UserId AND b.BlockedUserId = p_senderid)
+                                                         OR (b.UserId = p_senderid AND b.BlockedUserId = u.UserId))))
+  AND x.IsDeleted IS NOT TRUE AND x.IsBlock IS NOT TRUE AND x.IsInvisible IS NOT TRUE
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = x.UserId AND b.BlockedUserId IN (p_userid, p_senderid))
+                                                    OR (b.BlockedUserId = x.UserId AND b.UserId IN (p_userid, p_senderid)))
+  AND strpos(lower(COALESCE(x.UserName, '')), lower(COALESCE(p_searchtext, ''))) > 0
+ORDER BY f.CreatedDate DESC NULLS LAST, f.FollowId DESC
+OFFSET (GREATEST(p_pageno, 1) - 1) * p_pagesize LIMIT p_pagesize
+$$;
+
+-- usp_GetFollowersListSelf: a page of the user's accepted followers (IsFriend and RequestStatus
+-- of the user towards each).
+CREATE OR REPLACE FUNCTION usp_GetFollowersListSelf(p_userid bigint, p_searchtext text,
+    p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
+    "LastName" text, "EmailId" text, "City" text, "State" text, "Country" text, "SocialId" text,
+    "zipCode" text, "IsProfessional" boolean, "IsFriend" boolean, "RequestStatus" integer,
+    "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT * FROM usp_GetFollowersListOther(p_userid, p_userid, p_searchtext, p_pagesize, p_pageno)
+$$;
+
+-- usp_GetFollowingListOther: a page of the users p_userid follows (accepted) as p_senderid sees
+-- them (IsFriend and RequestStatus of p_senderid towards each); empty when p_userid is hidden or
+-- the two have blocked each other; users blocked with either of them are left out.
+CREATE OR REPLACE FUNCTION usp_GetFollowingListOther(p_userid bigint, p_senderid bigint,
+    p_searchtext text, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
+    "LastName" text, "EmailId" text, "City" text, "State" text, "Country" text, "SocialId" text,
+    "zipCode" text, "IsProfessional" boolean, "IsFriend" boolean, "RequestStatus" integer,
+    "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT x.UserId, COALESCE(x.ProfileImage, ''), COALESCE(x.UserName, ''), COALESCE(x.FirstName, ''),
+    COALESCE(x.LastName, ''), COALESCE(x.EmailId, ''), COALESCE(x.City, ''), COALESCE(x.State, ''),
+    COALESCE(x.Country, ''), COALESCE(x.SocialId, ''), COALESCE(x.ZipCode, ''),
+    COALESCE(x.UserType = 1, false),
+    EXISTS (SELECT 1 FROM tblFollow g WHERE g.IsFriend AND g.IsDeleted IS NOT TRUE
+            AND ((g.UserId = x.UserId AND g.FollowByUserId = p_senderid)
+              OR (g.UserId = p_senderid AND g.FollowByUserId = x.UserId))),
+    COALESCE((SELECT CASE WHEN g.IsFriend THEN 2 ELSE 1 END FROM tblFollow g
+              WHERE g.UserId = x.UserId AND g.FollowByUserId = p_senderid AND g.IsDeleted IS NOT TRUE
+              ORDER BY g.IsFriend DESC LIMIT 1), 0),
+    COALESCE((SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId",
+                  xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+              FROM tblUserDepartment d WHERE d.UserId = x.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0), '')
+FROM tblUser u
+JOIN tblFollow f ON f.FollowByUserId = u.UserId AND f.IsFriend AND f.IsDeleted IS NOT TRUE
+JOIN tblUser x ON x.UserId = f.UserId
+WHERE u.UserId = p_userid
+  AND (u.UserId = p_senderid OR (u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE
+       AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = u.UserId AND b.BlockedUserId = p_senderid)
+                                                         OR (b.UserId = p_senderid AND b.BlockedUserId = u.UserId))))
+  AND x.IsDeleted IS NOT TRUE AND x.IsBlock IS NOT TRUE AND x.IsInvisible IS NOT TRUE
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = x.UserId AND b.BlockedUserId IN (p_userid, p_senderid))
+                                                    OR (b.BlockedUserId = x.UserId AND b.UserId IN (p_userid, p_senderid)))
+  AND strpos(lower(COALESCE(x.UserName, '')), lower(COALESCE(p_searchtext, ''))) > 0
+ORDER BY f.CreatedDate DESC NULLS LAST, f.FollowId DESC
+OFFSET (GREATEST(p_pageno, 1) - 1) * p_pagesize LIMIT p_pagesize
+$$;
+
+-- usp_GetFollowingListSelf: a page of the users the user follows (accepted), with IsFriend and
+-- RequestStatus of the user towards each.
+CREATE OR REPLACE FUNCTION usp_GetFollowingListSelf(p_userid bigint, p_searchtext text,
+    p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
+    "LastName" text, "EmailId" text, "City" text, "State" text, "Country" text, "SocialId" text,
+    "zipCode" text, "IsProfessional" boolean, "IsFriend" boolean, "RequestStatus" integer,
+    "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT * FROM usp_GetFollowingListOther(p_userid, p_userid, p_searchtext, p_pagesize, p_pageno)
+$$;
+
+-- usp_GetFacebookFriendsList: the users whose SocialId is among the Facebook ids the user gave
+-- (tblFacebookFriend), shown and not blocked either way, with their device for a push.
+CREATE OR REPLACE FUNCTION usp_GetFacebookFriendsList(p_userid bigint)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
+    "LastName" text, "IsProfessional" boolean, "IsFriend" boolean, "zipCode" text, "City" text,
+    "State" text, "Country" text, "RequestStatus" integer, "Messaging" smallint,
+    "PhotoTagging" smallint, "DepartmentId" integer, "Departments" text, "DeviceToken" text,
+    "DeviceType" integer)
+LANGUAGE sql STABLE AS $$
+SELECT x.UserId, x.ProfileImage, COALESCE(x.UserName, ''), COALESCE(x.FirstName, ''),
+    COALESCE(x.LastName, ''), COALESCE(x.UserType = 1, false),
+    EXISTS (SELECT 1 FROM tblFollow g WHERE g.IsFriend AND g.IsDeleted IS NOT TRUE
+            AND ((g.UserId = x.UserId AND g.FollowByUserId = p_userid)
+              OR (g.UserId = p_userid AND g.FollowByUserId = x.UserId))),
+    x.ZipCode, x.City, x.State, x.Country,
+    COALESCE((SELECT CASE WHEN g.IsFriend THEN 2 ELSE 1 END FROM tblFollow g
+              WHERE g.UserId = x.UserId AND g.FollowByUserId = p_userid AND g.IsDeleted IS NOT TRUE
+              ORDER BY g.IsFriend DESC LIMIT 1), 0),
+    COALESCE(s.Messaging, 0)::smallint, COALESCE(s.PhotoTagging, 0)::smallint,
+    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d
+              WHERE d.UserId = x.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer,
+    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId",
+                xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+       FROM tblUserDepartment d WHERE d.UserId = x.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0),
+    x.DeviceToken, COALESCE(x.DeviceType, 0)
+FROM tblUser x
+LEFT JOIN LATERAL (SELECT * FROM tblSetting st WHERE st.UserId = x.UserId ORDER BY st.SettingId LIMIT 1) s ON true
+WHERE x.UserId <> p_userid
+  AND x.SocialId IN (SELECT fb.FacebookId FROM tblFacebookFriend fb
+                     WHERE fb.UserId = p_userid AND fb.IsDeleted IS NOT TRUE)
+  AND x.IsDeleted IS NOT TRUE AND x.IsBlock IS NOT TRUE AND x.IsInvisible IS NOT TRUE
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = x.UserId AND b.BlockedUserId = p_userid)
+                                                    OR (b.UserId = p_userid AND b.BlockedUserId = x.UserId))
+ORDER BY x.UserName, x.UserId
+$$;
+
+-- usp_GetNotificationList: a page of the user's notifications, newest first (rowNo counts from
+-- 1 over all of them), without deleted ones and those from users blocked either way; IsFollow
+-- and RequestStatus are the user's follow of the sender, IsProfessional is the sender's type.
+CREATE OR REPLACE FUNCTION usp_GetNotificationList(p_userid bigint, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("rowNo" bigint, "pkId" bigint, "NotificationType" integer,
+    "NotificationJson" text, "CreatedDate" text, "IsDeleted" boolean, "isRead" boolean,
+    "IsProfessional" boolean, "IsFollow" boolean, "RequestStatus" integer, "UserId" bigint,
+    "FollowByUserId" bigint)
+LANGUAGE sql STABLE AS $$
+SELECT * FROM (
+    SELECT row_number() OVER (ORDER BY n.CreatedDate DESC NULLS LAST, n.pkId DESC) AS rn,
+        n.pkId, COALESCE(n.NotificationType, 0), COALESCE(n.NotificationJson, '{}'),
+        COALESCE(to_char(n.CreatedDate, 'YYYY-MM-DD HH24:MI:SS'), ''), COALESCE(n.IsDeleted, false),
+        COALESCE(n.isRead, false), COALESCE(x.UserType = 1, false),
+        EXISTS (SELECT 1 FROM tblFollow g WHERE g.UserId = n.senderId AND g.FollowByUserId = n.UserId
+                AND g.IsFollow IS TRUE AND g.IsDeleted IS NOT TRUE),
+        COALESCE((SELECT CASE WHEN g.IsFriend THEN 2 ELSE 1 END FROM tblFollow g
+                  WHERE g.UserId = n.senderId AND g.FollowByUserId = n.UserId AND g.IsDeleted IS NOT TRUE
+                  ORDER BY g.IsFriend DESC LIMIT 1), 0),
+        n.UserId, COALESCE(n.senderId, 0)
+    FROM tblNotification n
+    LEFT JOIN tblUser x ON x.UserId = n.senderId
+    WHERE n.UserId = p_userid AND n.IsDeleted IS NOT TRUE
+      AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = n.senderId AND b.BlockedUserId = p_userid)
+                                                        OR (b.UserId = p_userid AND b.BlockedUserId = n.senderId))
+) t
+WHERE t.rn > (GREATEST(p_pageno, 1) - 1)::bigint * p_pagesize AND t.rn <= GREATEST(p_pageno, 1)::bigint * p_pagesize
+ORDER BY t.rn
+$$;
+
+-- usp_GetNotificationCount: one row of unread counts for the user: homeNotifications of type
+-- p_notificationtype (the caller passes 3, new posts), otherNotifications of every other type,
+-- chatNotifications (unread chat messages to the user, not deleted by the user), followCount
+-- (follow requests and follows, types 1 and 8); no cloud settings are kept in the database.
+CREATE OR REPLACE FUNCTION usp_GetNotificationCount(p_userid bigint, p_notificationtype integer)
+RETURNS TABLE ("homeNotifications" integer, "otherNotifications" integer,
+    "chatNotifications" integer, "followCount" integer, "cloudName" text, "cloudApiKey" text,
+    "cloudSecretKey" text)
+LANGUAGE sql STABLE AS $$
+SELECT count(*) FILTER (WHERE n.NotificationType = p_notificationtype)::integer,
+    count(*) FILTER (WHERE n.NotificationType IS DISTINCT FROM p_notificationtype)::integer,
+    (SELECT count(*) FROM tblChat c WHERE c.receiverId = p_userid AND c.isRead IS NOT TRUE
+        AND NOT EXISTS (SELECT 1 FROM tblDeletedChat dc WHERE dc.userId = p_userid AND dc.chatId = c.id))::integer,
+    count(*) FILTER (WHERE n.NotificationType IN (1, 8))::integer,
+    NULL::text, NULL::text, NULL::text
+FROM tblNotification n
+WHERE n.UserId = p_userid AND n.isRead IS NOT TRUE AND n.IsDeleted IS NOT TRUE
+  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = n.senderId AND b.BlockedUserId = p_userid)
+                                                    OR (b.UserId = p_userid AND b.BlockedUserId = n.senderId))
+$$;
+
+-- usp_BlockedUsers: a page of the users the user has blocked, most recent block first.
+CREATE OR REPLACE FUNCTION usp_BlockedUsers(p_userid bigint, p_pageno integer, p_pagesize integer,
+    p_searchtext text)
+RETURNS TABLE ("UserId" bigint, "UserName" text, "ProfileImage" text, "IsProfessional" boolean,
+    "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT x.UserId, COALESCE(x.UserName, ''), COALESCE(x.ProfileImage, ''), COALESCE(x.UserType = 1, false),
+    COALESCE((SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId",
+                  xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
+              FROM tblUserDepartment d WHERE d.UserId = x.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0), '')
+FROM tblBlockedUser b
+JOIN tblUser x ON x.UserId = b.BlockedUserId
+WHERE b.UserId = p_userid
+  AND strpos(lower(COALESCE(x.UserName, '')), lower(COALESCE(p_searchtext, ''))) > 0
+ORDER BY b.CreatedDate DESC NULLS LAST, b.BlockUserId DESC
+OFFSET (GREATEST(p_pageno, 1) - 1) * p_pagesize LIMIT p_pagesize
+$$;
+
+-- usp_UpdateProfileImage: called after the user's ProfileImage was changed, with the OLD image:
+-- the notifications the user sent carry the sender's image in their JSON ("ProfileImage":...),
+-- so it is replaced there by the user's current image. Returns the number of rows updated.
+CREATE OR REPLACE FUNCTION usp_UpdateProfileImage(p_userid bigint, p_profileimage text)
+RETURNS integer
+LANGUAGE sql AS $$
+WITH img AS (
+    SELECT '"ProfileImage":' || COALESCE(to_json(p_profileimage)::text, 'null') AS old_frag,
+           '"ProfileImage":' || COALESCE(to_json(u.ProfileImage)::text, 'null') AS new_frag
+    FROM tblUser u WHERE u.UserId = p_userid
+), upd AS (
+    UPDATE tblNotification n SET NotificationJson = replace(n.NotificationJson, img.old_frag, img.new_frag)
+    FROM img
+    WHERE n.senderId = p_userid AND img.old_frag <> img.new_frag
+      AND strpos(n.NotificationJson, img.old_frag) > 0
+    RETURNING 1
+)
+SELECT count(*)::integer FROM upd
+$$;
+
 -- Posts, the home feed, comments and replies
 
 -- Posts, user pickers and comments (UserPostRepository, UserPostCommentRepository).
