@@ -32,6 +32,7 @@ namespace GalnoVo.Dependency.DI
             kernel.Bind<IUserPost>().To<UserPostRepository>();
             kernel.Bind<IUserPostComment>().To<UserPostCommentRepository>();
             kernel.Bind<IUserProfile>().To<UserProfileRepository>();
+            kernel.Bind<IAccountSetting>().To<AccountSettingRepository>();
             kernel.Bind<IReportUser>().To<ReportUserRepository>();
             kernel.Bind<IUserFeedback>().To<UserFeedbackRepository>();
         }
