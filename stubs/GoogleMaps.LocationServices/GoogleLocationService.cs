@@ -1,6 +1,7 @@
 // Stand-in for GoogleMaps.LocationServices: Google's geocoding service cannot be reached here and
 // no served package geocodes. It looks the address up in places.txt (a small table shipped beside
-// this assembly: name|latitude|longitude) and returns null for a place it does not know.
+// this assembly: name|latitude|longitude) and returns null for a place it does not know. The table
+// is found through the assembly's CodeBase, its bin folder, since ASP.NET runs a shadow copy.
 using System;
 using System.Globalization;
 using System.IO;
@@ -20,7 +21,7 @@ namespace GoogleMaps.LocationServices
         {
             if (string.IsNullOrWhiteSpace(address))
                 return null;
-            string table = Path.Combine(Path.GetDirectoryName(typeof(GoogleLocationService).Assembly.Location), "places.txt");
+            string table = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GoogleLocationService).Assembly.CodeBase).LocalPath), "places.txt");
             string wanted = address.Trim().ToLowerInvariant();
             foreach (string line in File.ReadAllLines(table))
             {
