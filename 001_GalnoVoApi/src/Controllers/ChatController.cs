@@ -167,7 +167,7 @@ namespace GalnoVo.Api.Controllers
         [Route("api/Chat/UsersList")]
         [AcceptVerbs("GET")]
         [CommonAuthorization]
-        public ChatResponse<List<GalnoVo.Common.Model.Chat.User>> UsersList(ReqUser reqUser)
+        public ChatResponse<List<GalnoVo.Common.Model.Chat.User>> UsersList([FromUri] ReqUser reqUser)
         {
             ChatResponse<List<GalnoVo.Common.Model.Chat.User>> response = new ChatResponse<List<GalnoVo.Common.Model.Chat.User>>();
             List<GalnoVo.Common.Model.Chat.User> _result = new ChatRepository().BindUsers(reqUser);

@@ -575,7 +575,7 @@ namespace GalnoVo.Infrastructure.Repository
                                videoDuration=item.videoDuration,
                                Files = getPostFiles(item.UserPostId)
 
-                           }).FirstOrDefault();
+                           }).FirstOrDefault() ?? new PostDetailResponse();
 
                     return _userPostResponse;
                 }
