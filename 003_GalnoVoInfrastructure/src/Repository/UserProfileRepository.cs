@@ -1095,8 +1095,8 @@ namespace GalnoVo.Infrastructure.Repository
                                     model.message = Newtonsoft.Json.JsonConvert.SerializeObject(notificationResponse);
 
                                     obj.alert = "Accepted your follow request.";
-                                    model.deviceKey = sender.DeviceToken;
-                                    model.deviceType = sender.DeviceType;
+                                    model.deviceKey = receiver.DeviceToken;
+                                    model.deviceType = receiver.DeviceType;
 
                                     PushNotificationRepository notificationObj = new PushNotificationRepository();
                                     notificationObj.sendPushNotification(model);
