@@ -709,11 +709,12 @@ ORDER BY f.ordinality
 OFFSET (GREATEST(p_pageno, 1) - 1) * p_pagesize LIMIT p_pagesize
 $$;
 
--- usp_GetFollowersListOther: a page of the accepted followers of p_userid as p_senderid sees
--- them (IsFriend and RequestStatus of p_senderid towards each); empty when p_userid is hidden or
--- the two have blocked each other; users blocked with either of them are left out.
-CREATE OR REPLACE FUNCTION usp_GetFollowersListOther(p_userid bigint, p_senderid bigint,
-    p_searchtext text, p_pagesize integer, p_pageno integer)
+-- FollowListPage: a page of the accepted followers of p_userid (p_followers) or of the users it
+-- follows, as p_senderid sees them (IsFriend and RequestStatus of p_senderid towards each); empty
+-- when p_userid is hidden or the two have blocked each other; users blocked with either of them
+-- are left out.
+CREATE OR REPLACE FUNCTION FollowListPage(p_userid bigint, p_senderid bigint,
+    p_searchtext text, p_pagesize integer, p_pageno integer, p_followers boolean)
 RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
     "LastName" text, "EmailId" text, "City" text, "State" text, "Country" text, "SocialId" text,
     "zipCode" text, "IsProfessional" boolean, "IsFriend" boolean, "RequestStatus" integer,
@@ -733,8 +734,8 @@ SELECT x.UserId, COALESCE(x.ProfileImage, ''), COALESCE(x.UserName, ''), COALESC
                   xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
               FROM tblUserDepartment d WHERE d.UserId = x.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0), '')
 FROM tblUser u
-JOIN tblFollow f ON f.UserId = u.UserId AND f.IsFriend AND f.IsDeleted IS NOT TRUE
-JOIN tblUser x ON x.UserId = f.FollowByUserId
+JOIN tblFollow f ON (CASE WHEN p_followers THEN f.UserId ELSE f.FollowByUserId END) = u.UserId AND f.IsFriend AND f.IsDeleted IS NOT TRUE
+JOIN tblUser x ON x.UserId = CASE WHEN p_followers THEN f.FollowByUserId ELSE f.UserId END
 WHERE u.UserId = p_userid
   AND (u.UserId = p_senderid OR (u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE
        AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = u.UserId AND b.BlockedUserId = p_senderid)
@@ -745,6 +746,17 @@ WHERE u.UserId = p_userid
   AND strpos(lower(COALESCE(x.UserName, '')), lower(COALESCE(p_searchtext, ''))) > 0
 ORDER BY f.CreatedDate DESC NULLS LAST, f.FollowId DESC
 OFFSET (GREATEST(p_pageno, 1) - 1) * p_pagesize LIMIT p_pagesize
+$$;
+
+-- usp_GetFollowersListOther: the accepted followers of p_userid as p_senderid sees them.
+CREATE OR REPLACE FUNCTION usp_GetFollowersListOther(p_userid bigint, p_senderid bigint,
+    p_searchtext text, p_pagesize integer, p_pageno integer)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
+    "LastName" text, "EmailId" text, "City" text, "State" text, "Country" text, "SocialId" text,
+    "zipCode" text, "IsProfessional" boolean, "IsFriend" boolean, "RequestStatus" integer,
+    "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT * FROM FollowListPage(p_userid, p_senderid, p_searchtext, p_pagesize, p_pageno, true)
 $$;
 
 -- usp_GetFollowersListSelf: a page of the user's accepted followers (IsFriend and RequestStatus
@@ -759,9 +771,7 @@ LANGUAGE sql STABLE AS $$
 SELECT * FROM usp_GetFollowersListOther(p_userid, p_userid, p_searchtext, p_pagesize, p_pageno)
 $$;
 
--- usp_GetFollowingListOther: a page of the users p_userid follows (accepted) as p_senderid sees
--- them (IsFriend and RequestStatus of p_senderid towards each); empty when p_userid is hidden or
--- the two have blocked each other; users blocked with either of them are left out.
+-- usp_GetFollowingListOther: the users p_userid follows (accepted) as p_senderid sees them.
 CREATE OR REPLACE FUNCTION usp_GetFollowingListOther(p_userid bigint, p_senderid bigint,
     p_searchtext text, p_pagesize integer, p_pageno integer)
 RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text,
@@ -769,32 +779,7 @@ RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName
     "zipCode" text, "IsProfessional" boolean, "IsFriend" boolean, "RequestStatus" integer,
     "Departments" text)
 LANGUAGE sql STABLE AS $$
-SELECT x.UserId, COALESCE(x.ProfileImage, ''), COALESCE(x.UserName, ''), COALESCE(x.FirstName, ''),
-    COALESCE(x.LastName, ''), COALESCE(x.EmailId, ''), COALESCE(x.City, ''), COALESCE(x.State, ''),
-    COALESCE(x.Country, ''), COALESCE(x.SocialId, ''), COALESCE(x.ZipCode, ''),
-    COALESCE(x.UserType = 1, false),
-    EXISTS (SELECT 1 FROM tblFollow g WHERE g.IsFriend AND g.IsDeleted IS NOT TRUE
-            AND ((g.UserId = x.UserId AND g.FollowByUserId = p_senderid)
-              OR (g.UserId = p_senderid AND g.FollowByUserId = x.UserId))),
-    COALESCE((SELECT CASE WHEN g.IsFriend THEN 2 ELSE 1 END FROM tblFollow g
-              WHERE g.UserId = x.UserId AND g.FollowByUserId = p_senderid AND g.IsDeleted IS NOT TRUE
-              ORDER BY g.IsFriend DESC LIMIT 1), 0),
-    COALESCE((SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId",
-                  xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
-              FROM tblUserDepartment d WHERE d.UserId = x.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0), '')
-FROM tblUser u
-JOIN tblFollow f ON f.FollowByUserId = u.UserId AND f.IsFriend AND f.IsDeleted IS NOT TRUE
-JOIN tblUser x ON x.UserId = f.UserId
-WHERE u.UserId = p_userid
-  AND (u.UserId = p_senderid OR (u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE
-       AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = u.UserId AND b.BlockedUserId = p_senderid)
-                                                         OR (b.UserId = p_senderid AND b.BlockedUserId = u.UserId))))
-  AND x.IsDeleted IS NOT TRUE AND x.IsBlock IS NOT TRUE AND x.IsInvisible IS NOT TRUE
-  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = x.UserId AND b.BlockedUserId IN (p_userid, p_senderid))
-                                                    OR (b.BlockedUserId = x.UserId AND b.UserId IN (p_userid, p_senderid)))
-  AND strpos(lower(COALESCE(x.UserName, '')), lower(COALESCE(p_searchtext, ''))) > 0
-ORDER BY f.CreatedDate DESC NULLS LAST, f.FollowId DESC
-OFFSET (GREATEST(p_pageno, 1) - 1) * p_pagesize LIMIT p_pagesize
+SELECT * FROM FollowListPage(p_userid, p_senderid, p_searchtext, p_pagesize, p_pageno, false)
 $$;
 
 -- usp_GetFollowingListSelf: a page of the users the user follows (accepted), with IsFriend and
@@ -1148,10 +1133,10 @@ ORDER BY lower(x."UserName"), x."UserId"
 LIMIT p_pageSize OFFSET (GREATEST(p_pageNo, 1) - 1) * p_pageSize
 $$;
 
--- usp_GetFeedTaggedUsers: one page of the users tagged in post @UserPostId (ResponseTaggedUsers),
--- IsFriend and RequestStatus as seen by @UserId; gone users, users blocked either way with @UserId
--- and names not containing @searchText left out; in tagging order.
-CREATE OR REPLACE FUNCTION usp_GetFeedTaggedUsers(p_userId bigint, p_userPostId bigint, p_pageSize integer, p_pageNo integer, p_searchText text)
+-- TaggedUserRow: the ResponseTaggedUsers row of user p_user, IsFriend and RequestStatus as seen by
+-- p_userId; no row for a gone user, a user blocked either way with p_userId or a name not
+-- containing p_searchText.
+CREATE OR REPLACE FUNCTION TaggedUserRow(p_userId bigint, p_user bigint, p_searchText text)
 RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text, "LastName" text,
     "IsProfessional" boolean, "IsFriend" boolean, "zipCode" text, "City" text, "State" text, "Country" text,
     "RequestStatus" integer, "Messaging" smallint, "PhotoTagging" smallint, "DepartmentId" integer, "Departments" text)
@@ -1170,15 +1155,26 @@ SELECT u.UserId, u.ProfileImage, COALESCE(u.UserName, ''), COALESCE(u.FirstName,
     COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer,
     (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
        FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0)
-FROM (SELECT t.fkUserId, min(t.pkId) AS pkId FROM tblPostTaggedUser t
-       WHERE t.fkUserPostId = p_userPostId AND t.isDeleted IS NOT TRUE AND t.isActive IS NOT FALSE GROUP BY t.fkUserId) t
-JOIN tblUser u ON u.UserId = t.fkUserId
+FROM tblUser u
 LEFT JOIN LATERAL (SELECT se.Messaging, se.PhotoTagging FROM tblSetting se WHERE se.UserId = u.UserId ORDER BY se.SettingId LIMIT 1) st ON true
-WHERE u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
+WHERE u.UserId = p_user AND u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
   AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = u.UserId)
                                                    OR (b.UserId = u.UserId AND b.BlockedUserId = p_userId))
   AND strpos(lower(concat_ws(' ', u.UserName, u.FirstName, u.LastName, u.FirstName || ' ' || u.LastName)),
              lower(btrim(COALESCE(p_searchText, '')))) > 0
+$$;
+
+-- usp_GetFeedTaggedUsers: one page of the users tagged in post @UserPostId (ResponseTaggedUsers),
+-- IsFriend and RequestStatus as seen by @UserId; gone users, users blocked either way with @UserId
+-- and names not containing @searchText left out; in tagging order.
+CREATE OR REPLACE FUNCTION usp_GetFeedTaggedUsers(p_userId bigint, p_userPostId bigint, p_pageSize integer, p_pageNo integer, p_searchText text)
+RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName" text, "LastName" text,
+    "IsProfessional" boolean, "IsFriend" boolean, "zipCode" text, "City" text, "State" text, "Country" text,
+    "RequestStatus" integer, "Messaging" smallint, "PhotoTagging" smallint, "DepartmentId" integer, "Departments" text)
+LANGUAGE sql STABLE AS $$
+SELECT r.* FROM (SELECT t.fkUserId, min(t.pkId) AS pkId FROM tblPostTaggedUser t
+       WHERE t.fkUserPostId = p_userPostId AND t.isDeleted IS NOT TRUE AND t.isActive IS NOT FALSE GROUP BY t.fkUserId) t
+CROSS JOIN LATERAL TaggedUserRow(p_userId, t.fkUserId, p_searchText) r
 ORDER BY t.pkId
 LIMIT p_pageSize OFFSET (GREATEST(p_pageNo, 1) - 1) * p_pageSize
 $$;
@@ -1191,30 +1187,10 @@ RETURNS TABLE ("UserId" bigint, "ProfileImage" text, "UserName" text, "FirstName
     "IsProfessional" boolean, "IsFriend" boolean, "zipCode" text, "City" text, "State" text, "Country" text,
     "RequestStatus" integer, "Messaging" smallint, "PhotoTagging" smallint, "DepartmentId" integer, "Departments" text)
 LANGUAGE sql STABLE AS $$
-SELECT u.UserId, u.ProfileImage, COALESCE(u.UserName, ''), COALESCE(u.FirstName, ''), COALESCE(u.LastName, ''),
-    COALESCE(u.UserType, 0) = 1,
-    EXISTS (SELECT 1 FROM tblFollow f WHERE f.IsFriend AND f.IsDeleted IS NOT TRUE
-             AND ((f.UserId = u.UserId AND f.FollowByUserId = p_userId) OR (f.UserId = p_userId AND f.FollowByUserId = u.UserId))),
-    u.ZipCode, u.City, u.State, u.Country,
-    CASE WHEN u.UserId = p_userId THEN 0
-         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userId AND f.IsDeleted IS NOT TRUE AND f.IsFriend) THEN 4
-         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = u.UserId AND f.FollowByUserId = p_userId AND f.IsDeleted IS NOT TRUE) THEN 2
-         WHEN EXISTS (SELECT 1 FROM tblFollow f WHERE f.UserId = p_userId AND f.FollowByUserId = u.UserId AND f.IsDeleted IS NOT TRUE AND f.IsFriend IS NOT TRUE) THEN 3
-         ELSE 1 END,
-    COALESCE(st.Messaging, 0::smallint), COALESCE(st.PhotoTagging, 0::smallint),
-    COALESCE((SELECT min(d.DepartmentId) FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE), 0)::integer,
-    (SELECT xmlelement(name "Departments", xmlagg(xmlelement(name "DepartmentId", xmlelement(name "DepartmentId", d.DepartmentId)) ORDER BY d.DepartmentId))::text
-       FROM tblUserDepartment d WHERE d.UserId = u.UserId AND d.IsDeleted IS NOT TRUE HAVING count(*) > 0)
-FROM (SELECT l.likeBy, max(COALESCE(l.updatedDate, l.createdDate)) AS likedAt FROM tblPostLike l
+SELECT r.* FROM (SELECT l.likeBy, max(COALESCE(l.updatedDate, l.createdDate)) AS likedAt FROM tblPostLike l
        WHERE l.UserPostId = p_userPostId AND l.isLiked AND NOT l.isDelete GROUP BY l.likeBy) l
-JOIN tblUser u ON u.UserId = l.likeBy
-LEFT JOIN LATERAL (SELECT se.Messaging, se.PhotoTagging FROM tblSetting se WHERE se.UserId = u.UserId ORDER BY se.SettingId LIMIT 1) st ON true
-WHERE u.IsDeleted IS NOT TRUE AND u.IsBlock IS NOT TRUE AND u.IsInvisible IS NOT TRUE AND u.IsActive IS NOT FALSE
-  AND NOT EXISTS (SELECT 1 FROM tblBlockedUser b WHERE (b.UserId = p_userId AND b.BlockedUserId = u.UserId)
-                                                   OR (b.UserId = u.UserId AND b.BlockedUserId = p_userId))
-  AND strpos(lower(concat_ws(' ', u.UserName, u.FirstName, u.LastName, u.FirstName || ' ' || u.LastName)),
-             lower(btrim(COALESCE(p_searchText, '')))) > 0
-ORDER BY l.likedAt DESC NULLS LAST, u.UserId
+CROSS JOIN LATERAL TaggedUserRow(p_userId, l.likeBy, p_searchText) r
+ORDER BY l.likedAt DESC NULLS LAST, r."UserId"
 LIMIT p_pageSize OFFSET (GREATEST(p_pageNo, 1) - 1) * p_pageSize
 $$;
 
