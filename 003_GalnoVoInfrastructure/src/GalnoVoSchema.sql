@@ -29,6 +29,11 @@ CREATE TABLE tblCategoryMaster (
     CategoryType integer NOT NULL
 );
 
+-- Master rows that no code inserts: the post categories whose ids the app sends (createuserpost
+-- mappedCategory, SearchUserPost CategoryList) and whose names the admin pages show.
+INSERT INTO tblCategoryMaster (CategoryName, CategoryType) VALUES
+    ('Category 1', 1), ('Category 2', 1), ('Category 3', 1), ('Category 4', 1), ('Category 5', 1);
+
 CREATE TABLE tblChat (
     id bigserial PRIMARY KEY,
     receiverId bigint,
@@ -99,6 +104,10 @@ CREATE TABLE tblDepartmentMaster (
     Description text
 );
 
+-- Master rows: the departments of DepartmentTypes (completeprofile Department).
+INSERT INTO tblDepartmentMaster (DepartmentName) VALUES
+    ('Training'), ('Pilates'), ('Nutrition'), ('Yoga'), ('Rehabilitation');
+
 CREATE TABLE tblErrorLog (
     logId bigserial PRIMARY KEY,
     errorMessage text,
@@ -147,6 +156,11 @@ CREATE TABLE tblMasterInterest (
     Interest text,
     InterestType text
 );
+
+-- Master rows: the interests whose ids the app sends (finalstep Intrest, searchuser userintrest) and
+-- whose names the admin user details show.
+INSERT INTO tblMasterInterest (Interest) VALUES
+    ('Interest 1'), ('Interest 2'), ('Interest 3'), ('Interest 4'), ('Interest 5');
 
 CREATE TABLE tblNotification (
     pkId bigserial PRIMARY KEY,

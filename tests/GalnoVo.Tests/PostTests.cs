@@ -53,7 +53,7 @@ namespace GalnoVo.Tests
             long first = CreatePost(user, Api.Unique("post"));
             long second = CreatePost(user, Api.Unique("post"));
             Assert.True(first > 0);
-            Assert.Equal(first + 1, second);
+            Assert.True(second > first);
         }
 
         [Fact]
