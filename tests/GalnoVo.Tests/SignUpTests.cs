@@ -131,6 +131,10 @@ namespace GalnoVo.Tests
             JObject login = Login((string)user["EmailId"], "Secret123");
             Assert.Equal("Chicago", (string)login["City"]);
             Assert.Equal(new[] { 2 }, login["UserIntrest"].Select(x => (int)x));
+            // The city's coordinates are stored: a viewer standing there finds the user at distance 0.
+            var viewer = Api.NewUser();
+            var found = Api.Post("api/discoverUsersList", new { userId = (long)viewer["UserId"], pageNo = 1, isLocationEnabled = true, latitude = "41.8781", longitude = "-87.6298" }, (string)viewer["TokenValue"])["result"][0]["DiscoverUsers"];
+            Assert.Equal(0.0, (double)found.First(x => (long)x["UserId"] == (long)user["UserId"])["distance"]);
         }
 
         [Fact]
