@@ -31,10 +31,6 @@ namespace GalnoVo.Tests
             return (JObject)Api.Post("api/getUserAccountSetting", new { UserId = (long)user["UserId"] }, (string)user["TokenValue"])["result"][0];
         }
 
-        private static bool ChangeSetting(JObject user, int settingType, int value)
-        {
-            return (bool)Api.Post("api/changeAccountSetting", new { UserId = (long)user["UserId"], SettingType = settingType, Value = value }, (string)user["TokenValue"])["isSuccess"];
-        }
 
         [Fact]
         public void GetUserAccountSettingGivesTheSignUpSettings()
@@ -53,8 +49,8 @@ namespace GalnoVo.Tests
         public void ChangeAccountSettingIsReadBack()
         {
             var user = Api.NewUser();
-            Assert.True(ChangeSetting(user, 8, 2)); // Messaging: Following
-            Assert.True(ChangeSetting(user, 4, 1)); // ProtectMyPosts: On
+            Assert.True(Api.ChangeSetting(user, 8, 2)); // Messaging: Following
+            Assert.True(Api.ChangeSetting(user, 4, 1)); // ProtectMyPosts: On
             var settings = Settings(user);
             Assert.Equal(2, (int)settings["Messaging"]);
             Assert.Equal(1, (int)settings["ProtectMyPosts"]);
@@ -64,8 +60,8 @@ namespace GalnoVo.Tests
         public void ChangeAccountSettingRefusesAValueOutsideItsGroupAndAnUnknownGroup()
         {
             var user = Api.NewUser();
-            Assert.False(ChangeSetting(user, 5, 0)); // PhotoTagging has no Off
-            Assert.False(ChangeSetting(user, 99, 1));
+            Assert.False(Api.ChangeSetting(user, 5, 0)); // PhotoTagging has no Off
+            Assert.False(Api.ChangeSetting(user, 99, 1));
             Assert.Equal(1, (int)Settings(user)["PhotoTagging"]);
         }
 

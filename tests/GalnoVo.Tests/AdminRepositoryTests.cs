@@ -27,12 +27,6 @@ namespace GalnoVo.Tests
             public long Post;
         }
 
-        private static JObject NamedUser(string first, string last)
-        {
-            var user = Api.NewUser();
-            Api.Post("api/accountsetup", new { UserId = (long)user["UserId"], FirstName = first, LastName = last, RegistrationStep = 2 }, (string)user["TokenValue"]);
-            return user;
-        }
 
         /// <summary>
         /// A post (category 2) of a new owner; ReportAll(made) then has two users report it and the
@@ -41,8 +35,8 @@ namespace GalnoVo.Tests
         private static Reported OwnerWithPost()
         {
             var made = new Reported { Tag = Api.Unique("adm") };
-            made.Owner = NamedUser("Owner", made.Tag);
-            made.Reporter = NamedUser("Reporter", made.Tag);
+            made.Owner = Api.NamedUser("Owner", made.Tag);
+            made.Reporter = Api.NamedUser("Reporter", made.Tag);
             var answer = Api.Post("api/createuserpost", new
             {
                 UserId = (long)made.Owner["UserId"],
@@ -58,7 +52,7 @@ namespace GalnoVo.Tests
 
         private static void ReportAll(Reported made)
         {
-            var second = NamedUser("Second", made.Tag);
+            var second = Api.NamedUser("Second", made.Tag);
             foreach (var reporter in new[] { made.Reporter, second })
                 Assert.True((bool)Api.Post("api/reportPost", new { UserPostId = made.Post, UserId = (long)reporter["UserId"], reason = "Spam by " + reporter["UserId"] }, (string)reporter["TokenValue"])["isSuccess"]);
             Assert.True((bool)Api.Post("api/ReportToUser", new { ReportedByUserId = (long)made.Reporter["UserId"], ReportedToUserId = (long)made.Owner["UserId"], ReportMessage = "Rude " + made.Tag }, (string)made.Reporter["TokenValue"])["isSuccess"]);
@@ -176,7 +170,7 @@ namespace GalnoVo.Tests
         {
             var repository = new AdminReferralRepository();
             string tag = Api.Unique("ref");
-            var referrer = NamedUser("Referrer", tag);
+            var referrer = Api.NamedUser("Referrer", tag);
             long referrerId = (long)referrer["UserId"];
             Api.Post("api/referProfessional", new { UserId = referrerId, InviteUser = new[] { new { UserName = "Pro " + tag, UserEmailId = tag + "@example.com" } } }, (string)referrer["TokenValue"]);
             var request = new RefferedUserRequest { UserId = referrerId, searchText = "", pageNumber = 1, pageSize = 10 };
@@ -194,7 +188,7 @@ namespace GalnoVo.Tests
         {
             var repository = new UserFeedBackAdminRepository();
             string tag = Api.Unique("fb");
-            var user = NamedUser("Feedback", tag);
+            var user = Api.NamedUser("Feedback", tag);
             Api.Post("api/SaveFeedback", new { UserId = (long)user["UserId"], FeebackMessage = "Idea " + tag, FeedBackImage = "http://127.0.0.1/files/" + tag + ".jpg" }, (string)user["TokenValue"]);
             var search = new FeedbackIndexRequest { searchText = tag, pageNumber = 1, pageSize = 10 };
 

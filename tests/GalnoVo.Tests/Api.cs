@@ -87,6 +87,45 @@ namespace GalnoVo.Tests
             return (JObject)Post("api/emaillogin", new { EmailId = email, Password = password, deviceType = 1, deviceToken = "device-" + email }, temp)["result"][0];
         }
 
+        /// <summary>
+        /// A new user whose sign-up went on to the account step with this name.
+        /// </summary>
+        public static JObject NamedUser(string first, string last)
+        {
+            var user = NewUser();
+            Post("api/accountsetup", new { UserId = (long)user["UserId"], FirstName = first, LastName = last, RegistrationStep = 2 }, (string)user["TokenValue"]);
+            return user;
+        }
+
+        /// <summary>
+        /// follower follows user (or stops, with isFollow false).
+        /// </summary>
+        public static JObject Follow(JObject user, JObject follower, bool isFollow = true)
+        {
+            return Post("api/followFriend", new { UserId = (long)user["UserId"], FollowByUserId = (long)follower["UserId"], IsFollow = isFollow }, (string)follower["TokenValue"]);
+        }
+
+        public static JObject Profile(JObject user, JObject viewer)
+        {
+            return Post("api/userProfileDetail", new { UserId = (long)user["UserId"], SenderUserId = (long)viewer["UserId"] }, (string)viewer["TokenValue"]);
+        }
+
+        public static bool ChangeSetting(JObject user, int settingType, int value)
+        {
+            return (bool)Post("api/changeAccountSetting", new { UserId = (long)user["UserId"], SettingType = settingType, Value = value }, (string)user["TokenValue"])["isSuccess"];
+        }
+
+        /// <summary>
+        /// The last mail the SMTP stand-in received for this address, headers and body.
+        /// </summary>
+        public static string MailTo(string email)
+        {
+            string log = MailLog();
+            int start = log.LastIndexOf(" TO " + email + "\n", StringComparison.Ordinal);
+            Xunit.Assert.True(start >= 0, "no mail to " + email);
+            return log.Substring(start, log.IndexOf("\n.\n", start, StringComparison.Ordinal) - start);
+        }
+
         public static string Unique(string prefix)
         {
             return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);

@@ -11,28 +11,6 @@ namespace GalnoVo.Tests
         /// <summary>
         /// A new user named First Last (the sign-up step that sets the name).
         /// </summary>
-        private static JObject NamedUser(string first, string last)
-        {
-            var user = Api.NewUser();
-            Api.Post("api/accountsetup", new { UserId = (long)user["UserId"], FirstName = first, LastName = last, RegistrationStep = 2 }, (string)user["TokenValue"]);
-            return user;
-        }
-
-        private static long CreatePost(JObject user, string title, int category, bool isPrivate = false)
-        {
-            var answer = Api.Post("api/createuserpost", new
-            {
-                UserId = (long)user["UserId"],
-                PostTitle = title,
-                PostMessage = "Message of " + title,
-                IsPublish = true,
-                IsPrivate = isPrivate,
-                Files = new[] { new { FileUrl = "http://127.0.0.1/files/" + title + ".jpg", FileType = 1 } },
-                mappedCategory = new[] { new { Id = category } }
-            }, (string)user["TokenValue"]);
-            Assert.True((bool)answer["isSuccess"], answer.ToString());
-            return (long)answer["result"][0]["UserPostId"];
-        }
 
         /// <summary>
         /// The rows of every page of a discover job, each row once by its key (the database is
@@ -79,10 +57,6 @@ namespace GalnoVo.Tests
             return Api.Post("api/SearchUserPost", new { userId = (long)user["UserId"], Search = text, CategoryList = categories, pageNo = 1 }, (string)user["TokenValue"])["result"].ToList();
         }
 
-        private static void Follow(JObject follower, JObject followed)
-        {
-            Api.Post("api/followFriend", new { UserId = (long)followed["UserId"], FollowByUserId = (long)follower["UserId"], IsFollow = true }, (string)follower["TokenValue"]);
-        }
 
         private static void Block(JObject user, JObject blocked)
         {
@@ -99,12 +73,12 @@ namespace GalnoVo.Tests
         public void DiscoverUsersListGivesOtherUsersWithTheirLatestPostAndFollowState()
         {
             string tag = Api.Unique("du");
-            var asker = NamedUser("Asker", tag);
-            var followed = NamedUser("Followed", tag);
-            var other = NamedUser("Other", tag);
-            CreatePost(followed, tag + "first", 1);
-            CreatePost(followed, tag + "latest", 1);
-            Follow(asker, followed);
+            var asker = Api.NamedUser("Asker", tag);
+            var followed = Api.NamedUser("Followed", tag);
+            var other = Api.NamedUser("Other", tag);
+            PostTests.CreatePost(followed, tag + "first", category: 1);
+            PostTests.CreatePost(followed, tag + "latest", category: 1);
+            Api.Follow(followed, asker);
 
             var users = DiscoverUsers(asker);
             var row = users.Single(u => (long)u["UserId"] == (long)followed["UserId"]);
@@ -117,11 +91,11 @@ namespace GalnoVo.Tests
         public void DiscoverPostsGivesOtherUsersPostsWithTheirCategories()
         {
             string tag = Api.Unique("dp");
-            var asker = NamedUser("Asker", tag);
-            var first = NamedUser("First", tag);
-            var second = NamedUser("Second", tag);
-            long one = CreatePost(first, tag + "one", 1);
-            long two = CreatePost(second, tag + "two", 2);
+            var asker = Api.NamedUser("Asker", tag);
+            var first = Api.NamedUser("First", tag);
+            var second = Api.NamedUser("Second", tag);
+            long one = PostTests.CreatePost(first, tag + "one", category: 1);
+            long two = PostTests.CreatePost(second, tag + "two", category: 2);
 
             var posts = DiscoverPosts(asker);
             Assert.Equal(1, (int)posts.Single(p => (long)p["UserPostId"] == one)["Category"].Single()["CategoryId"]);
@@ -134,10 +108,10 @@ namespace GalnoVo.Tests
         public void DiscoverPostsV2GivesFeedRowsWithCommentsAndCategories()
         {
             string tag = Api.Unique("dv");
-            var asker = NamedUser("Asker", tag);
-            var owner = NamedUser("Owner", tag);
-            var commenter = NamedUser("Commenter", tag);
-            long post = CreatePost(owner, tag + "post", 3);
+            var asker = Api.NamedUser("Asker", tag);
+            var owner = Api.NamedUser("Owner", tag);
+            var commenter = Api.NamedUser("Commenter", tag);
+            long post = PostTests.CreatePost(owner, tag + "post", category: 3);
             Api.Post("api/postComment", new { UserPostId = post, CommentText = "Nice " + tag, CommentByUserId = (long)commenter["UserId"] }, (string)commenter["TokenValue"]);
 
             var feed = DiscoverPostsV2(asker).Single(f => (long)f["UserPostId"] == post);
@@ -151,9 +125,9 @@ namespace GalnoVo.Tests
         public void SearchUserFindsTheOtherUsersWhoseNameHasTheText()
         {
             string tag = Api.Unique("su");
-            var asker = NamedUser("Asker", tag);
-            var found = NamedUser("Found", tag);
-            NamedUser("Missed", Api.Unique("other"));
+            var asker = Api.NamedUser("Asker", tag);
+            var found = Api.NamedUser("Found", tag);
+            Api.NamedUser("Missed", Api.Unique("other"));
 
             var users = SearchUser(asker, tag);
             Assert.Equal(new[] { (long)found["UserId"] }, Ids(users, "UserId"));
@@ -164,11 +138,11 @@ namespace GalnoVo.Tests
         public void SearchUserPostSelectsByTextAndCategory()
         {
             string tag = Api.Unique("sp");
-            var asker = NamedUser("Asker", Api.Unique("asker"));
-            var owner = NamedUser("Owner", Api.Unique("owner"));
-            long first = CreatePost(owner, tag + "first", 1);
-            long second = CreatePost(owner, tag + "second", 2);
-            CreatePost(owner, Api.Unique("untagged"), 2);
+            var asker = Api.NamedUser("Asker", Api.Unique("asker"));
+            var owner = Api.NamedUser("Owner", Api.Unique("owner"));
+            long first = PostTests.CreatePost(owner, tag + "first", category: 1);
+            long second = PostTests.CreatePost(owner, tag + "second", category: 2);
+            PostTests.CreatePost(owner, Api.Unique("untagged"), category: 2);
 
             Assert.Equal(new[] { second, first }, Ids(SearchUserPost(asker, tag), "UserPostId"));
             Assert.Equal(new[] { second }, Ids(SearchUserPost(asker, tag, 2), "UserPostId"));
@@ -178,11 +152,11 @@ namespace GalnoVo.Tests
         public void TheAskingUserAndUsersBlockedEitherWayAreLeftOut()
         {
             string tag = Api.Unique("bl");
-            var asker = NamedUser("Asker", tag);
-            var blocked = NamedUser("Blocked", tag);
-            var blocker = NamedUser("Blocker", tag);
-            var own = CreatePost(asker, tag + "own", 1);
-            var hidden = new[] { CreatePost(blocked, tag + "blocked", 1), CreatePost(blocker, tag + "blocker", 1) };
+            var asker = Api.NamedUser("Asker", tag);
+            var blocked = Api.NamedUser("Blocked", tag);
+            var blocker = Api.NamedUser("Blocker", tag);
+            var own = PostTests.CreatePost(asker, tag + "own", category: 1);
+            var hidden = new[] { PostTests.CreatePost(blocked, tag + "blocked", category: 1), PostTests.CreatePost(blocker, tag + "blocker", category: 1) };
             Block(asker, blocked);
             Block(blocker, asker);
             var left = new[] { (long)asker["UserId"], (long)blocked["UserId"], (long)blocker["UserId"] };
@@ -199,10 +173,10 @@ namespace GalnoVo.Tests
         public void PrivatePostsAreLeftOut()
         {
             string tag = Api.Unique("pr");
-            var asker = NamedUser("Asker", tag);
-            var owner = NamedUser("Owner", tag);
-            long shown = CreatePost(owner, tag + "public", 1);
-            long hidden = CreatePost(owner, tag + "private", 1, isPrivate: true);
+            var asker = Api.NamedUser("Asker", tag);
+            var owner = Api.NamedUser("Owner", tag);
+            long shown = PostTests.CreatePost(owner, tag + "public", category: 1);
+            long hidden = PostTests.CreatePost(owner, tag + "private", isPrivate: true, category: 1);
 
             Assert.Equal(tag + "public", (string)DiscoverUsers(asker).Single(u => (long)u["UserId"] == (long)owner["UserId"])["PostTitle"]);
             Assert.DoesNotContain(hidden, Ids(DiscoverPosts(asker), "UserPostId"));

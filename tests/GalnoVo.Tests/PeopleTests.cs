@@ -6,10 +6,6 @@ namespace GalnoVo.Tests
 {
     public class PeopleTests
     {
-        private static JObject Follow(JObject user, JObject follower, bool isFollow = true)
-        {
-            return Api.Post("api/followFriend", new { UserId = (long)user["UserId"], FollowByUserId = (long)follower["UserId"], IsFollow = isFollow }, (string)follower["TokenValue"]);
-        }
 
         private static long[] Followers(JObject user, JObject viewer)
         {
@@ -29,15 +25,7 @@ namespace GalnoVo.Tests
             return (bool)answer["isSuccess"] ? answer["result"].Select(x => (long)x["UserId"]).ToArray() : new long[0];
         }
 
-        private static JObject Profile(JObject user, JObject viewer)
-        {
-            return Api.Post("api/userProfileDetail", new { UserId = (long)user["UserId"], SenderUserId = (long)viewer["UserId"] }, (string)viewer["TokenValue"]);
-        }
 
-        private static bool ChangeSetting(JObject user, int settingType, int value)
-        {
-            return (bool)Api.Post("api/changeAccountSetting", new { UserId = (long)user["UserId"], SettingType = settingType, Value = value }, (string)user["TokenValue"])["isSuccess"];
-        }
 
         private static JToken FollowRequest(JObject owner, JObject asker)
         {
@@ -51,7 +39,7 @@ namespace GalnoVo.Tests
             var user = Api.NewUser();
             var follower = Api.NewUser();
 
-            var answer = Follow(user, follower);
+            var answer = Api.Follow(user, follower);
 
             Assert.True((bool)answer["isSuccess"], answer.ToString());
             Assert.Equal(2, (int)answer["result"][0]["Status"]);
@@ -65,13 +53,13 @@ namespace GalnoVo.Tests
         {
             var user = Api.NewUser();
             var follower = Api.NewUser();
-            Follow(user, follower);
+            Api.Follow(user, follower);
 
-            var answer = Follow(user, follower, isFollow: false);
+            var answer = Api.Follow(user, follower, isFollow: false);
 
             Assert.True((bool)answer["isSuccess"], answer.ToString());
             Assert.Empty(Followers(user, user));
-            Assert.Equal(0, (int)Profile(user, follower)["result"][0]["RequestStatus"]);
+            Assert.Equal(0, (int)Api.Profile(user, follower)["result"][0]["RequestStatus"]);
         }
 
         [Fact]
@@ -79,9 +67,9 @@ namespace GalnoVo.Tests
         {
             var user = Api.NewUser();
             var follower = Api.NewUser();
-            Assert.True(ChangeSetting(user, 3, 0)); // FollowerRequestGroupId: Off
+            Assert.True(Api.ChangeSetting(user, 3, 0)); // FollowerRequestGroupId: Off
 
-            var answer = Follow(user, follower);
+            var answer = Api.Follow(user, follower);
 
             Assert.False((bool)answer["isSuccess"]);
             Assert.Empty(Followers(user, user));
@@ -106,9 +94,9 @@ namespace GalnoVo.Tests
             var owner = Api.NewUser();
             var accepted = Api.NewUser();
             var rejected = Api.NewUser();
-            Assert.True(ChangeSetting(owner, 4, 1)); // ProtectMyPosts: On
-            Assert.Equal(1, (int)Follow(owner, accepted)["result"][0]["Status"]);
-            Follow(owner, rejected);
+            Assert.True(Api.ChangeSetting(owner, 4, 1)); // ProtectMyPosts: On
+            Assert.Equal(1, (int)Api.Follow(owner, accepted)["result"][0]["Status"]);
+            Api.Follow(owner, rejected);
             Assert.Empty(Followers(owner, owner));
 
             var accept = Api.Post("api/acceptRejectFriendRequest", new { UserId = (long)owner["UserId"], FollowByUserId = (long)accepted["UserId"], IsAccept = true, UniqueId = (string)FollowRequest(owner, accepted)["notification"]["UniqueKey"] }, (string)owner["TokenValue"]);
@@ -117,8 +105,8 @@ namespace GalnoVo.Tests
             Assert.Equal(1, (int)accept["result"][0]["Status"]);
             Assert.Equal(2, (int)reject["result"][0]["Status"]);
             Assert.Equal(new[] { (long)accepted["UserId"] }, Followers(owner, owner));
-            Assert.Equal(2, (int)Profile(owner, accepted)["result"][0]["RequestStatus"]);
-            Assert.Equal(0, (int)Profile(owner, rejected)["result"][0]["RequestStatus"]);
+            Assert.Equal(2, (int)Api.Profile(owner, accepted)["result"][0]["RequestStatus"]);
+            Assert.Equal(0, (int)Api.Profile(owner, rejected)["result"][0]["RequestStatus"]);
             Assert.Contains(Api.Pushes(), p => (string)p["deviceKey"] == (string)accepted["DeviceToken"] && (int)p["message"]["aps"]["pushType"] == 8);
         }
 
@@ -126,8 +114,8 @@ namespace GalnoVo.Tests
         public void GetFollowCountCountsTheNewFollows()
         {
             var user = Api.NewUser();
-            Follow(user, Api.NewUser());
-            Follow(user, Api.NewUser());
+            Api.Follow(user, Api.NewUser());
+            Api.Follow(user, Api.NewUser());
 
             var answer = Api.Post("api/GetFollowCount", new { userId = (long)user["UserId"] }, (string)user["TokenValue"]);
 
@@ -140,8 +128,8 @@ namespace GalnoVo.Tests
             var user = Api.NewUser();
             var follower = Api.NewUser();
             var viewer = Api.NewUser();
-            Follow(user, follower);
-            Follow(follower, viewer);
+            Api.Follow(user, follower);
+            Api.Follow(follower, viewer);
 
             var answer = Api.Post("api/getUserFollowersList", new { UserId = (long)user["UserId"], SenderId = (long)viewer["UserId"] }, (string)viewer["TokenValue"]);
 
@@ -156,7 +144,7 @@ namespace GalnoVo.Tests
         {
             var user = Api.NewUser();
             var followed = Api.NewUser();
-            Follow(followed, user);
+            Api.Follow(followed, user);
 
             Assert.Equal(new[] { (long)followed["UserId"] }, Following(user));
         }
@@ -166,7 +154,7 @@ namespace GalnoVo.Tests
         {
             var user = Api.NewUser();
             var follower = Api.NewUser();
-            Follow(user, follower);
+            Api.Follow(user, follower);
 
             var answer = Api.Post("api/RemoveFollower", new { UserId = (long)user["UserId"], FollowerUserId = (long)follower["UserId"] }, (string)user["TokenValue"]);
 
@@ -185,8 +173,8 @@ namespace GalnoVo.Tests
 
             Assert.True((bool)answer["isSuccess"], answer.ToString());
             Assert.Equal(new[] { (long)other["UserId"] }, Blocked(user));
-            Assert.False((bool)Profile(user, other)["isSuccess"]);
-            Assert.False((bool)Profile(other, user)["isSuccess"]);
+            Assert.False((bool)Api.Profile(user, other)["isSuccess"]);
+            Assert.False((bool)Api.Profile(other, user)["isSuccess"]);
         }
 
         [Fact]
@@ -200,7 +188,7 @@ namespace GalnoVo.Tests
 
             Assert.True((bool)answer["isSuccess"], answer.ToString());
             Assert.Empty(Blocked(user));
-            Assert.Equal((long)user["UserId"], (long)Profile(user, other)["result"][0]["UserId"]);
+            Assert.Equal((long)user["UserId"], (long)Api.Profile(user, other)["result"][0]["UserId"]);
         }
 
         [Fact]
@@ -231,12 +219,12 @@ namespace GalnoVo.Tests
         {
             var user = Api.NewUser();
             var followed = Api.NewUser();
-            Follow(followed, user);
+            Api.Follow(followed, user);
 
             var answer = Api.Post("api/DeleteProfile", new { UserId = (long)user["UserId"] }, (string)user["TokenValue"]);
 
             Assert.True((bool)answer["isSuccess"], answer.ToString());
-            Assert.False((bool)Profile(user, followed)["isSuccess"]);
+            Assert.False((bool)Api.Profile(user, followed)["isSuccess"]);
             Assert.Empty(Followers(followed, followed));
         }
 
@@ -249,7 +237,7 @@ namespace GalnoVo.Tests
             var answer = Api.Post("api/ChangeUserType", new { UserId = (long)user["UserId"], UserType = 1 }, (string)user["TokenValue"]);
 
             Assert.True((bool)answer["isSuccess"], answer.ToString());
-            Assert.True((bool)Profile(user, viewer)["result"][0]["IsProfessional"]);
+            Assert.True((bool)Api.Profile(user, viewer)["result"][0]["IsProfessional"]);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace GalnoVo.Tests
 {
     public class PostTests
     {
-        internal static long CreatePost(JObject user, string title, bool isPrivate = false, long[] tagged = null)
+        internal static long CreatePost(JObject user, string title, bool isPrivate = false, long[] tagged = null, int category = 0)
         {
             var answer = Api.Post("api/createuserpost", new
             {
@@ -16,17 +16,13 @@ namespace GalnoVo.Tests
                 IsPublish = true,
                 IsPrivate = isPrivate,
                 Files = new[] { new { FileUrl = "http://127.0.0.1/files/" + title + ".jpg", FileType = 1 } },
-                TaggedUsers = (tagged ?? new long[0]).Select(id => new { Id = id })
+                TaggedUsers = (tagged ?? new long[0]).Select(id => new { Id = id }),
+                mappedCategory = category == 0 ? new object[0] : new object[] { new { Id = category } }
             }, (string)user["TokenValue"]);
             Assert.True((bool)answer["isSuccess"], answer.ToString());
             return (long)answer["result"][0]["UserPostId"];
         }
 
-        private static void Follow(JObject follower, JObject user)
-        {
-            var answer = Api.Post("api/followFriend", new { UserId = (long)user["UserId"], FollowByUserId = (long)follower["UserId"], IsFollow = true }, (string)follower["TokenValue"]);
-            Assert.True((bool)answer["isSuccess"], answer.ToString());
-        }
 
         private static JObject Call(string route, JObject user, long post, object extra = null)
         {
@@ -79,7 +75,7 @@ namespace GalnoVo.Tests
         {
             var viewer = Api.NewUser();
             var followed = Api.NewUser();
-            Follow(viewer, followed);
+            Api.Follow(followed, viewer);
             long own = CreatePost(viewer, Api.Unique("own"));
             long shared = CreatePost(followed, Api.Unique("shared"), tagged: new[] { (long)viewer["UserId"] });
             CreatePost(followed, Api.Unique("private"), isPrivate: true);
@@ -142,8 +138,8 @@ namespace GalnoVo.Tests
             var follower = Api.NewUser();
             var followed = Api.NewUser();
             Api.NewUser();
-            Follow(follower, user);
-            Follow(user, followed);
+            Api.Follow(user, follower);
+            Api.Follow(followed, user);
             var answer = Api.Post("api/userList", new { UserId = (long)user["UserId"], PageNo = 1, SearchText = "" }, (string)user["TokenValue"]);
             Assert.Equal(new[] { (long)follower["UserId"], (long)followed["UserId"] }.OrderBy(x => x), UserIds(answer).OrderBy(x => x));
         }
@@ -153,7 +149,7 @@ namespace GalnoVo.Tests
         {
             var user = Api.NewUser();
             var friend = Api.NewUser();
-            Follow(friend, user);
+            Api.Follow(user, friend);
             var answer = Api.Post("api/chatUserList", new { UserId = (long)user["UserId"], PageNo = 1, SearchText = "" }, (string)user["TokenValue"]);
             Assert.Equal(new[] { (long)friend["UserId"] }, UserIds(answer));
         }

@@ -7,10 +7,6 @@ namespace GalnoVo.Tests
 {
     public class ProfileTests
     {
-        private static JObject Profile(JObject user, JObject viewer)
-        {
-            return Api.Post("api/userProfileDetail", new { UserId = (long)user["UserId"], SenderUserId = (long)viewer["UserId"] }, (string)viewer["TokenValue"]);
-        }
 
         private static JObject Feeds(string route, JObject user, JObject viewer, bool isSaved = false)
         {
@@ -22,11 +18,6 @@ namespace GalnoVo.Tests
             return (bool)answer["isSuccess"] ? answer["result"].Select(x => (string)x["PostTitle"]).ToArray() : new string[0];
         }
 
-        private static void Follow(JObject user, JObject follower)
-        {
-            var answer = Api.Post("api/followFriend", new { UserId = (long)user["UserId"], FollowByUserId = (long)follower["UserId"], IsFollow = true }, (string)follower["TokenValue"]);
-            Assert.True((bool)answer["isSuccess"], answer.ToString());
-        }
 
         private static JObject Notifications(JObject user)
         {
@@ -41,16 +32,16 @@ namespace GalnoVo.Tests
             var stranger = Api.NewUser();
             PostTests.CreatePost(owner, Api.Unique("public"));
             PostTests.CreatePost(owner, Api.Unique("private"), isPrivate: true);
-            Follow(owner, follower);
+            Api.Follow(owner, follower);
 
-            var self = Profile(owner, owner)["result"][0];
+            var self = Api.Profile(owner, owner)["result"][0];
             Assert.Equal((string)owner["EmailId"], (string)self["EmailId"]);
             Assert.Equal(2, (int)self["totalPost"]);
             Assert.Equal(1, (int)self["totalFollowwers"]);
-            var byFollower = Profile(owner, follower)["result"][0];
+            var byFollower = Api.Profile(owner, follower)["result"][0];
             Assert.Equal(2, (int)byFollower["RequestStatus"]);
             Assert.True((bool)byFollower["IsFriend"]);
-            var byStranger = Profile(owner, stranger)["result"][0];
+            var byStranger = Api.Profile(owner, stranger)["result"][0];
             Assert.Equal(1, (int)byStranger["totalPost"]);
             Assert.Equal(0, (int)byStranger["RequestStatus"]);
             Assert.False((bool)byStranger["IsFriend"]);
@@ -61,13 +52,13 @@ namespace GalnoVo.Tests
         {
             var user = Api.NewUser();
             var followed = Api.NewUser();
-            Follow(followed, user);
+            Api.Follow(followed, user);
             string image = "http://127.0.0.1/files/" + Api.Unique("face") + ".jpg";
 
             var answer = Api.Post("api/updateUserProfile", new { UserId = (long)user["UserId"], FirstName = "Ann", LastName = "Lee", City = "Berlin", PhoneNumber = "555", ProfileImage = image, interests = new[] { new { Id = 3 } } }, (string)user["TokenValue"]);
 
             Assert.True((bool)answer["isSuccess"], answer.ToString());
-            var profile = Profile(user, user)["result"][0];
+            var profile = Api.Profile(user, user)["result"][0];
             Assert.Equal("Ann Lee", (string)profile["UserName"]);
             Assert.Equal("Berlin", (string)profile["City"]);
             Assert.Equal("555", (string)profile["PhoneNumber"]);
@@ -141,7 +132,7 @@ namespace GalnoVo.Tests
             string title = Api.Unique("protected");
             PostTests.CreatePost(owner, title);
             Api.Post("api/changeAccountSetting", new { UserId = (long)owner["UserId"], SettingType = 4, Value = 1 }, (string)owner["TokenValue"]);
-            Follow(owner, follower);
+            Api.Follow(owner, follower);
 
             Assert.Empty(Titles(Feeds("api/userFeedsByUserId", owner, follower)));
             var request = Notifications(owner)["result"][0];
@@ -169,7 +160,7 @@ namespace GalnoVo.Tests
         {
             var user = Api.NewUser();
             var follower = Api.NewUser();
-            Follow(user, follower);
+            Api.Follow(user, follower);
 
             var byPost = Notifications(user)["result"].Single();
             var byGet = Api.Get("api/getUserNotificationList?userId=" + (long)user["UserId"] + "&pageNo=1", (string)user["TokenValue"])["result"].Single();
@@ -185,7 +176,7 @@ namespace GalnoVo.Tests
         {
             var user = Api.NewUser();
             var follower = Api.NewUser();
-            Follow(user, follower);
+            Api.Follow(user, follower);
 
             Api.Post("api/BlockUser", new { UserId = (long)user["UserId"], BlockedUserId = (long)follower["UserId"] }, (string)user["TokenValue"]);
 
@@ -196,7 +187,7 @@ namespace GalnoVo.Tests
         public void GetNotificationCountCountsTheUnreadFollow()
         {
             var user = Api.NewUser();
-            Follow(user, Api.NewUser());
+            Api.Follow(user, Api.NewUser());
 
             var counts = Api.Post("api/getNotificationCount", new { userId = (long)user["UserId"] }, (string)user["TokenValue"])["result"][0];
 
@@ -209,7 +200,7 @@ namespace GalnoVo.Tests
         public void DeleteNotificationRemovesIt()
         {
             var user = Api.NewUser();
-            Follow(user, Api.NewUser());
+            Api.Follow(user, Api.NewUser());
             long id = (long)Notifications(user)["result"][0]["pkId"];
 
             var answer = Api.Post("api/DeleteNotification", new { UserId = (long)user["UserId"], NotificationId = id }, (string)user["TokenValue"]);
@@ -224,12 +215,12 @@ namespace GalnoVo.Tests
             var owner = Api.NewUser();
             var asker = Api.NewUser();
             Api.Post("api/changeAccountSetting", new { UserId = (long)owner["UserId"], SettingType = 4, Value = 1 }, (string)owner["TokenValue"]);
-            Follow(owner, asker);
-            Assert.Equal(1, (int)Profile(owner, asker)["result"][0]["RequestStatus"]);
+            Api.Follow(owner, asker);
+            Assert.Equal(1, (int)Api.Profile(owner, asker)["result"][0]["RequestStatus"]);
 
             Api.Post("api/DeleteNotification", new { UserId = (long)owner["UserId"], NotificationId = (long)Notifications(owner)["result"][0]["pkId"] }, (string)owner["TokenValue"]);
 
-            Assert.Equal(0, (int)Profile(owner, asker)["result"][0]["RequestStatus"]);
+            Assert.Equal(0, (int)Api.Profile(owner, asker)["result"][0]["RequestStatus"]);
         }
 
         [Fact]
@@ -238,7 +229,7 @@ namespace GalnoVo.Tests
             var user = Api.NewUser();
             var followed = Api.NewUser();
             PostTests.CreatePost(followed, Api.Unique("post"));
-            Follow(followed, user);
+            Api.Follow(followed, user);
 
             var answer = Api.Post("api/changeNotificationSetting", new { FollowTo = (long)followed["UserId"], FollowBy = (long)user["UserId"], IsNotificationsOn = true }, (string)user["TokenValue"]);
 

@@ -105,7 +105,7 @@ namespace GalnoVo.Tests
             var answer = Api.Post("api/forgotpassword", new { emailId = email });
 
             Assert.True((bool)answer["isSuccess"]);
-            Assert.Contains("/Home/ResetPassword?token=", MailTo(email));
+            Assert.Contains("/Home/ResetPassword?token=", Api.MailTo(email));
         }
 
         [Fact]
@@ -148,12 +148,5 @@ namespace GalnoVo.Tests
         /// <summary>
         /// The last mail that the mail stand-in received for the address.
         /// </summary>
-        private static string MailTo(string email)
-        {
-            string log = Api.MailLog();
-            int start = log.LastIndexOf(" TO " + email + "\n", StringComparison.Ordinal);
-            Assert.True(start >= 0, "no mail to " + email);
-            return log.Substring(start, log.IndexOf("\n.\n", start, StringComparison.Ordinal) - start);
-        }
     }
 }

@@ -112,7 +112,7 @@ namespace GalnoVo.Tests
             var answer = Api.Post("api/finalstep", new { UserId = (long)user["UserId"], City = "Chicago", ZipCode = "60601", RegistrationStep = 4, Intrest = new[] { 7 }, ProfessionalInvite = new[] { invitee } }, token);
 
             Assert.True((bool)answer["isSuccess"]);
-            Assert.Contains("Subject: " + Utility.MSG_TITLE_NORMAL_INVITATION, MailTo(invitee));
+            Assert.Contains("Subject: " + Utility.MSG_TITLE_NORMAL_INVITATION, Api.MailTo(invitee));
             Assert.Contains(Api.Pushes(), p => (string)p["deviceKey"] == "device-" + socialId && p["message"].ToString().Contains("Fay Final joined GalnoVo"));
             JObject login = Login((string)user["EmailId"], "Secret123");
             Assert.Equal(new[] { 7 }, login["UserIntrest"].Select(x => (int)x));
@@ -173,7 +173,7 @@ namespace GalnoVo.Tests
             var row = Api.Post("api/FinalStepV1", new { UserId = (long)user["UserId"], RegistrationStep = 4, InterestedCategories = new[] { 6 }, ProfessionalInvite = new[] { invitee } }, token)["result"][0];
 
             Assert.True((bool)row["IsSuccess"]);
-            Assert.Contains("Val Last invites you", MailTo(invitee));
+            Assert.Contains("Val Last invites you", Api.MailTo(invitee));
             JObject login = Login((string)user["EmailId"], "Secret123");
             Assert.Equal(new[] { 6 }, login["UserCategory"].Select(x => (int)x));
             Assert.Equal(4, (int)login["RegistrationStep"]);
@@ -190,12 +190,5 @@ namespace GalnoVo.Tests
         /// <summary>
         /// The last mail that the mail stand-in received for the address.
         /// </summary>
-        private static string MailTo(string email)
-        {
-            string log = Api.MailLog();
-            int start = log.LastIndexOf(" TO " + email + "\n", StringComparison.Ordinal);
-            Assert.True(start >= 0, "no mail to " + email);
-            return log.Substring(start, log.IndexOf("\n.\n", start, StringComparison.Ordinal) - start);
-        }
     }
 }
