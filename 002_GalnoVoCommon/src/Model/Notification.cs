@@ -25,11 +25,11 @@ namespace GalnoVo.Common.Model
     }
 
     /// <summary>
-    /// Tells a device that its user has signed in elsewhere.
+    /// Tells a device that its user has signed in elsewhere: the user id on top of the default
+    /// keys, as PushTypeOne carries it.
     /// </summary>
-    public class LogoutNotification : NotificationDefaultKeys
+    public class LogoutNotification : PushTypeOne
     {
-        public long UserId { get; set; }
     }
 
     /// <summary>
