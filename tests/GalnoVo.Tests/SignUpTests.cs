@@ -100,7 +100,7 @@ namespace GalnoVo.Tests
         }
 
         [Fact]
-        public void FinalStepStoresInterestsInvitesByMailAndTellsFacebookFriends()
+        public void FinalStepStoresInterestsInvitesByMailInTheInvitersNameAndTellsFacebookFriends()
         {
             string socialId = Api.Unique("fb");
             Api.Post("api/signup", new { EmailId = socialId + "@example.com", Password = "", SocialId = socialId, DeviceType = 2, DeviceToken = "device-" + socialId, RegistrationStep = 1, loginType = 2 }, Api.TempToken());
@@ -112,7 +112,7 @@ namespace GalnoVo.Tests
             var answer = Api.Post("api/finalstep", new { UserId = (long)user["UserId"], City = "Chicago", ZipCode = "60601", RegistrationStep = 4, Intrest = new[] { 7 }, ProfessionalInvite = new[] { invitee } }, token);
 
             Assert.True((bool)answer["isSuccess"]);
-            Assert.Contains("Subject: " + Utility.MSG_TITLE_NORMAL_INVITATION, Api.MailTo(invitee));
+            Assert.Contains("Your friend Fay Final  has invited you", Api.MailTo(invitee));
             Assert.Contains(Api.Pushes(), p => (string)p["deviceKey"] == "device-" + socialId && p["message"].ToString().Contains("Fay Final joined GalnoVo"));
             JObject login = Login((string)user["EmailId"], "Secret123");
             Assert.Equal(new[] { 7 }, login["UserIntrest"].Select(x => (int)x));

@@ -151,7 +151,7 @@ namespace GalnoVo.Common.Utilities
         /// <summary>
         /// Body text of the invitation mail.
         /// </summary>
-        public const string MSG_NORMAL_INVITATION = "You have been invited to join GalnoVo. Download the app and sign up to get started.";
+        public const string MSG_NORMAL_INVITATION = "Your friend has invited you to join GalnoVo. Download the app and sign up to get started.";
 
         /// <summary>
         /// Follows the sender's name in a chat push, e.g. "Alex sent you a message.".
