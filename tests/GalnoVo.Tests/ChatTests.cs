@@ -30,8 +30,17 @@ namespace GalnoVo.Tests
         private static void Say(JObject from, JObject to, string message)
         {
             // saveChat answers a bare true or false, which Api.Post does not take.
-            var body = new StringContent(JsonConvert.SerializeObject(new { senderId = Id(from), receiverId = Id(to), message, time = "10:00", ChatType = 1 }), Encoding.UTF8, "application/json");
-            Assert.Equal("true", Client.PostAsync("api/Chat/saveChat", body).Result.Content.ReadAsStringAsync().Result);
+            Assert.Equal("true", SaveChat(from, to, message, Token(from)));
+        }
+
+        private static string SaveChat(JObject from, JObject to, string message, string token)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, "api/Chat/saveChat")
+            {
+                Content = new StringContent(JsonConvert.SerializeObject(new { senderId = Id(from), receiverId = Id(to), message, time = "10:00", ChatType = 1 }), Encoding.UTF8, "application/json")
+            };
+            request.Headers.Add("token", token);
+            return Client.SendAsync(request).Result.Content.ReadAsStringAsync().Result;
         }
 
         private static JObject History(JObject user, JObject friend, long lastMessageId = 0)
@@ -242,6 +251,8 @@ namespace GalnoVo.Tests
             Assert.True((bool)answer["isSuccess"]);
             Assert.False((bool)refused["isSuccess"]);
             Assert.Equal("Un authorized request", (string)refused["message"]);
+            Assert.Contains("Un authorized request", SaveChat(users[1], users[0], "forged", "wrong-token"));
+            Assert.Equal(new[] { "secret" }, Messages(History(users[0], users[1])));
         }
 
         [Fact]
@@ -254,11 +265,16 @@ namespace GalnoVo.Tests
         }
 
         [Fact]
-        public void ConnectSocketAnswersThoughNoSocketCanOpenHere()
+        public void ConnectSocketRefusesAWrongTokenAndAnswersBadRequestWhenNoSocketOpens()
         {
-            var response = Client.GetAsync("api/Chat/ConnectSocket?UserId=" + Id(Api.NewUser())).Result;
+            JObject user = Api.NewUser();
 
-            Assert.Equal(HttpStatusCode.SwitchingProtocols, response.StatusCode);
+            var refused = Api.Get("api/Chat/ConnectSocket?UserId=" + Id(user), "wrong-token");
+            var plain = new HttpRequestMessage(HttpMethod.Get, "api/Chat/ConnectSocket?UserId=" + Id(user));
+            plain.Headers.Add("token", Token(user));
+
+            Assert.Equal("Un authorized request", (string)refused["message"]);
+            Assert.Equal(HttpStatusCode.BadRequest, Client.SendAsync(plain).Result.StatusCode);
         }
     }
 }

@@ -80,6 +80,9 @@ namespace GalnoVo.Tests
             var user = Api.NewUser();
             long post = PostTests.CreatePost(user, Api.Unique("edited"));
             long comment = CommentId(user, post, "typo");
+            var other = Api.NewUser();
+            Api.Post("api/UpdatePostedComment", new { UserPostId = post, commentId = comment, CommentText = "overwritten", CommentByUserId = (long)other["UserId"] }, (string)other["TokenValue"]);
+            Assert.Equal("typo", (string)CommentList(user, post)["result"][0]["CommentText"]);
             var answer = Api.Post("api/UpdatePostedComment", new { UserPostId = post, commentId = comment, CommentText = "fixed", CommentByUserId = (long)user["UserId"] }, (string)user["TokenValue"]);
             Assert.True((bool)answer["isSuccess"], answer.ToString());
             Assert.Equal("fixed", (string)CommentList(user, post)["result"][0]["CommentText"]);
@@ -131,6 +134,9 @@ namespace GalnoVo.Tests
             long post = PostTests.CreatePost(user, Api.Unique("unreplied"));
             long comment = CommentId(user, post, "start");
             long reply = ReplyId(user, comment, "gone soon");
+            var stranger = Api.NewUser();
+            Assert.False((bool)Api.Post("api/deleteCommentReply", new { CommentReplyId = reply, UserId = (long)stranger["UserId"] }, (string)stranger["TokenValue"])["isSuccess"]);
+            Assert.True((bool)ReplyList(user, comment)["isSuccess"]);
             var answer = Api.Post("api/deleteCommentReply", new { CommentReplyId = reply, UserId = (long)user["UserId"] }, (string)user["TokenValue"]);
             Assert.True((bool)answer["isSuccess"], answer.ToString());
             Assert.False((bool)ReplyList(user, comment)["isSuccess"]);

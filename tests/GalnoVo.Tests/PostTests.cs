@@ -121,9 +121,12 @@ namespace GalnoVo.Tests
             var viewer = Api.NewUser();
             long hidden = CreatePost(author, Api.Unique("private"), isPrivate: true);
             long open = CreatePost(author, Api.Unique("public"));
+            long unpublished = (long)Api.Post("api/createuserpost", new { UserId = (long)author["UserId"], PostTitle = Api.Unique("unpublished"), IsPublish = false }, (string)author["TokenValue"])["result"][0]["UserPostId"];
             Assert.True((bool)Detail(author, hidden)["isSuccess"]);
             Assert.False((bool)Detail(viewer, hidden)["isSuccess"]);
             Assert.True((bool)Detail(viewer, open)["isSuccess"]);
+            Assert.True((bool)Detail(author, unpublished)["isSuccess"]);
+            Assert.Empty(Detail(viewer, unpublished)["result"][0]["feeds"]);
 
             Api.Post("api/BlockUser", new { UserId = (long)author["UserId"], BlockedUserId = (long)viewer["UserId"] }, (string)author["TokenValue"]);
             var answer = Detail(viewer, open);
@@ -183,16 +186,30 @@ namespace GalnoVo.Tests
         public void UpdateUserPostChangesTheTextAndTags()
         {
             var author = Api.NewUser();
-            var before = Api.NewUser();
+            var dropped = Api.NewUser();
+            var kept = Api.NewUser();
             var after = Api.NewUser();
-            long post = CreatePost(author, Api.Unique("old"), tagged: new[] { (long)before["UserId"] });
-            var answer = Call("api/updateuserpost", author, post, new { PostTitle = "New title", PostMessage = "New message", TaggedUsers = new[] { new { Id = (long)after["UserId"] } } });
+            long post = CreatePost(author, Api.Unique("old"), tagged: new[] { (long)dropped["UserId"], (long)kept["UserId"] });
+            var files = new[] { new { FileUrl = "http://127.0.0.1/files/a.jpg", FileType = 1 }, new { FileUrl = "http://127.0.0.1/files/b.jpg", FileType = 1 } };
+            var answer = Call("api/updateuserpost", author, post, new { PostTitle = "New title", PostMessage = "New message", Files = files, TaggedUsers = new[] { new { Id = (long)kept["UserId"] }, new { Id = (long)after["UserId"] } } });
             Assert.True((bool)answer["isSuccess"], answer.ToString());
 
             var detail = Detail(author, post)["result"][0]["feeds"][0];
             Assert.Equal("New title", (string)detail["PostTitle"]);
             Assert.Equal("New message", (string)detail["PostMessage"]);
-            Assert.Equal(new[] { (long)after["UserId"] }, detail["taggedTo"].Select(t => (long)t["UserId"]).ToArray());
+            Assert.Equal(new[] { (long)kept["UserId"], (long)after["UserId"] }, detail["taggedTo"].Select(t => (long)t["UserId"]).ToArray());
+            var tagged = Api.Post("api/getUserNotificationList", new { userId = (long)after["UserId"], pageNo = 1 }, (string)after["TokenValue"])["result"].Single();
+            Assert.Equal("http://127.0.0.1/files/a.jpg", (string)tagged["notification"]["FileUrl"]);
+        }
+
+        [Fact]
+        public void UpdateUserPostWithoutTagOrCategoryListsKeepsThePost()
+        {
+            var author = Api.NewUser();
+            long post = CreatePost(author, Api.Unique("bare"));
+            var answer = Call("api/updateuserpost", author, post, new { PostTitle = "Bare title", PostMessage = "Bare message", TaggedUsers = (object)null, mappedCategory = (object)null });
+            Assert.True((bool)answer["isSuccess"], answer.ToString());
+            Assert.Equal("Bare title", (string)Detail(author, post)["result"][0]["feeds"][0]["PostTitle"]);
         }
 
         [Fact]

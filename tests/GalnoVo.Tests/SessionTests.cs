@@ -1,6 +1,8 @@
 using GalnoVo.Common.Utilities;
+using GalnoVo.Infrastructure;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Linq;
 using Xunit;
 
 namespace GalnoVo.Tests
@@ -86,6 +88,12 @@ namespace GalnoVo.Tests
             Assert.Equal(userId, (long)row["UserId"]);
             Assert.Equal(socialId, (string)row["SocialId"]);
             Assert.False(string.IsNullOrEmpty((string)row["TokenValue"]));
+            using (var context = new GalnoVoContext())
+            {
+                context.tblUsers.Single(u => u.UserId == userId).IsDeleted = true;
+                context.SaveChanges();
+            }
+            Assert.False((bool)Api.Post("api/sociallogin", new { SocialId = socialId, deviceType = 2, deviceToken = "device-" + socialId, loginType = 2 }, temp)["isSuccess"]);
         }
 
         [Fact]
@@ -129,6 +137,9 @@ namespace GalnoVo.Tests
             var answer = Api.Post("api/changePassword", new { userId = (long)user["UserId"], oldPassword = "Old12345", newPassword = "New12345" }, (string)user["TokenValue"]);
 
             Assert.True((bool)answer["isSuccess"]);
+            long userId = (long)user["UserId"];
+            using (var context = new GalnoVoContext())
+                Assert.Null(context.tblUsers.Single(u => u.UserId == userId).Password);
             string temp = Api.TempToken();
             Assert.True((bool)Api.Post("api/emaillogin", new { EmailId = (string)user["EmailId"], Password = "New12345", deviceType = 1, deviceToken = "d" }, temp)["isSuccess"]);
             Assert.False((bool)Api.Post("api/emaillogin", new { EmailId = (string)user["EmailId"], Password = "Old12345", deviceType = 1, deviceToken = "d" }, temp)["isSuccess"]);

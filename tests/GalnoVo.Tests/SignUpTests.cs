@@ -38,9 +38,10 @@ namespace GalnoVo.Tests
         {
             string email = Api.Unique("web") + "@example.com";
 
-            var row = Api.Post("api/SignUpFromWeb?emailId=" + email + "&password=Secret123", false)["result"][0];
+            var row = Api.Post("api/SignUpFromWeb", new { EmailId = email, Password = "Secret123", isProfessional = false })["result"][0];
 
             Assert.Equal(1, (int)row["status"]);
+            Assert.Null((string)row["password"]);
             Assert.Equal((long)row["UserId"], (long)Login(email, "Secret123")["UserId"]);
         }
 
@@ -72,7 +73,7 @@ namespace GalnoVo.Tests
         public void AccountSetupWithTheWebIdentificationNumberMakesAProfessional()
         {
             string email = Api.Unique("pro") + "@example.com";
-            var web = Api.Post("api/SignUpFromWeb?emailId=" + email + "&password=Secret123", true)["result"][0];
+            var web = Api.Post("api/SignUpFromWeb", new { EmailId = email, Password = "Secret123", isProfessional = true })["result"][0];
             JObject user = Login(email, "Secret123");
             var step = new { UserId = (long)web["UserId"], IdentificationNo = "WRONG", FirstName = "Pat", LastName = "Pro", ZipCode = "60601", RegistrationStep = 2 };
 
@@ -171,8 +172,10 @@ namespace GalnoVo.Tests
             string invitee = Api.Unique("invitee") + "@example.com";
 
             var row = Api.Post("api/FinalStepV1", new { UserId = (long)user["UserId"], RegistrationStep = 4, InterestedCategories = new[] { 6 }, ProfessionalInvite = new[] { invitee } }, token)["result"][0];
+            var unknown = Api.Post("api/FinalStepV1", new { UserId = 0, RegistrationStep = 4, InterestedCategories = new[] { 6 } }, token);
 
             Assert.True((bool)row["IsSuccess"]);
+            Assert.False((bool)unknown["isSuccess"]);
             Assert.Contains("Val Last invites you", Api.MailTo(invitee));
             JObject login = Login((string)user["EmailId"], "Secret123");
             Assert.Equal(new[] { 6 }, login["UserCategory"].Select(x => (int)x));

@@ -90,7 +90,7 @@ namespace GalnoVo.Api.Controllers
             {
                 temp.Add(new AuthModel());
                 res = res.Create(false, "Exception Occured " + exc.Message, Utility.CODE_EXCEPTION, result);
-                responseIHttpActionResult = new Converter().ApiResponseMessage<AuthModel>(res, HttpStatusCode.NoContent);
+                responseIHttpActionResult = new Converter().ApiResponseMessage<AuthModel>(res, HttpStatusCode.OK);
             }
 
 

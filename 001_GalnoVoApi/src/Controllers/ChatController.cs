@@ -21,6 +21,7 @@ namespace GalnoVo.Api.Controllers
     public class ChatController : ApiController
     {
         [HttpGet]
+        [CommonAuthorization]
         public HttpResponseMessage ConnectSocket(long UserId)
         {
             HttpRequestMessage request = new HttpRequestMessage();
@@ -32,7 +33,7 @@ namespace GalnoVo.Api.Controllers
             catch (Exception ex)
             {
                 ExtensionMethods.ErrorLog(ex.Message, "ChatController.cs", "ConnectSocket");
-                return request.CreateResponse(HttpStatusCode.SwitchingProtocols);
+                return request.CreateResponse(HttpStatusCode.BadRequest);
             }
         }
         class ChatWebSocketHandler : Microsoft.Web.WebSockets.WebSocketHandler
@@ -49,8 +50,9 @@ namespace GalnoVo.Api.Controllers
             {
                 try
                 {
-                    if (_chatClients.Where(r => ((ChatWebSocketHandler)r)._userid == (_userid)).Count() == 0)
-                        _chatClients.Add(this);
+                    lock (_chatClients)
+                        if (_chatClients.Where(r => ((ChatWebSocketHandler)r)._userid == (_userid)).Count() == 0)
+                            _chatClients.Add(this);
                 }
                 catch (Exception ex)
                 {
@@ -60,8 +62,9 @@ namespace GalnoVo.Api.Controllers
 
             public override void OnClose()
             {
-                if (_chatClients.Where(r => ((ChatWebSocketHandler)r)._userid == (_userid)).Count() > 0)
-                    _chatClients.Remove(this);
+                lock (_chatClients)
+                    if (_chatClients.Where(r => ((ChatWebSocketHandler)r)._userid == (_userid)).Count() > 0)
+                        _chatClients.Remove(this);
             }
 
             public override void OnMessage(string message)
@@ -91,7 +94,7 @@ namespace GalnoVo.Api.Controllers
                             if (senderClient != null)
                             {
                                 chat.isRead = true;
-                                senderClient.Send(JsonConvert.SerializeObject(saved));
+                                senderClient.Send(JsonConvert.SerializeObject(chat));
                             }
 
                             WebSocketHandler receiverClient = FindClient(chat.receiverId);
@@ -137,7 +140,8 @@ namespace GalnoVo.Api.Controllers
 
             private WebSocketHandler FindClient(long? userId)
             {
-                return _chatClients.FirstOrDefault(r => ((ChatWebSocketHandler)r)._userid == Prefix + Convert.ToString(userId));
+                lock (_chatClients)
+                    return _chatClients.FirstOrDefault(r => ((ChatWebSocketHandler)r)._userid == Prefix + Convert.ToString(userId));
             }
 
             private static void SendChatNotification(ChatModel chat, ResponseAccountSettingCommon receiver)
@@ -279,6 +283,7 @@ namespace GalnoVo.Api.Controllers
         [Route("api/Chat/saveChat")]
         [AcceptVerbs("POST")]
         [System.Web.Mvc.ValidateInput(false)]
+        [CommonAuthorization]
         public bool saveChat(ChatModel chat)
         {
             var _result = new ChatRepository().saveChat(chat);
@@ -424,19 +429,19 @@ namespace GalnoVo.Api.Controllers
                 }
                 else
                 {
-                    response.isSuccess = true;
-                    response.statusCode = 200;
+                    response.isSuccess = false;
+                    response.statusCode = 417;
                     response.message = "Chat not removed.";
-                    response.result = true;
+                    response.result = false;
                 }
             }
             catch (Exception ex)
             {
                 ExtensionMethods.ErrorLog(ex.Message, "ChatController.cs", "deleteChatThread", request);
-                response.isSuccess = true;
-                response.statusCode = 200;
+                response.isSuccess = false;
+                response.statusCode = 304;
                 response.message = "Chat not removed.";
-                response.result = true;
+                response.result = false;
             }
             return response;
         }
@@ -460,19 +465,19 @@ namespace GalnoVo.Api.Controllers
                 }
                 else
                 {
-                    response.isSuccess = true;
-                    response.statusCode = 200;
+                    response.isSuccess = false;
+                    response.statusCode = 417;
                     response.message = "Chat not removed.";
-                    response.result = true;
+                    response.result = false;
                 }
             }
             catch (Exception ex)
             {
                 ExtensionMethods.ErrorLog(ex.Message, "ChatController.cs", "deleteChatConversation", request);
-                response.isSuccess = true;
-                response.statusCode = 200;
+                response.isSuccess = false;
+                response.statusCode = 304;
                 response.message = "Chat not removed.";
-                response.result = true;
+                response.result = false;
             }
             return response;
         }

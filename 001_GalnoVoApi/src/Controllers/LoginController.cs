@@ -56,7 +56,7 @@ namespace GalnoVo.Api.Controllers
                 }
                 else
                 {
-                    string Exist = _ILoginRepository.IsCredentialsExist(userLogin);
+                    string Exist = _ILoginRepository.IsCredentialsExistNew(userLogin);
                     if (Exist == "1")
                     {
                         response = response.Create(false, Utility.MSG_Clnt_Inv_Email, Utility.CODE_DATA_NOT_FOUND, data);

@@ -52,7 +52,7 @@ namespace GalnoVo.Api.Controllers
                         response = response.Create(true, Utility.MSG_DATA_SAVED, Utility.CODE_SUCCESS_RESPONSE, Idetitylist, "");
 
                      }
-                     else if (!string.IsNullOrEmpty(model.IdentificationNo) && !res.IsIdentificationMatch)
+                     else if (!string.IsNullOrEmpty(model.IdentificationNo) && res != null && !res.IsIdentificationMatch)
                      {
                         response = response.Create(false, res.Message, Utility.CODE_DATA_NOT_FOUND, Idetitylist, "");
                      }
@@ -87,7 +87,7 @@ namespace GalnoVo.Api.Controllers
             try
             {
                 SignUpV1Result res = _ISignUpV1Repository.GettingStarted(model);
-                if (res != null)
+                if (res != null && res.IsSuccess)
                 {
                     Idetitylist.Add(res);
                     response = response.Create(true, Utility.MSG_DATA_SAVED, Utility.CODE_SUCCESS_RESPONSE, Idetitylist, "");
@@ -117,14 +117,14 @@ namespace GalnoVo.Api.Controllers
             try
             {
                 SignUpV1Result res = _ISignUpV1Repository.FinalStep(model);
-                if (res != null)
+                if (res != null && res.IsSuccess)
                 {
                     Idetitylist.Add(res);
                     response = response.Create(true, Utility.MSG_DATA_SAVED, Utility.CODE_SUCCESS_RESPONSE, Idetitylist, "");
                 }
                 else
                 {
-                    response = response.Create(true, Utility.MSG_DATA_SAVED, Utility.CODE_SUCCESS_RESPONSE, Idetitylist, "");
+                    response = response.Create(false, Utility.MSG_DATA_NOT_SAVED, Utility.CODE_DATA_NOT_FOUND, Idetitylist, "");
                 }
             }
             catch (Exception ex)

@@ -133,7 +133,7 @@ namespace GalnoVo.Api.Controllers
                         UserId = 0,
                         UserType = 0
                     });
-                    objn = objn.Create(false, "This email is already registered with GalnoVo.", Utility.CODE_SUCCESS_RESPONSE, listr, "");
+                    objn = objn.Create(false, "This email is already registered with GalnoVo.", Utility.CODE_OTHER_ISSUE, listr, "");
                     responseIHttpActionResult = new Converter().ApiResponseMessage(objn, HttpStatusCode.OK);
                 }
             }
@@ -149,14 +149,14 @@ namespace GalnoVo.Api.Controllers
         [HttpPost]
         [Route("SignUpFromWeb")]
         [ResponseType(typeof(Response<SignUpFromWebResponse>))]
-        public IHttpActionResult SignUpFromWeb([FromUri] string emailId, [FromUri] string password, [FromBody] bool isProfessional)
+        public IHttpActionResult SignUpFromWeb(SignUpModelWeb model)
         {
             try
             {
                 SignUpModelWeb signupmodel = new SignUpModelWeb();
-                signupmodel.Password = password;
-                signupmodel.EmailId = emailId;
-                signupmodel.isProfessional = isProfessional;
+                signupmodel.Password = model.Password;
+                signupmodel.EmailId = model.EmailId;
+                signupmodel.isProfessional = model.isProfessional;
                 SignUpModel signUpModel = new SignUpModel();
                 signUpModel.UserId = signupmodel.UserId;
                 signUpModel.EmailId = signupmodel.EmailId;
@@ -178,8 +178,7 @@ namespace GalnoVo.Api.Controllers
                         status = 1,
                         TokenValue = response.TokenValue,
                         loginType = response.loginType,
-                        UserId = response.UserId,
-                        password = response.password
+                        UserId = response.UserId
                     });
                         obj = obj.Create(true, Utility.MSG_SIGN_UP, Utility.CODE_SUCCESS_RESPONSE, list, "");
                         responseIHttpActionResult = new Converter().ApiResponseMessage(obj, HttpStatusCode.OK);
@@ -208,7 +207,7 @@ namespace GalnoVo.Api.Controllers
                         UserId = 0,
                         UserType = 0
                     });
-                    objn = objn.Create(false, "This email is already registered with GalnoVo.", Utility.CODE_SUCCESS_RESPONSE, listr, "");
+                    objn = objn.Create(false, "This email is already registered with GalnoVo.", Utility.CODE_OTHER_ISSUE, listr, "");
                     responseIHttpActionResult = new Converter().ApiResponseMessage(objn, HttpStatusCode.OK);
                 }
             }

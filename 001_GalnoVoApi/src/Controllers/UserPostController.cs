@@ -142,7 +142,7 @@ namespace GalnoVo.Api.Controllers
                             response = response.Create(false, Utility.MSG_POST_PRIVATE, Utility.CODE_SUCCESS_RESPONSE, lstPostDetailModelResponse, "");
                             responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage<PostDetailModelResponse>(response, HttpStatusCode.OK);
                         }
-                        else if (feedDetail.UserPostId != 0)
+                        else if (feedDetail.IsPublish)
                         {
                             lstPostDetailResponse.Add(feedDetail);
                             lstPostDetailModelResponse.Add(new PostDetailModelResponse { userId = feedDetail.UserId, feeds = lstPostDetailResponse });

@@ -56,8 +56,7 @@ namespace GalnoVo.Api.Filters
             {
                 ResponseMobileApi<object> response = new ResponseMobileApi<object>();
                 response.Create(false, "Un authorized request.", HttpStatusCode.Unauthorized, new object());
-                var bodyString = JsonConvert.SerializeObject(response);
-                context.Response = context.Request.CreateResponse(HttpStatusCode.Unauthorized, bodyString);
+                context.Response = context.Request.CreateResponse(HttpStatusCode.Unauthorized, response);
                 base.OnActionExecuting(context);
             }
         }

@@ -174,9 +174,8 @@ namespace GalnoVo.Infrastructure.Repository
             {
                 using (GalnoVoContext dbContext = new GalnoVoContext())
                 {
-                    // searchText is passed unchanged; a null value is not converted to DBNull
-                    // before it is sent.
-                    var data = dbContext.Database.SqlQuery<ReportedUserList>("EXEC [usp_GetReportedUserList] @searchText", new SqlParameter("@searchText", request.searchText)).ToList();
+                    // A null searchText is sent as DBNull, so the procedure lists every reported user.
+                    var data = dbContext.Database.SqlQuery<ReportedUserList>("EXEC [usp_GetReportedUserList] @searchText", new SqlParameter("@searchText", (object)request.searchText ?? DBNull.Value)).ToList();
                     return data.AsQueryable();
                 }
             }

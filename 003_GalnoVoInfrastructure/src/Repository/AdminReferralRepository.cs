@@ -21,7 +21,7 @@ namespace GalnoVo.Infrastructure.Repository
                 {
                     // Paging and search are handled by the procedure; the list holds only the
                     // requested page.
-                    var data = dbContext.Database.SqlQuery<AdminReferralRequestModel>("EXEC usp_GetReferralRequest @UserId,@SearchText,@PageNo,@PageSize", new SqlParameter("@UserId", request.UserId), new SqlParameter("@SearchText", request.searchText), new SqlParameter("@PageNo", request.pageNumber), new SqlParameter("@PageSize", request.pageSize)).ToList();
+                    var data = dbContext.Database.SqlQuery<AdminReferralRequestModel>("EXEC usp_GetReferralRequest @UserId,@SearchText,@PageNo,@PageSize", new SqlParameter("@UserId", request.UserId), new SqlParameter("@SearchText", (object)request.searchText ?? DBNull.Value), new SqlParameter("@PageNo", request.pageNumber), new SqlParameter("@PageSize", request.pageSize)).ToList();
                     return data;
                 }
             }

@@ -259,8 +259,9 @@ namespace GalnoVo.Infrastructure.Repository
                 try
                 {
                     var objLoginResponse = new LoginResponse();
-                    var usrLogin = (from usr in context.tblUsers where usr.EmailId == userLogin.EmailId && usr.Password == userLogin.Password select usr).FirstOrDefault();
-                    if (usrLogin != null)
+                    var usrLogin = (from usr in context.tblUsers where usr.EmailId == userLogin.EmailId select usr).FirstOrDefault();
+                    EncryptionResponse hash = usrLogin == null ? null : new PBKDF2().HashPasswordDecryption(userLogin.Password, usrLogin.hashedSalt);
+                    if (usrLogin != null && hash != null && hash.hashedPassword == usrLogin.hashedPassword)
                     {
                         #region
                         if (userLogin.deviceToken != usrLogin.DeviceToken)
@@ -285,6 +286,7 @@ namespace GalnoVo.Infrastructure.Repository
                             NotificationJsonResponse<LogoutNotification> notificationJsonResponse = new NotificationJsonResponse<LogoutNotification>();
                             notificationJsonResponse.aps = notification;
                             notificationModel.message = Newtonsoft.Json.JsonConvert.SerializeObject(notificationJsonResponse);
+                            pushNotificationRepository.sendPushNotification(notificationModel);
                         }
                         if (usrLogin.IsActive.Value && !usrLogin.IsBlock.Value)
                         {
@@ -354,7 +356,8 @@ namespace GalnoVo.Infrastructure.Repository
                                 objLoginResponse.StatusCode = 5;
                             }
                             // update device token
-                            usrLogin.DeviceToken = userLogin.deviceToken;
+                            if (!string.IsNullOrEmpty(userLogin.deviceToken))
+                                usrLogin.DeviceToken = userLogin.deviceToken;
                             context.SaveChanges();
                         }
                         else if (usrLogin.IsBlock.Value)
@@ -411,11 +414,12 @@ namespace GalnoVo.Infrastructure.Repository
                             NotificationJsonResponse<NotificationDefaultKeys> notificationJsonResponse = new NotificationJsonResponse<NotificationDefaultKeys>();
                             notificationJsonResponse.aps = notification;
                             notificationModel.message = Newtonsoft.Json.JsonConvert.SerializeObject(notificationJsonResponse);
+                            pushNotificationRepository.sendPushNotification(notificationModel);
 
                         }
 
                         var updateUsrLocationDetails = (from usrLoc in context.tblUsers where usrLoc.UserId == usrLogin.UserId select usrLoc).SingleOrDefault();
-                        if (updateUsrLocationDetails != null && usrLogin.IsBlock == false)
+                        if (updateUsrLocationDetails != null && usrLogin.IsBlock == false && usrLogin.IsActive == true && usrLogin.IsDeleted == false)
                         {
                             if (!string.IsNullOrEmpty(userLogin.deviceToken))
                             {
@@ -588,7 +592,6 @@ namespace GalnoVo.Infrastructure.Repository
                     var user = context.tblUsers.Where(usr => usr.EmailId == model.Email && usr.IsActive == true && usr.IsDeleted == false).SingleOrDefault();
                     if (user != null)
                     {
-                        user.Password = model.Password;
                         var encryption = new PBKDF2().HashPassword(model.Password);
                         if (encryption != null)
                         {
@@ -631,13 +634,12 @@ namespace GalnoVo.Infrastructure.Repository
                 {
                     using (var context2 = new GalnoVoContext())
                     {
-                        var tbl = context2.tblUsers.Where(x => x.ResetToken == model.token).FirstOrDefault();
+                        var tbl = string.IsNullOrEmpty(model.token) ? null : context2.tblUsers.Where(x => x.ResetToken == model.token).FirstOrDefault();
                         if (tbl != null)
                         {
                             var response = new PBKDF2().HashPassword(model.password);
                             if (response != null)
                             {
-                                tbl.Password = model.password;
                                 tbl.hashedPassword = response.hashedPassword;
                                 tbl.hashedSalt = response.slatBytes;
                                 tbl.ResetToken = string.Empty;

@@ -113,7 +113,6 @@ namespace GalnoVo.Infrastructure.Repository
                                 else
                                 {
                                     userDetail.EmailId = (model.EmailId);
-                                    userDetail.Password = model.Password;
                                     var objPassword = new PBKDF2().HashPassword(model.Password);
                                     if (objPassword != null)
                                     {
@@ -173,7 +172,6 @@ namespace GalnoVo.Infrastructure.Repository
                                 {
                                     tblUser objuser = new tblUser();
                                     objuser.EmailId = (model.EmailId);
-                                    objuser.Password = model.Password;
                                     var objPassword = new PBKDF2().HashPassword(model.Password);
                                     if (objPassword != null)
                                     {
@@ -210,7 +208,6 @@ namespace GalnoVo.Infrastructure.Repository
                                     }
                                     else
                                     {
-                                        objuser.SocialId = model.EmailId;
                                         objuser.SocialEmailId = model.EmailId;
                                     }
                                     objuser.IsActive = true;
@@ -296,7 +293,6 @@ namespace GalnoVo.Infrastructure.Repository
                             {
                                 tblUser objuser = new tblUser();
                                 objuser.EmailId = (model.EmailId);
-                                objuser.Password = model.Password;
                                 objuser.RegistrationStep = model.RegistrationStep;
                                 if (model.DeviceType == 2 || model.DeviceType == 1)
                                 {
@@ -334,7 +330,6 @@ namespace GalnoVo.Infrastructure.Repository
                                     objuser.ProfileImage = string.Empty;
                                 }
 
-                                objuser.Password = model.Password;
                                 var objPassword = new PBKDF2().HashPassword(model.Password);
                                 if (objPassword != null)
                                 {
@@ -444,7 +439,6 @@ namespace GalnoVo.Infrastructure.Repository
 
                         tblUser objuser = new tblUser();
                         objuser.EmailId = (model.EmailId);
-                        objuser.Password = model.Password;
                         objuser.RegistrationStep = model.RegistrationStep;
                         if (model.DeviceType == 2 || model.DeviceType == 1)
                         {
@@ -482,7 +476,6 @@ namespace GalnoVo.Infrastructure.Repository
                             objuser.ProfileImage = string.Empty;
                         }
 
-                        objuser.Password = model.Password;
                         SignUpFirstStepResult.password = model.Password;
                         var objPassword = new PBKDF2().HashPassword(model.Password);
                         if (objPassword != null)
@@ -570,7 +563,7 @@ namespace GalnoVo.Infrastructure.Repository
                                 if (!string.IsNullOrEmpty(model.IdentificationNo))
                                 {
                                     var isPresent = db.tblInvites.Where(x => x.EmailId == model.EmailId
-                                                                       && x.IdentificationNo != model.IdentificationNo)
+                                                                       && x.IdentificationNo == model.IdentificationNo)
                                           .FirstOrDefault();
                                     if (isPresent == null)
                                     {
@@ -963,6 +956,7 @@ namespace GalnoVo.Infrastructure.Repository
         {
             var SignUpFirstStepResult = new SignUpFirstStepResult();
             var dateTimeNow = DateTime.UtcNow;
+            bool committed = false;
             using (var db = new GalnoVoContext())
             {
                 using (var transaction = db.Database.BeginTransaction())
@@ -1075,6 +1069,7 @@ namespace GalnoVo.Infrastructure.Repository
                         }
 
                         transaction.Commit();
+                        committed = true;
                         if (SignUpFirstStepResult.IsSuccess)
                         {
                             List<PushNotificationModel> toSendNotification = new List<PushNotificationModel>();
@@ -1133,6 +1128,9 @@ namespace GalnoVo.Infrastructure.Repository
                     }
                     catch (System.Exception ex)
                     {
+                        // The steps are saved once committed; only the friends' notifications failed.
+                        if (committed)
+                            return SignUpFirstStepResult;
                         transaction.Rollback();
                         SignUpFirstStepResult.IsSuccess = false;
                         SignUpFirstStepResult.SignUpStep = Convert.ToInt32(model.RegistrationStep);

@@ -20,7 +20,7 @@ namespace GalnoVo.Infrastructure.Repository
                 {
                     return context.Database.SqlQuery<FeedbackResponse>("EXEC [usp_GetUserFeedbackList]  @SearchText,@PageNo,@PageSize",
 
-                     new SqlParameter("@SearchText", request.searchText),
+                     new SqlParameter("@SearchText", (object)request.searchText ?? DBNull.Value),
                      new SqlParameter("@PageNo", request.pageNumber),
                      new SqlParameter("@PageSize", request.pageSize)).ToList();
                 }

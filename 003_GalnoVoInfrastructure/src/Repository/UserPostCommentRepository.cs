@@ -179,7 +179,8 @@ namespace GalnoVo.Infrastructure.Repository
                     catch (Exception ex)
                     {
                         ex.ErrorLog(ex.Message, "UserPostCommentRepository.cs", "commentReply", request);
-                        transaction.Rollback();
+                        if (response.CommentReplyId == 0)
+                            transaction.Rollback();
                         throw ex;
                     }
                 }
@@ -248,7 +249,7 @@ namespace GalnoVo.Infrastructure.Repository
                     try
                     {
                         tblPostComment comment = context.tblPostComments.Where(x => x.CommentId == request.commentId).FirstOrDefault();
-                        if(comment!=null)
+                        if(comment!=null && comment.IsDeleted != true)
                         {
 							comment.IsActive = false;
 							comment.IsDeleted = true;
@@ -309,7 +310,7 @@ namespace GalnoVo.Infrastructure.Repository
                                 if (MainComment != null)
                                 {
                                     tblUserPost userPost = context.tblUserPosts.Where(x => x.UserPostId == MainComment.UserPostId).FirstOrDefault();
-                                    if (userPost != null)
+                                    if (userPost != null && userPost.UserId == request.UserId)
                                     {
                                         commentReply.IsDeleted = true;
 										commentReply.IsActive = false;
@@ -377,7 +378,7 @@ namespace GalnoVo.Infrastructure.Repository
                                 like.createdDate = request.CreatedDate;
                                 like.updatedDate = request.CreatedDate;
                                 like.isDelete = false;
-                                like.isLiked = true;
+                                like.isLiked = request.isLike;
                                 like.UserPostId = request.UserPostId;
                                 like.likeBy = request.UserId;
                                 context.tblPostLikes.Add(like);
@@ -492,7 +493,7 @@ namespace GalnoVo.Infrastructure.Repository
 					DateTime date = request.CreatedDate;
                     try
                     {
-                        tblPostComment comment = context.tblPostComments.Where(x => x.UserPostId == request.UserPostId && x.CommentId == request.commentId).FirstOrDefault();
+                        tblPostComment comment = context.tblPostComments.Where(x => x.UserPostId == request.UserPostId && x.CommentId == request.commentId && x.CommentByUserId == request.CommentByUserId).FirstOrDefault();
                         if (comment != null)
                         {
                             if (comment.CommentText != request.CommentText)

@@ -303,12 +303,9 @@ namespace GalnoVo.Infrastructure.Repository
                             _post.PostTitle = request.PostTitle;
                             _post.PostMessage = request.PostMessage;
                             _post.FileUrl = "";
-                            if (request.Files != null)
+                            if (request.Files != null && request.Files.Count > 0)
                             {
-                                foreach (var item in request.Files)
-                                {
-                                    _post.FileUrl = _post.FileUrl + item.toString() + ";";
-                                }
+                                _post.FileUrl = request.Files[0].FileUrl;
                             }
 
                             if (request.Files != null && request.Files.Count() > 0)
@@ -349,7 +346,7 @@ namespace GalnoVo.Infrastructure.Repository
                             
 
                             
-                            if (request.mappedCategory.Count > 0)
+                            if (request.mappedCategory != null && request.mappedCategory.Count > 0)
                             {
                                 List<tblPostCategory> lstCategory = new List<tblPostCategory>();
 
@@ -380,12 +377,12 @@ namespace GalnoVo.Infrastructure.Repository
                             var tagged = db.tblPostTaggedUsers.Where(x => x.fkUserPostId == _post.UserPostId).ToList();
                             if (tagged != null && tagged.Count() > 0)
                             {
-                                db.tblPostTaggedUsers.RemoveRange(tagged);
+                                db.tblPostTaggedUsers.RemoveRange(tagged.Where(x => request.TaggedUsers == null || !request.TaggedUsers.Any(u => u.Id == x.fkUserId)));
                                 db.SaveChanges();
                             }
 
 
-                            if (request.TaggedUsers.Count > 0)
+                            if (request.TaggedUsers != null && request.TaggedUsers.Count > 0)
                             {
 
                                 var _taggedUser = new List<tblPostTaggedUser>();

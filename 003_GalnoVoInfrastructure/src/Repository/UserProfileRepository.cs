@@ -1182,9 +1182,10 @@ namespace GalnoVo.Infrastructure.Repository
 
                         if (user != null)
                         {
-                            if (user.Password.Equals(changePasswordViewModel.oldPassword))
+                            var PBKDF2 = new PBKDF2();
+                            EncryptionResponse oldHash = PBKDF2.HashPasswordDecryption(changePasswordViewModel.oldPassword, user.hashedSalt);
+                            if (oldHash != null && oldHash.hashedPassword == user.hashedPassword)
                             {
-                                var PBKDF2 = new PBKDF2();
 
                                 EncryptionResponse oEncryptionResponse = PBKDF2.HashPassword(changePasswordViewModel.newPassword);
                                 if (oEncryptionResponse != null)
@@ -1192,7 +1193,6 @@ namespace GalnoVo.Infrastructure.Repository
                                     user.hashedSalt = oEncryptionResponse.slatBytes;
                                     user.hashedPassword = oEncryptionResponse.hashedPassword;
                                 }
-                                user.Password = changePasswordViewModel.newPassword;
                                 db.SaveChanges();
                                 transaction.Commit();
                                 responseForNewPassword.Message = "Password changed successfully.";

@@ -129,7 +129,7 @@ namespace GalnoVo.Infrastructure.Repository.Admin
                 {
                     return ctx.Database.SqlQuery<AdminReferralRequestModel>("EXEC usp_GetAdminReferralRequest @UserType,@SearchText,@PageNo,@PageSize",
                     new SqlParameter("@UserType", request.UserType),
-                    new SqlParameter("@SearchText", request.searchText),
+                    new SqlParameter("@SearchText", (object)request.searchText ?? DBNull.Value),
                     new SqlParameter("@PageNo", request.pageNumber),
                     new SqlParameter("@PageSize", request.pageSize)
                     ).ToList();

@@ -225,9 +225,10 @@ namespace GalnoVo.Infrastructure.Repository.Chat
                 }
                 return chat;
             }
-            catch(Exception)
+            catch(Exception ex)
             {
-                return chat;
+                ExtensionMethods.ErrorLog(ex.Message, "ChatRepository.cs", "saveChat");
+                return null;
             }
         }
 
@@ -255,9 +256,10 @@ namespace GalnoVo.Infrastructure.Repository.Chat
                 }
                 return chat;
             }
-            catch(Exception)
+            catch(Exception ex)
             {
-                return chat;
+                ExtensionMethods.ErrorLog(ex.Message, "ChatRepository.cs", "saveChat");
+                return null;
             }
         }
         public ChatModel sharePostChat(RequestCreateFeedModel request)
