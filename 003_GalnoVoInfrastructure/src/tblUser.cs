@@ -26,8 +26,8 @@ namespace GalnoVo.Infrastructure
         public long UserId { get; set; }
         public string EmailId { get; set; }
         /// <summary>
-        /// Password keeps the plain text the user chose. hashedPassword and hashedSalt hold the
-        /// PBKDF2 hash and its salt, both as Base64 text.
+        /// Password is no longer written: hashedPassword and hashedSalt hold the PBKDF2 hash of
+        /// the password and its salt, both as Base64 text, and logins compare the hash.
         /// </summary>
         public string Password { get; set; }
         public string hashedPassword { get; set; }
