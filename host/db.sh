@@ -19,5 +19,5 @@ psql() { command psql -h 127.0.0.1 -p 5433 -U postgres -v ON_ERROR_STOP=1 -q "$@
 psql -d postgres -c "DROP DATABASE IF EXISTS galnovo WITH (FORCE)"
 psql -d postgres -c "DO \$\$BEGIN IF NOT EXISTS (SELECT FROM pg_roles WHERE rolname='galnovo') THEN CREATE ROLE galnovo LOGIN PASSWORD 'galnovo'; END IF; END\$\$"
 psql -d postgres -c "CREATE DATABASE galnovo OWNER galnovo"
-psql -d galnovo -U galnovo -f "$here/003_GalnoVoInfrastructure/src/GalnoVoSchema.sql" >/dev/null
+psql -d galnovo -U galnovo -f "$here/GalnoVo.Infrastructure/src/GalnoVoSchema.sql" >/dev/null
 echo "PostgreSQL: 127.0.0.1:5433, database galnovo"
