@@ -12,7 +12,7 @@ mkdir -p "$RUN"
 : >"$RUN/mail.log"; : >"$RUN/push.log"
 setsid python3 "$here/stubs/smtp_server.py" 2525 "$RUN/mail.log" >"$RUN/smtp.out" 2>&1 & echo $! >"$RUN/smtp.pid"
 setsid python3 "$here/stubs/push_gateway.py" 9200 "$RUN/push.log" >"$RUN/push.out" 2>&1 & echo $! >"$RUN/push.pid"
-root="$here/001_GalnoVoApi/src"
+root="$here/GalnoVo.Api/src"
 MONO_IOMAP=all setsid fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:9100 \
     >"$RUN/fastcgi.log" 2>&1 & echo $! >"$RUN/fastcgi.pid"
 sed -e "s|RUN/|$RUN/|g" -e "s|ROOT|$root|g" "$here/host/nginx.conf" >"$RUN/nginx.conf"

@@ -15,9 +15,9 @@ namespace GalnoVo.Tests
         private static string SecureKey()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "001_GalnoVoApi/src/Web.config")))
+            while (!File.Exists(Path.Combine(dir.FullName, "GalnoVo.Api/src/Web.config")))
                 dir = dir.Parent;
-            string config = File.ReadAllText(Path.Combine(dir.FullName, "001_GalnoVoApi/src/Web.config"));
+            string config = File.ReadAllText(Path.Combine(dir.FullName, "GalnoVo.Api/src/Web.config"));
             return Regex.Match(config, "key=\"secureKey\" value=\"([^\"]*)\"").Groups[1].Value;
         }
 

@@ -71,7 +71,7 @@ namespace GalnoVo.Tests
         /// </summary>
         private class AdminSiteRequest : SimpleWorkerRequest
         {
-            private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "001_GalnoVoApi", "src"));
+            private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "GalnoVo.Api", "src"));
 
             private AdminSiteRequest() : base("/", Root, "", "", new StringWriter()) { }
 
