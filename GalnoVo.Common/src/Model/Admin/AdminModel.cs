@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using GalnoVo.Common.Utilities;
 
 namespace GalnoVo.Common.Model.Admin
 {
@@ -12,7 +13,7 @@ namespace GalnoVo.Common.Model.Admin
         public PagingRequest()
         {
             PageNumber = 1;
-            PageSize = 10;
+            PageSize = AppConstant.PageSize;
         }
         public int PageNumber { get; set; }
         public int PageSize { get; set; }

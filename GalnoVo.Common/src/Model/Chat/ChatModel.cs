@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GalnoVo.Common.Model;
+using GalnoVo.Common.Utilities;
 
 namespace GalnoVo.Common.Model.Chat
 {
@@ -47,8 +48,7 @@ namespace GalnoVo.Common.Model.Chat
             id = 0;
             receiverId = senderId = 0;
             isReceive = false;
-            // New messages default to ChatType 1.
-            ChatType = 1;
+            ChatType = (int)ChatTypes.Chat;
         }
         public long id { get; set; }
         public long? receiverId { get; set; }
@@ -90,8 +90,8 @@ namespace GalnoVo.Common.Model.Chat
             id = 0;
             receiverId = senderId = 0;
             isReceive = false;
-            ChatType = 1;
-            ChatOption = 1;
+            ChatType = (int)ChatTypes.Chat;
+            ChatOption = (int)ChatOptions.Chat;
         }
         public long id { get; set; }
         public long? receiverId { get; set; }
