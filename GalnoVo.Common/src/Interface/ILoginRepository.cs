@@ -12,9 +12,9 @@ namespace GalnoVo.Common.Interface
         string IsCredentialsExist(LoginViewModel model);
 
         /// <summary>
-        /// i defaults to 0; its meaning is left to the implementation.
+        /// lookupType 0 looks the value up as EmailId; any other value looks it up as SocialId.
         /// </summary>
-        string isEmailExist(string email, int i = 0);
+        string isEmailExist(string email, int lookupType = 0);
 
         /// <summary>
         ///     user login

@@ -45,9 +45,9 @@ namespace GalnoVo.Common.Interface
         /// <summary>
         /// To Validate the from the client passed MAC address
         /// </summary>
-        /// <param name="deviceDeviceUniqueId">Client passed DeviceId</param>
+        /// <param name="deviceUniqueId">Client passed DeviceId</param>
         /// <returns>returns validate based on user selected option</returns>
-        string ValidateMacAddress(string deviceDeviceUniqueId);
+        string ValidateMacAddress(string deviceUniqueId);
 
         /// <summary>
         /// This removes the temp token tied to the device id.

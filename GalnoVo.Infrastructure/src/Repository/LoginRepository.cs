@@ -98,11 +98,11 @@ namespace GalnoVo.Infrastructure.Repository
             }
         }
 
-        public string isEmailExist(string email, int i = 0)
+        public string isEmailExist(string email, int lookupType = 0)
         {
             using (var context = new GalnoVoContext())
             {
-                if (i == 0)
+                if (lookupType == 0)
                 {
                     if (context.tblUsers.Any(x => x.EmailId == email))
                     {
