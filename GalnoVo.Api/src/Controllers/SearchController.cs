@@ -81,7 +81,7 @@ namespace GalnoVo.Api.Controllers
         [ResponseType(typeof(Response<ResponseDiscoverPost>))]
         [Route("SearchUserPost")]
         [CommonAuthorization]
-        public IHttpActionResult SearchUserPost(RequesSearchtDiscoverPostNew model)
+        public IHttpActionResult SearchUserPost(RequestSearchDiscoverPostNew model)
         {
             Response<ResponseDiscoverPost> response = new Response<ResponseDiscoverPost>();
             try

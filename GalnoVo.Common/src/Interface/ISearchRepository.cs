@@ -9,7 +9,7 @@ namespace GalnoVo.Common.Interface
 
         List<ResponseSearchUser> searchuserList(RequestSearchUser request);
 
-        List<ResponseDiscoverPost> SearchUserPost(RequesSearchtDiscoverPostNew request);
+        List<ResponseDiscoverPost> SearchUserPost(RequestSearchDiscoverPostNew request);
 
         /// <summary>
         /// CategoryList is passed as one string instead of a list. pageNo's base is set by the

@@ -277,12 +277,12 @@ namespace GalnoVo.Common.Model
     /// <summary>
     /// This is a model for requesting Discover Posts
     /// </summary>
-    public class RequesSearchtDiscoverPostNew
+    public class RequestSearchDiscoverPostNew
     {
         /// <summary>
         /// Post level comparison
         /// </summary>
-        public RequesSearchtDiscoverPostNew()
+        public RequestSearchDiscoverPostNew()
         {
             // CategoryList starts empty; Search is not set and stays null when the request omits
             // it.

@@ -63,7 +63,7 @@ namespace  GalnoVo.Infrastructure.Repository
         }
 
 
-        public List<ResponseDiscoverPost> SearchUserPost(RequesSearchtDiscoverPostNew request)
+        public List<ResponseDiscoverPost> SearchUserPost(RequestSearchDiscoverPostNew request)
         {
             List<ResponseDiscoverPost> objPostList = new List<ResponseDiscoverPost>();
             using (var context = new GalnoVoContext())
