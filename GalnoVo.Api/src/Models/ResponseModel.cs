@@ -14,25 +14,25 @@ namespace GalnoVo.Api.Models
         public string status;
         public string updatedDate;
         public List<T> result;
-        public Response<T> Create(bool success, string message, string status, List<T> result,string a="")
+        public Response<T> Create(bool success, string message, string status, List<T> result,string updatedDate="")
         {
             return new Response<T>()
             {
                 isSuccess = success,
                 message = message,
                 status = status,
-                updatedDate=a,
+                updatedDate=updatedDate,
                 result = result
             };
         }
-        public Response<T> Create(bool success, string message, HttpStatusCode status,  List<T> result, string a = "")
+        public Response<T> Create(bool success, string message, HttpStatusCode status,  List<T> result, string updatedDate = "")
         {
             return new Response<T>()
             {
                 isSuccess = success,
                 message = message,
                 status = Convert.ToString((int)status),
-                updatedDate = a,
+                updatedDate = updatedDate,
                 result = result
             };
         }
