@@ -42,22 +42,22 @@ namespace GalnoVo.Api.Controllers
             Response<ResponseSearchUser> response = new Response<ResponseSearchUser>();
             try
             {
-                RequestSearchUser requestgetuserIntrest = new RequestSearchUser();
+                RequestSearchUser searchRequest = new RequestSearchUser();
                 List<ResponseSearchUser> res;
                 if (model.userintrest != null)
                 {
                     string intrestId = string.Join(",", model.userintrest.ToArray());
-                    requestgetuserIntrest.userintrest = intrestId;
+                    searchRequest.userintrest = intrestId;
                 }
                 else
                 {
-                    requestgetuserIntrest.userintrest = "";
+                    searchRequest.userintrest = "";
                 }
-                requestgetuserIntrest.UserId = model.UserId;
-                requestgetuserIntrest.searchtext = model.SearchText;
-                requestgetuserIntrest.PageNo = model.pageNo;
+                searchRequest.UserId = model.UserId;
+                searchRequest.searchtext = model.SearchText;
+                searchRequest.PageNo = model.pageNo;
 
-                res = _ISearchRepository.searchuserList(requestgetuserIntrest);
+                res = _ISearchRepository.searchuserList(searchRequest);
                 if (res.Count > 0)
                 {
                     response = response.Create(true, Utility.MSG_DATA_SAVED, Utility.CODE_SUCCESS_RESPONSE, res, "");

@@ -153,22 +153,22 @@ namespace GalnoVo.Api.Controllers
         {
             try
             {
-                SignUpModelWeb signupmodel = new SignUpModelWeb();
-                signupmodel.Password = model.Password;
-                signupmodel.EmailId = model.EmailId;
-                signupmodel.isProfessional = model.isProfessional;
+                SignUpModelWeb webModel = new SignUpModelWeb();
+                webModel.Password = model.Password;
+                webModel.EmailId = model.EmailId;
+                webModel.isProfessional = model.isProfessional;
                 SignUpModel signUpModel = new SignUpModel();
-                signUpModel.UserId = signupmodel.UserId;
-                signUpModel.EmailId = signupmodel.EmailId;
-                signUpModel.Password = signupmodel.Password;
-                signUpModel.DeviceType = signupmodel.DeviceType;
-                signUpModel.DeviceToken = signupmodel.DeviceToken;
-                signUpModel.SocialId = signupmodel.SocialId;
-                signUpModel.RegistrationStep = signupmodel.RegistrationStep;
+                signUpModel.UserId = webModel.UserId;
+                signUpModel.EmailId = webModel.EmailId;
+                signUpModel.Password = webModel.Password;
+                signUpModel.DeviceType = webModel.DeviceType;
+                signUpModel.DeviceToken = webModel.DeviceToken;
+                signUpModel.SocialId = webModel.SocialId;
+                signUpModel.RegistrationStep = webModel.RegistrationStep;
 
                 if (!_ISignUpRepository.IsRegisteredMail(signUpModel))
                 { 
-                    SignUpFirstStepResult response = _ISignUpRepository.SignUpFromWeb(signupmodel);
+                    SignUpFirstStepResult response = _ISignUpRepository.SignUpFromWeb(webModel);
                     if (response.IsSuccess)
                     {
                         List<SignUpFromWebResponse> list = new List<SignUpFromWebResponse>();

@@ -215,10 +215,10 @@ namespace GalnoVo.Api.Controllers
             Response<ResponseTaggedUsers> response = new Response<ResponseTaggedUsers>();
             try
             {
-                List<ResponseTaggedUsers> createUserPostResponse = _UserPostRepository.userList(model);
-                if (createUserPostResponse.Count > 0)
+                List<ResponseTaggedUsers> userListResponse = _UserPostRepository.userList(model);
+                if (userListResponse.Count > 0)
                 {
-                    response = response.Create(true, Utility.MSG_USERS_FOUND, Utility.CODE_SUCCESS_RESPONSE, createUserPostResponse, "");
+                    response = response.Create(true, Utility.MSG_USERS_FOUND, Utility.CODE_SUCCESS_RESPONSE, userListResponse, "");
                     responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage<ResponseTaggedUsers>(response, HttpStatusCode.OK);
                 }
                 else
@@ -278,10 +278,10 @@ namespace GalnoVo.Api.Controllers
             List<CommonCommentResponse> lstCommonCommentResponse = new List<CommonCommentResponse>();
             try
             {
-                CommonCommentResponse createUserPostResponse = _UserPostRepository.reportPost(model);
-                if (createUserPostResponse.isSuccess)
+                CommonCommentResponse reportPostResponse = _UserPostRepository.reportPost(model);
+                if (reportPostResponse.isSuccess)
                 {
-                    lstCommonCommentResponse.Add(createUserPostResponse);
+                    lstCommonCommentResponse.Add(reportPostResponse);
 
                     response = response.Create(true, Utility.MSG_POST_REPORTED, Utility.CODE_SUCCESS_RESPONSE, lstCommonCommentResponse, "");
 
@@ -358,10 +358,10 @@ namespace GalnoVo.Api.Controllers
             Response<ResponseTaggedUsers> response = new Response<ResponseTaggedUsers>();
             try
             {
-                List<ResponseTaggedUsers> createUserPostListResponse = _UserPostRepository.getFeedTaggedUserList(model);
-                if (createUserPostListResponse.Count > 0)
+                List<ResponseTaggedUsers> taggedUserListResponse = _UserPostRepository.getFeedTaggedUserList(model);
+                if (taggedUserListResponse.Count > 0)
                 {
-                    response = response.Create(true, Utility.MSG_USERS_FOUND, Utility.CODE_SUCCESS_RESPONSE, createUserPostListResponse, "");
+                    response = response.Create(true, Utility.MSG_USERS_FOUND, Utility.CODE_SUCCESS_RESPONSE, taggedUserListResponse, "");
                     responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage<ResponseTaggedUsers>(response, HttpStatusCode.OK);
                 }
                 else
@@ -453,7 +453,7 @@ namespace GalnoVo.Api.Controllers
         public IHttpActionResult markViewed(RequestPostCommonModel model)
         {
             Response<ResponseMarkedView> response = new Response<ResponseMarkedView>();
-            List<ResponseMarkedView> lstCommonCommentResponse = new List<ResponseMarkedView>();
+            List<ResponseMarkedView> lstResponseMarkedView = new List<ResponseMarkedView>();
             try
             {
 
@@ -461,21 +461,21 @@ namespace GalnoVo.Api.Controllers
 
                 if (success.isSuccess)
                 {
-                    lstCommonCommentResponse.Add(success);
-                    response = response.Create(true, Utility.MSG_DATA_SAVED, Utility.CODE_SUCCESS_RESPONSE, lstCommonCommentResponse, "");
+                    lstResponseMarkedView.Add(success);
+                    response = response.Create(true, Utility.MSG_DATA_SAVED, Utility.CODE_SUCCESS_RESPONSE, lstResponseMarkedView, "");
                     responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage<ResponseMarkedView>(response, HttpStatusCode.OK);
                 }
                 else
                 {
-                    lstCommonCommentResponse.Add(new ResponseMarkedView());
-                    response = response.Create(false, Utility.MSG_DATA_NOT_SAVED, Utility.CODE_DATA_NOT_FOUND, lstCommonCommentResponse, "");
+                    lstResponseMarkedView.Add(new ResponseMarkedView());
+                    response = response.Create(false, Utility.MSG_DATA_NOT_SAVED, Utility.CODE_DATA_NOT_FOUND, lstResponseMarkedView, "");
                     responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage<ResponseMarkedView>(response, HttpStatusCode.OK);
                 }
             }
             catch (Exception ex)
             {
-                lstCommonCommentResponse.Add(new ResponseMarkedView());
-                response = response.Create(false, ex.Message, Utility.CODE_EXCEPTION, lstCommonCommentResponse, "");
+                lstResponseMarkedView.Add(new ResponseMarkedView());
+                response = response.Create(false, ex.Message, Utility.CODE_EXCEPTION, lstResponseMarkedView, "");
                 responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage<ResponseMarkedView>(response, HttpStatusCode.OK);
             }
             return responseIHttpActionResult;
@@ -493,27 +493,27 @@ namespace GalnoVo.Api.Controllers
             ExtensionMethods.ErrorLog("GetAllUserFeed Request", "UserPostController.cs", "GetAllUserFeed", model);
             Log.ErrorFormat("Request", model);
             Response<RootEventObject> response = new Response<RootEventObject>();
-            List<RootEventObject> lstrese = new List<RootEventObject>();
+            List<RootEventObject> lstRootEventObject = new List<RootEventObject>();
             try
             {
                 RootEventObject objRootPostResponse = _UserPostRepository.getuserfeed(model);
                 Log.ErrorFormat("Response", objRootPostResponse);
                 if (objRootPostResponse.userId > 0)
                 {
-                    lstrese.Add(objRootPostResponse);
-                    response = response.Create(true, Utility.MSG_POST_RECEIVED, Utility.CODE_SUCCESS_RESPONSE, lstrese, "");
+                    lstRootEventObject.Add(objRootPostResponse);
+                    response = response.Create(true, Utility.MSG_POST_RECEIVED, Utility.CODE_SUCCESS_RESPONSE, lstRootEventObject, "");
                     responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage<RootEventObject>(response, HttpStatusCode.OK);
                 }
                 else
                 {
-                    response = response.Create(false, Utility.MSG_POST_NOT_RECEIVED, Utility.CODE_EXCEPTION, lstrese, "");
+                    response = response.Create(false, Utility.MSG_POST_NOT_RECEIVED, Utility.CODE_EXCEPTION, lstRootEventObject, "");
                     responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage<RootEventObject>(response, HttpStatusCode.NotFound);
                 }
             }
             catch (Exception ex)
             {
                 ExtensionMethods.ErrorLog(ex.Message, "UserPostController.cs", "GetAllUserFeed", model);
-                response = response.Create(false, ex.Message.ToString(), Utility.CODE_EXCEPTION, lstrese, "");
+                response = response.Create(false, ex.Message.ToString(), Utility.CODE_EXCEPTION, lstRootEventObject, "");
                 responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage<RootEventObject>(response, HttpStatusCode.OK);
             }
             return responseIHttpActionResult;
