@@ -77,9 +77,9 @@ namespace GalnoVo.Api.Controllers
                     if (string.IsNullOrEmpty(chat.message))
                         return;
 
-                    if (!receiver.IsBlockedByUser && (receiver.Messaging == 1 || (receiver.Messaging == 2 && sender.IsFriend)))
+                    if (!receiver.IsBlockedByUser && (receiver.Messaging == (int)MessaginSetting.Anyone || (receiver.Messaging == (int)MessaginSetting.Following && sender.IsFriend)))
                     {
-                        if (chat.ChatType == 1)
+                        if (chat.ChatType == (int)ChatTypes.Chat)
                         {
                             if (FindClient(chat.receiverId) != null)
                                 chat.isRead = true;
@@ -87,7 +87,7 @@ namespace GalnoVo.Api.Controllers
                             ChatModel saved = new ChatRepository().saveChat(chat);
                             if (saved != null && saved.id > 0)
                                 chat.id = saved.id;
-                            chat.statusCode = 1;
+                            chat.statusCode = (int)ChatStatus.Acknowledgment;
                             chat.isReceive = false;
 
                             WebSocketHandler senderClient = FindClient(chat.senderId);
@@ -101,7 +101,7 @@ namespace GalnoVo.Api.Controllers
                             if (receiverClient != null)
                             {
                                 chat.isRead = true;
-                                chat.statusCode = 2;
+                                chat.statusCode = (int)ChatStatus.Message;
                                 chat.isReceive = true;
                                 receiverClient.Send(JsonConvert.SerializeObject(chat));
                             }
@@ -110,7 +110,7 @@ namespace GalnoVo.Api.Controllers
                                 SendChatNotification(chat, receiver);
                             }
                         }
-                        if (chat.ChatType == 2)
+                        if (chat.ChatType == (int)Enums.ChatType.SharePost)
                         {
                             WebSocketHandler receiverClient = FindClient(chat.receiverId);
                             if (receiverClient != null)
@@ -121,7 +121,7 @@ namespace GalnoVo.Api.Controllers
                     }
                     else
                     {
-                        chat.statusCode = 3;
+                        chat.statusCode = (int)ChatStatus.Error;
                         chat.isReceive = false;
                         WebSocketHandler senderClient = FindClient(chat.senderId);
                         if (senderClient != null)
@@ -153,7 +153,7 @@ namespace GalnoVo.Api.Controllers
                     alert = sender.UserName + " " + Utility.MSG_CHAT_MESSAGE,
                     senderId = chat.senderId.Value,
                     receiverId = chat.receiverId.Value,
-                    pushType = 9,
+                    pushType = (int)PushType.ChatMessage,
                     badge = receiver.unReadChat
                 };
                 NotificationJsonResponse<ChatMessageNotification> payload = new NotificationJsonResponse<ChatMessageNotification>();
