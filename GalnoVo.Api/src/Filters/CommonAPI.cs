@@ -30,13 +30,13 @@ namespace GalnoVo.Api.Filters
                         {
                             var actiontype = context.ActionDescriptor.ActionName;
                             TokenRepository secrepo = new TokenRepository();
-                            if (secrepo.ValidateAuthenticaion(new ServiceAuthenticationRequest { Token = token, Type = 1 }) == 1)
+                            if (secrepo.ValidateAuthenticaion(new ServiceAuthenticationRequest { Token = token, Type = (int)TokenType.TempToken }) == (int)TokenStatusCode.Success)
                             {
                                 validate = true;
                             }
                             if (actiontype == "IsdCodes")
                             {
-                                if (secrepo.ValidateAuthenticaion(new ServiceAuthenticationRequest { Token = token, Type = 2 }) == 1)
+                                if (secrepo.ValidateAuthenticaion(new ServiceAuthenticationRequest { Token = token, Type = (int)TokenType.Session }) == (int)TokenStatusCode.Success)
                                 {
                                     validate = true;
                                 }
@@ -83,9 +83,9 @@ namespace GalnoVo.Api.Filters
                             TokenRepository secrepo = new TokenRepository();
                             ServiceAuthenticationRequest request = new ServiceAuthenticationRequest();
                             request.Token = token;
-                            request.Type = 3;
+                            request.Type = (int)TokenType.Both;
                             var result = secrepo.ValidateBothToken(request);
-                            if (result == 1)
+                            if (result == (int)TokenStatusCode.Success)
                             {
                                 validate = true;
                             }
@@ -129,10 +129,10 @@ namespace GalnoVo.Api.Filters
                             TokenRepository secrepo = new TokenRepository();
                             ServiceAuthenticationRequest request = new ServiceAuthenticationRequest();
                             request.Token = token;
-                            request.Type = 3;
+                            request.Type = (int)TokenType.Both;
                             var result = secrepo.ValidateBothToken(request);
 
-                            if (result == 1)
+                            if (result == (int)TokenStatusCode.Success)
                             {
                                 validate = true;
                             }
