@@ -36,7 +36,7 @@ namespace GalnoVo.Api.Controllers
             {
                 if (request != null && !string.IsNullOrEmpty(request.DeviceToken))
                 {
-                    if (request.DeviceType == 2 || request.DeviceType == 1)
+                    if (request.DeviceType == Enums.DeviceTypes.Android || request.DeviceType == Enums.DeviceTypes.IPhone)
                     {
 
 
@@ -71,7 +71,7 @@ namespace GalnoVo.Api.Controllers
                     res = res.Create(false, Utility.MSG_DEVICE_TOKEN_EMPTY, Utility.CODE_BAD_INPUT, temp);
                     responseIHttpActionResult = new Converter().ApiResponseMessage<AuthModel>(res, HttpStatusCode.OK);
                 }
-                else if(request.DeviceType != 2 || request.DeviceType != 1)
+                else if(request.DeviceType != Enums.DeviceTypes.Android || request.DeviceType != Enums.DeviceTypes.IPhone)
                 {
                     temp.Add(new AuthModel());
                     res = res.Create(false, Utility.MSG_INVALID_DEVICE_TYPE, Utility.CODE_BAD_INPUT, temp);
