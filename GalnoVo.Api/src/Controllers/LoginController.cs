@@ -49,7 +49,7 @@ namespace GalnoVo.Api.Controllers
 
                 if (_ILoginRepository.isEmailExist(userLogin.EmailId,0) == "0")
                 {
-                    data.Add(new LoginResponse { StatusCode = 2 });
+                    data.Add(new LoginResponse { StatusCode = (int)LoginStausCode.InValidUser });
                     response = response.Create(false, Utility.MSG_EMAIL_NOT_REGISTERED, Utility.CODE_DATA_NOT_FOUND, data);
                     responseIHttpActionResult = new Converter().ApiResponseMessage(response, System.Net.HttpStatusCode.OK);
                     return responseIHttpActionResult;
@@ -96,11 +96,11 @@ namespace GalnoVo.Api.Controllers
                         {
                             ExtensionMethods.ErrorLog("Login Failed Response", "LoginController.cs", "EmailLogin", userLogin.EmailId);
                             string message = "User detail not found.";
-                            if (result.StatusCode == 3)
+                            if (result.StatusCode == (int)LoginStausCode.Blocked)
                             {
                                 message = "This user has been blocked by admin.Please contact to GalnoVo admin.";
                             }
-                            else if (result.StatusCode == 4)
+                            else if (result.StatusCode == (int)LoginStausCode.UserNotExist)
                             {
                                 message = "User not exist.Please signup before login.";
                             }
@@ -132,7 +132,7 @@ namespace GalnoVo.Api.Controllers
             {
                 if (_ILoginRepository.isEmailExist(userLogin.SocialId, 1) == "0")
                 {
-                    data.Add(new LoginResponse { StatusCode = 2 });
+                    data.Add(new LoginResponse { StatusCode = (int)LoginStausCode.InValidUser });
                     response = response.Create(false, Utility.MSG_Clnt_Inv_SocId, Utility.CODE_DATA_NOT_FOUND, data);
                     responseIHttpActionResult = new Converter().ApiResponseMessage(response, System.Net.HttpStatusCode.OK);
                     return responseIHttpActionResult;
@@ -149,11 +149,11 @@ namespace GalnoVo.Api.Controllers
                 else
                 {
                     string message = "User detail not found.";
-                    if (result.StatusCode == 3)
+                    if (result.StatusCode == (int)LoginStausCode.Blocked)
                     {
                         message = "This user has been blocked by admin.Please contact to GalnoVo admin.";
                     }
-                    else if (result.StatusCode == 4)
+                    else if (result.StatusCode == (int)LoginStausCode.UserNotExist)
                     {
                         message = "User not exist.Please signup before login.";
                     }
