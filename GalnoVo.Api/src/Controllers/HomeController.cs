@@ -30,7 +30,7 @@ namespace GalnoVo.Api.Controllers
             user.UserId = 1;
             user.UserName = "GalnoVo";
             user.ProfileImage = "";
-            user.UserType = 1;
+            user.UserType = (int)UserType.Professional;
 
 
             for (int i = 1; i <= 8; i++)

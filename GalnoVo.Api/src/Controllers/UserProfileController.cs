@@ -535,7 +535,7 @@ namespace GalnoVo.Api.Controllers
 
                 emailList.Add(new EmailModel()
                 {
-                    mailType = 1,
+                    mailType = (int)MailTypes.NORAMALINVITE,
                     subject = Utility.MSG_TITLE_NORMAL_INVITATION,
                     body = templateReadContent,
                     userEmail = model.Email,
