@@ -85,7 +85,7 @@ namespace GalnoVo.Api.Controllers
                     {
                         LoginResponse result = _ILoginRepository.Login(userLogin);
                         data.Add(result);
-                        if (Convert.ToInt64(result.UserId) > 0)
+                        if (result.UserId > 0)
                         {
                             response = response.Create(true, Utility.LOGIN_SUCCESSFUL, Utility.CODE_SUCCESS_RESPONSE, data,"");
                             responseIHttpActionResult = new Converter().ApiResponseMessage(response, System.Net.HttpStatusCode.OK);
@@ -140,7 +140,7 @@ namespace GalnoVo.Api.Controllers
                 
                 LoginResponse result = _ILoginRepository.FacebookLogin(userLogin);
                 data.Add(result);
-                if (Convert.ToInt64(result.UserId) > 0)
+                if (result.UserId > 0)
                 {
                     response = response.Create(true, Utility.MSG_DataReceived, Utility.CODE_SUCCESS_RESPONSE, data);
                     responseIHttpActionResult = new Converter().ApiResponseMessage(response, System.Net.HttpStatusCode.OK);

@@ -77,7 +77,7 @@ namespace GalnoVo.Api.Filters
 
                     if (!string.IsNullOrEmpty(oToken))
                     {
-                        token = oToken.ToString();
+                        token = oToken;
                         if (!string.IsNullOrEmpty(token))
                         {
                             TokenRepository secrepo = new TokenRepository();
@@ -123,7 +123,7 @@ namespace GalnoVo.Api.Filters
 
                     if (!string.IsNullOrEmpty(oToken))
                     {
-                        token = oToken.ToString();
+                        token = oToken;
                         if (!string.IsNullOrEmpty(token))
                         {
                             TokenRepository secrepo = new TokenRepository();
