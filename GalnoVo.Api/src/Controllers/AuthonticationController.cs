@@ -43,12 +43,11 @@ namespace GalnoVo.Api.Controllers
                         TempTokenResponse objToken = _IToken.GenerateTempToken(request);
                         if (!string.IsNullOrEmpty(objToken.TokenValue))
                         {
-                            Converter _c = new Converter();
                             string strAppKey = "APPKEY_PLACEHOLD";
                             string strAppIv = "APPIV_PLACEHOLDR";
                             temp.Add(new AuthModel() { status = true, AppKey = strAppKey, AppIv = strAppIv, TokenValue = objToken.TokenValue, PrivateKey = objToken.PrivateKey, PublicKey = objToken.PublicKey });
                             res = res.Create(true, Utility.MSG_AUTH_KEY, Utility.CODE_SUCCESS_RESPONSE, temp);
-                            responseIHttpActionResult = _c.ApiResponseMessage<AuthModel>(res, HttpStatusCode.OK);
+                            responseIHttpActionResult = new Converter().ApiResponseMessage<AuthModel>(res, HttpStatusCode.OK);
                         }
                         else
                         {

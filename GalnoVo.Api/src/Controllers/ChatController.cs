@@ -300,7 +300,6 @@ namespace GalnoVo.Api.Controllers
         public ChatResponse<List<ResponseUsers>> FriendList(long userId)
         {
             ChatResponse<List<ResponseUsers>> response = new ChatResponse<List<ResponseUsers>>();
-            ChatRepository _ChatRepo = new ChatRepository();
             ReqUser reqUser = new ReqUser();
             reqUser.userId = (int)userId;
             List<ResponseUsers> _result = new ChatRepository().Friends(reqUser);
@@ -319,7 +318,6 @@ namespace GalnoVo.Api.Controllers
         public ChatResponse<ChatModel> shareChatPost(ChatModel model)
         {
             var response = new ChatResponse<ChatModel>();
-            var res = new ChatModel();
             try
             {
                 if (model.UserPostId > 0)
@@ -379,8 +377,7 @@ namespace GalnoVo.Api.Controllers
             try
             {
 
-                ChatModel result = new ChatModel();
-                result = new ChatRepository().sharePostChat(model);
+                ChatModel result = new ChatRepository().sharePostChat(model);
                 if (result.UserPostId > 0)
                 {
                     response.isSuccess = true;

@@ -123,7 +123,6 @@ namespace GalnoVo.Api.Controllers
 
             catch (Exception ex)
             {
-                string message = Utility.CODE_EXCEPTION;
                 // This catch sends an empty code, unlike the CODE_EXCEPTION that commentList
                 // sends.
                 response = response.Create(false, ex.Message, "", new List<ResponseComment>(), "");
@@ -171,7 +170,6 @@ namespace GalnoVo.Api.Controllers
             }
             catch (Exception ex)
             {
-                string message = Utility.CODE_EXCEPTION;
                 response = response.Create(false, ex.Message, "", new List<ResponseCommentReplyList>(), "");
                 responseIHttpActionResult = new CommonUtility.Converter().ApiResponseMessage(response, HttpStatusCode.OK);
             }
