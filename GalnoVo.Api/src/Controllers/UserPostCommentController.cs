@@ -18,7 +18,7 @@ namespace GalnoVo.Api.Controllers
 {
     /// <summary>
     /// Every route here sits under the "api" prefix, for example api/postComment. Every action is
-    /// POST only and guarded by CommonAuthorization, so only signed-in users reach it.
+    /// POST only and guarded by CommonAuthorization (a valid temp or session token).
     /// </summary>
     [RoutePrefix("api")]
     public class UserPostCommentController : ApiController
