@@ -63,12 +63,12 @@ namespace GalnoVo.Infrastructure.Repository
                                         }
                                     }
                                     int notificationCount = context.tblNotifications.Where(x => x.UserId == postUser.UserId && x.isRead == false).Count();
-                                    string RandomString = CommonFunction.RandomString(10);
-                                    var like = new CommentNotification()
+                                    string uniqueKey = CommonFunction.RandomString(10);
+                                    var notification = new CommentNotification()
                                     {
                                         badge = notificationCount,
                                         ReceiverId = postUser.UserId,
-                                        UniqueKey = RandomString,
+                                        UniqueKey = uniqueKey,
                                         alert = Commentor.UserName + " Commented on your post.",
                                         pushType = (int)PushType.comment,
                                         ProfileImage = Commentor.ProfileImage,
@@ -83,11 +83,11 @@ namespace GalnoVo.Infrastructure.Repository
                                     //1.Send Notify
                                     var msgString = new PushNotificationModel();
                                     var notificationJson = new NotificationJsonResponse<PushTypeTwo>();
-                                    var aps = JsonConvert.DeserializeObject<PushTypeTwo>(JsonConvert.SerializeObject(like));
+                                    var aps = JsonConvert.DeserializeObject<PushTypeTwo>(JsonConvert.SerializeObject(notification));
                                     aps.UserPostId = userPost.UserPostId;
                                     notificationJson.aps = aps;
                                     msgString.message = JsonConvert.SerializeObject(notificationJson);
-                                    like.alert = "Commented on your post.";
+                                    notification.alert = "Commented on your post.";
                                     msgString.deviceKey = postUser.DeviceToken;
                                     msgString.deviceType = postUser.DeviceType;
                                     if (isNotify)
@@ -97,9 +97,9 @@ namespace GalnoVo.Infrastructure.Repository
 
                                     //2.inset Notification table for logs
                                     tblNotification tblNotification = new tblNotification();
-                                    tblNotification.NotificationJson = JsonConvert.SerializeObject(like);
+                                    tblNotification.NotificationJson = JsonConvert.SerializeObject(notification);
                                     tblNotification.UserId = postUser.UserId;
-                                    tblNotification.UniqueId = RandomString;
+                                    tblNotification.UniqueId = uniqueKey;
                                     tblNotification.NotificationType = (int)PushType.comment;
                                     tblNotification.senderId = Commentor.UserId;
                                     tblNotification.isRead = false;
@@ -406,13 +406,13 @@ namespace GalnoVo.Infrastructure.Repository
 
                                         int notificationCount = context.tblNotifications.Where(x => x.UserId == postUser.UserId && x.isRead == false).Count();
 
-                                        string RandomString = CommonFunction.RandomString(10);
+                                        string uniqueKey = CommonFunction.RandomString(10);
 
-                                        var noters = new CommentNotification()
+                                        var notification = new CommentNotification()
                                         {
                                             badge = notificationCount,
                                             ReceiverId = postUser.UserId,
-                                            UniqueKey = RandomString,
+                                            UniqueKey = uniqueKey,
                                             alert = liker.UserName + " Liked your post.",
                                             pushType = (int)PushType.like,
                                             ProfileImage = liker.ProfileImage,
@@ -428,7 +428,7 @@ namespace GalnoVo.Infrastructure.Repository
                                         //1.Send Notification
                                         var msgString = new PushNotificationModel();
                                         var notificationJson = new NotificationJsonResponse<PushTypeTwo>();
-                                        var aps = JsonConvert.DeserializeObject<PushTypeTwo>(JsonConvert.SerializeObject(noters));
+                                        var aps = JsonConvert.DeserializeObject<PushTypeTwo>(JsonConvert.SerializeObject(notification));
                                         aps.UserPostId = userPost.UserPostId;
                                         notificationJson.aps = aps;
                                         msgString.message = JsonConvert.SerializeObject(notificationJson);
@@ -441,12 +441,12 @@ namespace GalnoVo.Infrastructure.Repository
 
                                         //2.inset Notification table for logs
                                         tblNotification tblNotification = new tblNotification();
-                                        noters.alert = "Liked your post.";
-                                        tblNotification.NotificationJson = JsonConvert.SerializeObject(noters);
+                                        notification.alert = "Liked your post.";
+                                        tblNotification.NotificationJson = JsonConvert.SerializeObject(notification);
                                         tblNotification.UserId = postUser.UserId;
                                         tblNotification.NotificationType = (int)PushType.like;
                                         tblNotification.senderId = request.UserId;
-                                        tblNotification.UniqueId = RandomString;
+                                        tblNotification.UniqueId = uniqueKey;
                                         tblNotification.isRead = false;
                                         tblNotification.IsDeleted = false;
                                         tblNotification.CreatedDate = request.CreatedDate;
