@@ -208,7 +208,7 @@ namespace GalnoVo.Infrastructure.Repository
                             response.UserPostId = objPst.UserPostId;
 
 
-                            List<tblNotification> notification_1 = new List<tblNotification>();
+                            List<tblNotification> followerNotifications = new List<tblNotification>();
 
                             var postFollows = db.tblFollows.Where(x => x.UserId == request.UserId && x.IsNotificationsOn == true).ToList();
                             if (postFollows != null && postFollows.Count() > 0 && request.IsPublish)
@@ -254,7 +254,7 @@ namespace GalnoVo.Infrastructure.Repository
                                             model.deviceKey = follow.DeviceToken;
                                             model.deviceType = follow.DeviceType;
                                             pushList.Add(model);
-                                            notification_1.Add(new tblNotification { senderId = reqUser.UserId, UniqueId = _Unique_Key, isRead = false, IsDeleted = false, NotificationJson = JsonConvert.SerializeObject(notification), UserId = follow.UserId, NotificationType =(int)PushType.UserCreatedNewPost, CreatedDate = utcNow });
+                                            followerNotifications.Add(new tblNotification { senderId = reqUser.UserId, UniqueId = _Unique_Key, isRead = false, IsDeleted = false, NotificationJson = JsonConvert.SerializeObject(notification), UserId = follow.UserId, NotificationType =(int)PushType.UserCreatedNewPost, CreatedDate = utcNow });
                                         }
                                     }
 
@@ -264,7 +264,7 @@ namespace GalnoVo.Infrastructure.Repository
                             if (pushList.Count > 0)
                             {
                                 new PushNotificationRepository().sendPushNotification(pushList);
-                                db.tblNotifications.AddRange(notification_1);
+                                db.tblNotifications.AddRange(followerNotifications);
                                 db.SaveChanges();
                             }
 
@@ -396,8 +396,8 @@ namespace GalnoVo.Infrastructure.Repository
 
                                     if (!_tag)
                                     {
-                                        var _tag_1 = db.tblPostTaggedUsers.Where(x => x.fkUserPostId == _post.UserPostId && x.fkUserId == item.Id).FirstOrDefault();
-                                        if (_tag_1 == null)
+                                        var existingTag = db.tblPostTaggedUsers.Where(x => x.fkUserPostId == _post.UserPostId && x.fkUserId == item.Id).FirstOrDefault();
+                                        if (existingTag == null)
                                         {
 
                                             if (item.Id > 0)
@@ -519,11 +519,11 @@ namespace GalnoVo.Infrastructure.Repository
                 {
                     bool IsSaved = false;
                     bool isSavedFromChat = false;
-                    var isAlreadySaved = db.tblSavedPosts.Where(x => x.UserId == request.UserId && x.UserPostId == request.UserPostId).FirstOrDefault();
-                    if (isAlreadySaved != null)
+                    var savedPost = db.tblSavedPosts.Where(x => x.UserId == request.UserId && x.UserPostId == request.UserPostId).FirstOrDefault();
+                    if (savedPost != null)
                     {
                         IsSaved = true;
-                        isSavedFromChat = isAlreadySaved.IsSavedFromChat.GetValueOrDefault();
+                        isSavedFromChat = savedPost.IsSavedFromChat.GetValueOrDefault();
                     }
                     var _userPostResponse = db.Database.SqlQuery<PostDetailResponse>(" EXEC usp_GetUserFeedDetail @UserPostId,@UserId",
                            new SqlParameter("@UserPostId", request.UserPostId),new SqlParameter("@UserId",request.UserId)).Select(item => new PostDetailResponse
@@ -805,15 +805,15 @@ namespace GalnoVo.Infrastructure.Repository
                         {
                             var _item_1 = new List<DepartmentList>();
 
-                            var _itemNew_1 = System.Xml.Linq.XDocument.Parse((item.Departments));
-                            var departments_1 = _itemNew_1.Element("Departments").Elements("DepartmentId").Select(x =>
+                            var xml = System.Xml.Linq.XDocument.Parse((item.Departments));
+                            var departments = xml.Element("Departments").Elements("DepartmentId").Select(x =>
                             new DepartmentList
                             {
                                 DepartmentId = Convert.ToInt32(x.Element("DepartmentId").Value),
                             }).ToList();
-                            if ((departments_1 != null && departments_1.Count > 0))
+                            if ((departments != null && departments.Count > 0))
                             {
-                                item.DepartmentList = departments_1;
+                                item.DepartmentList = departments;
                             }
 
                         }
@@ -906,15 +906,15 @@ namespace GalnoVo.Infrastructure.Repository
                         {
                             var _item_1 = new List<DepartmentList>();
 
-                            var _itemNew_1 = System.Xml.Linq.XDocument.Parse((item.Departments));
-                            var departments_1 = _itemNew_1.Element("Departments").Elements("DepartmentId").Select(x =>
+                            var xml = System.Xml.Linq.XDocument.Parse((item.Departments));
+                            var departments = xml.Element("Departments").Elements("DepartmentId").Select(x =>
                             new DepartmentList
                             {
                                 DepartmentId = Convert.ToInt32(x.Element("DepartmentId").Value),
                             }).ToList();
-                            if ((departments_1 != null && departments_1.Count > 0))
+                            if ((departments != null && departments.Count > 0))
                             {
-                                item.DepartmentList = departments_1;
+                                item.DepartmentList = departments;
                             }
 
                         }
@@ -1010,22 +1010,22 @@ namespace GalnoVo.Infrastructure.Repository
                         new SqlParameter("userId", UserId), new SqlParameter("page", page), new SqlParameter("RowspPage", RowspPage)).ToList();
 
                     List<tblUserPostAttachment> attachments = new List<tblUserPostAttachment>();
-                    String _data = "";
+                    String postIds = "";
                     foreach (var item in _userFeedResponse)
                     {
-                        if (_data == "")
+                        if (postIds == "")
                         {
-                            _data = item.UserPostId.ToString();
+                            postIds = item.UserPostId.ToString();
                         }
                         else
                         {
-                            _data = _data + "," + item.UserPostId.ToString();
+                            postIds = postIds + "," + item.UserPostId.ToString();
                         }
                     }
 
-                    if (_data != "")
+                    if (postIds != "")
                     {
-                        String query = "select * from tblUserPostAttachment where UserPostId IN (" + _data + ")";
+                        String query = "select * from tblUserPostAttachment where UserPostId IN (" + postIds + ")";
                         attachments = db.Database.SqlQuery<tblUserPostAttachment>(query).ToList();
                     }
 
@@ -1288,8 +1288,8 @@ namespace GalnoVo.Infrastructure.Repository
             var comments = new List<Comments>();
             if (!String.IsNullOrEmpty(comment))
             {
-                var categories = System.Xml.Linq.XDocument.Parse(comment);
-                var _categories = categories.Element("parentNode").Elements("row").Select(element =>
+                var xml = System.Xml.Linq.XDocument.Parse(comment);
+                var parsedComments = xml.Element("parentNode").Elements("row").Select(element =>
                 new Comments
                 {
                     commentId = element.Element("CommentId").Value != null ? element.Element("CommentId").Value : "",
@@ -1299,9 +1299,9 @@ namespace GalnoVo.Infrastructure.Repository
                     commentedBy = element.Element("UserName").Value != null ? element.Element("UserName").Value : "",
                     commentUserImage = element.Element("profileImage").Value != null ? element.Element("profileImage").Value : "",
                 }).ToList();
-                if (_categories != null && _categories.Count > 0)
+                if (parsedComments != null && parsedComments.Count > 0)
                 {
-                    comments = _categories;
+                    comments = parsedComments;
                 }
             }
             return comments;
@@ -1312,8 +1312,8 @@ namespace GalnoVo.Infrastructure.Repository
             var categoryIds = new List<RequestCommonList>();
             if (!String.IsNullOrEmpty(Category))
             {
-                var _itemNew = System.Xml.Linq.XDocument.Parse((Category));
-                var categories = _itemNew.Element("Categories").Elements("CategoryId").Select(x =>
+                var xml = System.Xml.Linq.XDocument.Parse((Category));
+                var categories = xml.Element("Categories").Elements("CategoryId").Select(x =>
                 new RequestCommonList
                 {
                     Id = Convert.ToInt32(x.Element("PostCategoryId").Value),
@@ -1332,8 +1332,8 @@ namespace GalnoVo.Infrastructure.Repository
             var departments = new List<DepartmentList>();
             if (!String.IsNullOrEmpty(department))
             {
-                var _itemNew = System.Xml.Linq.XDocument.Parse((department));
-                var _departments = _itemNew.Element("Departments").Elements("DepartmentId").Select(x =>
+                var xml = System.Xml.Linq.XDocument.Parse((department));
+                var _departments = xml.Element("Departments").Elements("DepartmentId").Select(x =>
                 new DepartmentList
                 {
                     DepartmentId = Convert.ToInt32(x.Element("DepartmentId").Value),
