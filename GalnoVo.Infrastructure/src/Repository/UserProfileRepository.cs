@@ -28,14 +28,14 @@ namespace GalnoVo.Infrastructure.Repository
                     try
                     {
                         var followerRequestGroup = db.tblSettings.Where(x => x.UserId == request.UserId).FirstOrDefault();
-                        var IsfollowExist = db.tblFollows.Where(x => x.FollowByUserId == request.FollowByUserId
+                        var existingFollow = db.tblFollows.Where(x => x.FollowByUserId == request.FollowByUserId
                                                                        && x.UserId == request.UserId).FirstOrDefault();
                         var currDT = DateTime.UtcNow;
                         if (currDT == DateTime.MinValue)
                         {
                             currDT = DateTime.UtcNow;
                         }
-                        if (IsfollowExist == null)
+                        if (existingFollow == null)
                         {
                             if (followerRequestGroup.FollowerRequestGroupId == Convert.ToInt32(FollowerRequestGroupType.EveryBody))
                             {
@@ -154,28 +154,28 @@ namespace GalnoVo.Infrastructure.Repository
                             #region Delete follow notification
                             if (request.IsFollow == false)
                             {
-                                db.tblFollows.Remove(IsfollowExist);
-                                var notification = db.tblNotifications.Where(x => x.UserId == request.UserId && x.senderId == request.FollowByUserId && x.NotificationType == (int)PushNotificationType.PR).FirstOrDefault();
-                                if (notification != null)
+                                db.tblFollows.Remove(existingFollow);
+                                var requestNotification = db.tblNotifications.Where(x => x.UserId == request.UserId && x.senderId == request.FollowByUserId && x.NotificationType == (int)PushNotificationType.PR).FirstOrDefault();
+                                if (requestNotification != null)
                                 {
-                                    db.tblNotifications.Remove(notification);
+                                    db.tblNotifications.Remove(requestNotification);
                                 }
-                                var notification2 = db.tblNotifications.Where(x => x.UserId == request.FollowByUserId && x.senderId == request.UserId && x.NotificationType == (int)PushNotificationType.FF).FirstOrDefault();
-                                if (notification2 != null)
+                                var acceptedNotification = db.tblNotifications.Where(x => x.UserId == request.FollowByUserId && x.senderId == request.UserId && x.NotificationType == (int)PushNotificationType.FF).FirstOrDefault();
+                                if (acceptedNotification != null)
                                 {
-                                    db.tblNotifications.Remove(notification2);
+                                    db.tblNotifications.Remove(acceptedNotification);
                                 }
-                                var notification3 = db.tblNotifications.Where(x => x.UserId == request.UserId && x.senderId == request.FollowByUserId && x.NotificationType == (int)PushNotificationType.FF).FirstOrDefault();
-                                if (notification3 != null)
+                                var followedNotification = db.tblNotifications.Where(x => x.UserId == request.UserId && x.senderId == request.FollowByUserId && x.NotificationType == (int)PushNotificationType.FF).FirstOrDefault();
+                                if (followedNotification != null)
                                 {
-                                    db.tblNotifications.Remove(notification3);
+                                    db.tblNotifications.Remove(followedNotification);
                                 }
                             }
                             else
                             {
-                                IsfollowExist.IsFollow = request.IsFollow;
-                                IsfollowExist.IsFriend = request.IsFollow;
-                                IsfollowExist.UpdatedDate = currDT;
+                                existingFollow.IsFollow = request.IsFollow;
+                                existingFollow.IsFriend = request.IsFollow;
+                                existingFollow.UpdatedDate = currDT;
                             }
                             #endregion
                             data.isSuccess = true;
@@ -213,10 +213,10 @@ namespace GalnoVo.Infrastructure.Repository
                         var currentSender = db.tblUsers.FirstOrDefault(x => x.UserId == request.FollowByUserId);
                         foreach (var item in request.UserList)
                         {
-                            var IsfollowExist = db.tblFollows.Where(x => x.FollowByUserId == request.FollowByUserId && x.UserId == item.UserId).FirstOrDefault();
+                            var existingFollow = db.tblFollows.Where(x => x.FollowByUserId == request.FollowByUserId && x.UserId == item.UserId).FirstOrDefault();
                             var followerRequestGroup = db.tblSettings.Where(x => x.UserId == item.UserId).FirstOrDefault();
 
-                            if (IsfollowExist == null && followerRequestGroup != null)// Request to follow
+                            if (existingFollow == null && followerRequestGroup != null)// Request to follow
                             {
                                 if (followerRequestGroup.FollowerRequestGroupId == Convert.ToInt32(FollowerRequestGroupType.EveryBody))
                                 {
@@ -513,19 +513,19 @@ namespace GalnoVo.Infrastructure.Repository
 
                     List<tblUserPostAttachment> _ModelAttachment = new List<tblUserPostAttachment>();
 
-                    var codes = "";
+                    var postIds = "";
 
-                    foreach (var code in _Model)
+                    foreach (var row in _Model)
                     {
-                        if (codes == "")
-                        { codes = code.UserPostId.ToString(); }
+                        if (postIds == "")
+                        { postIds = row.UserPostId.ToString(); }
                         else
-                        { codes = codes + "," + code.UserPostId.ToString(); }
+                        { postIds = postIds + "," + row.UserPostId.ToString(); }
                     }
 
-                    if (codes != "")
+                    if (postIds != "")
                     {
-                        string sqlQuery = "select * from tblUserPostAttachment where UserPostId IN (" + codes + ")";
+                        string sqlQuery = "select * from tblUserPostAttachment where UserPostId IN (" + postIds + ")";
                         _ModelAttachment = db.Database.SqlQuery<tblUserPostAttachment>(sqlQuery).ToList();
                     }
 
@@ -800,46 +800,46 @@ namespace GalnoVo.Infrastructure.Repository
                         catch (System.Exception) { }
 
                         var currDT = DateTime.UtcNow;
-                        var GetUser = db.tblUsers.Where(x => x.UserId == request.UserId).FirstOrDefault();
-                        if (GetUser != null)
+                        var user = db.tblUsers.Where(x => x.UserId == request.UserId).FirstOrDefault();
+                        if (user != null)
                         {
                             if (!string.IsNullOrEmpty(request.FirstName))
                             {
-                                GetUser.FirstName = request.FirstName;
+                                user.FirstName = request.FirstName;
                             }
                             if (!string.IsNullOrEmpty(request.LastName))
                             {
-                                GetUser.LastName = request.LastName;
+                                user.LastName = request.LastName;
                             }
                             if (!string.IsNullOrEmpty(request.FirstName) && !string.IsNullOrEmpty(request.LastName))
                             {
-                                GetUser.UserName = request.FirstName + " " + request.LastName;
+                                user.UserName = request.FirstName + " " + request.LastName;
                             }
                             else if (!string.IsNullOrEmpty(request.FirstName))
                             {
-                                GetUser.UserName = request.FirstName;
+                                user.UserName = request.FirstName;
                             }
-                            GetUser.City = request.City;
-                            GetUser.ZipCode = request.ZipCode;
-                            GetUser.State = request.State;
-                            GetUser.Country = request.Country;
-                            GetUser.PhoneNumber = request.PhoneNumber;
+                            user.City = request.City;
+                            user.ZipCode = request.ZipCode;
+                            user.State = request.State;
+                            user.Country = request.Country;
+                            user.PhoneNumber = request.PhoneNumber;
                             if (MyAddressCordinates != null)
                             {
-                                GetUser.latitude = Convert.ToString(MyAddressCordinates.latitude);
-                                GetUser.longitude = Convert.ToString(MyAddressCordinates.longitude);
+                                user.latitude = Convert.ToString(MyAddressCordinates.latitude);
+                                user.longitude = Convert.ToString(MyAddressCordinates.longitude);
                             }
                             else
                             {
                                 //Server Down condition--
-                                GetUser.latitude = "0.0";
-                                GetUser.longitude = "0.0";
+                                user.latitude = "0.0";
+                                user.longitude = "0.0";
                             }
                             if (!string.IsNullOrEmpty(request.ProfileImage))
                             {
                                 isUpdateProfileImage = true;
-                                oldProfileImage = GetUser.ProfileImage;
-                                GetUser.ProfileImage = request.ProfileImage;
+                                oldProfileImage = user.ProfileImage;
+                                user.ProfileImage = request.ProfileImage;
                             }
                             if (request.interests != null && request.interests.Count > 0)
                             {
@@ -886,16 +886,16 @@ namespace GalnoVo.Infrastructure.Repository
                                     db.tblUserCategories.AddRange(cateList);
                                 }
                             }
-                            switch (GetUser.UserType)
+                            switch (user.UserType)
                             {
                                 case (int)UserType.Doctor:
                                     {
-                                        GetUser.Speciality = request.Speciality;
-                                        GetUser.OtherSpeciality = request.OtherSpeciality;
-                                        GetUser.Website = request.Website;
-                                        GetUser.Philosophy = request.Philosophy;
-                                        GetUser.Bio = request.Bio;
-                                        GetUser.Education = request.Education;
+                                        user.Speciality = request.Speciality;
+                                        user.OtherSpeciality = request.OtherSpeciality;
+                                        user.Website = request.Website;
+                                        user.Philosophy = request.Philosophy;
+                                        user.Bio = request.Bio;
+                                        user.Education = request.Education;
                                         if (request.departments != null && request.departments.Count > 0)
                                         {
                                             var departmentList = db.tblUserDepartments.Where(x => x.UserId == request.UserId).ToList();
@@ -939,9 +939,9 @@ namespace GalnoVo.Infrastructure.Repository
             {
                 try
                 {
-                    using (GalnoVoContext db1 = new GalnoVoContext())
+                    using (GalnoVoContext db = new GalnoVoContext())
                     {
-                        db1.usp_UpdateProfileImage(request.UserId, oldProfileImage);
+                        db.usp_UpdateProfileImage(request.UserId, oldProfileImage);
                     }
                 }
                 catch (System.Exception ex)
@@ -981,10 +981,10 @@ namespace GalnoVo.Infrastructure.Repository
                     try
                     {
                         var currDT = DateTime.UtcNow;
-                        var IsfollowExist = db.tblFollows.Where(x => x.FollowByUserId == request.FollowBy && x.UserId == request.FollowTo).FirstOrDefault();
-                        if (IsfollowExist != null)
+                        var existingFollow = db.tblFollows.Where(x => x.FollowByUserId == request.FollowBy && x.UserId == request.FollowTo).FirstOrDefault();
+                        if (existingFollow != null)
                         {
-                            IsfollowExist.IsNotificationsOn = request.IsNotificationsOn;
+                            existingFollow.IsNotificationsOn = request.IsNotificationsOn;
                             db.SaveChanges();
                             transaction.Commit();
                             data.IsSuccess = true;
@@ -1137,11 +1137,11 @@ namespace GalnoVo.Infrastructure.Repository
                                     db.tblNotifications.Remove(followExistNotification);
                                 }
 
-                                var notification2 = db.tblNotifications.Where(x => x.senderId == request.FollowByUserId && x.UserId == request.UserId && x.NotificationType == (int)PushNotificationType.FF).FirstOrDefault();
+                                var followedNotification = db.tblNotifications.Where(x => x.senderId == request.FollowByUserId && x.UserId == request.UserId && x.NotificationType == (int)PushNotificationType.FF).FirstOrDefault();
 
-                                if (notification2 != null)
+                                if (followedNotification != null)
                                 {
-                                    db.tblNotifications.Remove(notification2);
+                                    db.tblNotifications.Remove(followedNotification);
                                 }
                                 db.tblFollows.Remove(followExist);
                                 data.Status = 2;
@@ -1424,14 +1424,14 @@ namespace GalnoVo.Infrastructure.Repository
 
             if (!string.IsNullOrEmpty(Category))
             {
-                var dpt = XDocument.Parse(Category).Element("Categories").Elements("CategoryId").Select(x => new ResponseCategory()
+                var parsed = XDocument.Parse(Category).Element("Categories").Elements("CategoryId").Select(x => new ResponseCategory()
                 {
                     CategoryId = Convert.ToInt32(x.Element("PostCategoryId").Value),
                 }).ToList();
 
-                if (dpt != null && dpt.Count > 0)
+                if (parsed != null && parsed.Count > 0)
                 {
-                    categories = dpt;
+                    categories = parsed;
                 }
             }
             return categories;
@@ -1439,21 +1439,21 @@ namespace GalnoVo.Infrastructure.Repository
 
         private List<DepartmentList> Departments(string department)
         {
-            var Dpt = new List<DepartmentList>();
+            var departments = new List<DepartmentList>();
 
             if (!string.IsNullOrEmpty(department))
             {
-                var dpt = XDocument.Parse(department).Element("Departments").Elements("DepartmentId").Select(x => new DepartmentList()
+                var parsed = XDocument.Parse(department).Element("Departments").Elements("DepartmentId").Select(x => new DepartmentList()
                 {
                     DepartmentId = Convert.ToInt32(x.Element("DepartmentId").Value),
                 }).ToList();
 
-                if (dpt != null && dpt.Count > 0)
+                if (parsed != null && parsed.Count > 0)
                 {
-                    Dpt = dpt;
+                    departments = parsed;
                 }
             }
-            return Dpt;
+            return departments;
         }
         #endregion
 
