@@ -178,56 +178,56 @@ namespace GalnoVo.Infrastructure.Repository
                                     obj.sendPushNotification(notificationModel);
                                 }
 
-                                var updateUsrLocationDetails = context.tblUsers.Where(usrLoc => usrLoc.UserId == usrLogin.UserId).SingleOrDefault();
-                                if (updateUsrLocationDetails != null && updateUsrLocationDetails.IsActive.Value && !updateUsrLocationDetails.IsBlock.Value)
+                                var user = context.tblUsers.Where(usrLoc => usrLoc.UserId == usrLogin.UserId).SingleOrDefault();
+                                if (user != null && user.IsActive.Value && !user.IsBlock.Value)
                                 {
                                     if (!string.IsNullOrEmpty(userLogin.deviceToken))
                                     {
-                                        updateUsrLocationDetails.DeviceToken = userLogin.deviceToken;
+                                        user.DeviceToken = userLogin.deviceToken;
                                     }
-                                    updateUsrLocationDetails.DeviceType = userLogin.deviceType;
-                                    updateUsrLocationDetails.UpdatedDate = DateTime.UtcNow;
-                                    updateUsrLocationDetails.LoginType = userLogin.loginType;
+                                    user.DeviceType = userLogin.deviceType;
+                                    user.UpdatedDate = DateTime.UtcNow;
+                                    user.LoginType = userLogin.loginType;
                                     context.SaveChanges();
-                                    if (updateUsrLocationDetails.ProfileState == 2)
+                                    if (user.ProfileState == 2)
                                     { objLoginResponse.IsChangePending = true; }
                                     // User details retrieved from database
-                                    objLoginResponse.UserId = updateUsrLocationDetails.UserId;
-                                    objLoginResponse.EmailId = updateUsrLocationDetails.EmailId ?? "";
-                                    objLoginResponse.DeviceType = updateUsrLocationDetails.DeviceType ?? 0;
-                                    objLoginResponse.DeviceToken = updateUsrLocationDetails.DeviceToken ?? "";
-                                    objLoginResponse.IdentificationNo = updateUsrLocationDetails.IdentificationNo ?? "";
-                                    objLoginResponse.FirstName = updateUsrLocationDetails.FirstName ?? "";
-                                    objLoginResponse.LastName = updateUsrLocationDetails.LastName ?? "";
-                                    objLoginResponse.City = updateUsrLocationDetails.City ?? "";
-                                    objLoginResponse.State = updateUsrLocationDetails.State ?? "";
-                                    objLoginResponse.Country = updateUsrLocationDetails.Country ?? "";
-                                    objLoginResponse.ZipCode = updateUsrLocationDetails.ZipCode ?? "";
-                                    objLoginResponse.UserType = updateUsrLocationDetails.UserType ?? 0;
-                                    objLoginResponse.loginType = updateUsrLocationDetails.LoginType ?? 0;
-                                    objLoginResponse.PhoneNumber = updateUsrLocationDetails.PhoneNumber ?? "";
-                                    objLoginResponse.ProfileImage = updateUsrLocationDetails.ProfileImage ?? "";
-                                    objLoginResponse.SocialId = updateUsrLocationDetails.SocialId ?? "";
-                                    objLoginResponse.SocialEmailId = updateUsrLocationDetails.SocialEmailId ?? "";
-                                    objLoginResponse.HelthRate = updateUsrLocationDetails.HelthRate ?? 0;
-                                    objLoginResponse.Speciality = updateUsrLocationDetails.Speciality ?? "";
-                                    objLoginResponse.OtherSpeciality = updateUsrLocationDetails.OtherSpeciality ?? "";
-                                    objLoginResponse.OtherInterests = updateUsrLocationDetails.OtherInterests ?? "";
-                                    objLoginResponse.Philosophy = updateUsrLocationDetails.Philosophy ?? "";
-                                    objLoginResponse.Bio = updateUsrLocationDetails.Bio ?? "";
-                                    objLoginResponse.Education = updateUsrLocationDetails.Education ?? "";
-                                    objLoginResponse.Website = updateUsrLocationDetails.Website ?? "";
-                                    objLoginResponse.UserName = updateUsrLocationDetails.UserName ?? "";
-                                    objLoginResponse.RegistrationStep = Convert.ToInt32(updateUsrLocationDetails.RegistrationStep);
+                                    objLoginResponse.UserId = user.UserId;
+                                    objLoginResponse.EmailId = user.EmailId ?? "";
+                                    objLoginResponse.DeviceType = user.DeviceType ?? 0;
+                                    objLoginResponse.DeviceToken = user.DeviceToken ?? "";
+                                    objLoginResponse.IdentificationNo = user.IdentificationNo ?? "";
+                                    objLoginResponse.FirstName = user.FirstName ?? "";
+                                    objLoginResponse.LastName = user.LastName ?? "";
+                                    objLoginResponse.City = user.City ?? "";
+                                    objLoginResponse.State = user.State ?? "";
+                                    objLoginResponse.Country = user.Country ?? "";
+                                    objLoginResponse.ZipCode = user.ZipCode ?? "";
+                                    objLoginResponse.UserType = user.UserType ?? 0;
+                                    objLoginResponse.loginType = user.LoginType ?? 0;
+                                    objLoginResponse.PhoneNumber = user.PhoneNumber ?? "";
+                                    objLoginResponse.ProfileImage = user.ProfileImage ?? "";
+                                    objLoginResponse.SocialId = user.SocialId ?? "";
+                                    objLoginResponse.SocialEmailId = user.SocialEmailId ?? "";
+                                    objLoginResponse.HelthRate = user.HelthRate ?? 0;
+                                    objLoginResponse.Speciality = user.Speciality ?? "";
+                                    objLoginResponse.OtherSpeciality = user.OtherSpeciality ?? "";
+                                    objLoginResponse.OtherInterests = user.OtherInterests ?? "";
+                                    objLoginResponse.Philosophy = user.Philosophy ?? "";
+                                    objLoginResponse.Bio = user.Bio ?? "";
+                                    objLoginResponse.Education = user.Education ?? "";
+                                    objLoginResponse.Website = user.Website ?? "";
+                                    objLoginResponse.UserName = user.UserName ?? "";
+                                    objLoginResponse.RegistrationStep = Convert.ToInt32(user.RegistrationStep);
                                     // added category and department listing on 9-8-2018
-                                    objLoginResponse.UserCategory = context.tblUserCategories.Where(x => x.UserId == updateUsrLocationDetails.UserId).Select(x => x.CategoryId).ToList();
-                                    objLoginResponse.UserDepartment = context.tblUserDepartments.Where(x => x.UserId == updateUsrLocationDetails.UserId).Select(x => x.DepartmentId).ToList();
-                                    objLoginResponse.UserIntrest = context.tblUserInterests.Where(x => x.UserId == updateUsrLocationDetails.UserId).Select(x => x.InterestId).ToList();
+                                    objLoginResponse.UserCategory = context.tblUserCategories.Where(x => x.UserId == user.UserId).Select(x => x.CategoryId).ToList();
+                                    objLoginResponse.UserDepartment = context.tblUserDepartments.Where(x => x.UserId == user.UserId).Select(x => x.DepartmentId).ToList();
+                                    objLoginResponse.UserIntrest = context.tblUserInterests.Where(x => x.UserId == user.UserId).Select(x => x.InterestId).ToList();
                                     objLoginResponse.StatusCode = 1;
                                     usrLogin.DeviceToken = userLogin.deviceToken;
                                     transaction.Commit();
                                 }
-                                else if (updateUsrLocationDetails.IsBlock.Value)
+                                else if (user.IsBlock.Value)
                                 {
                                     objLoginResponse.StatusCode = 3;
                                 }
@@ -418,57 +418,57 @@ namespace GalnoVo.Infrastructure.Repository
 
                         }
 
-                        var updateUsrLocationDetails = (from usrLoc in context.tblUsers where usrLoc.UserId == usrLogin.UserId select usrLoc).SingleOrDefault();
-                        if (updateUsrLocationDetails != null && usrLogin.IsBlock == false && usrLogin.IsActive == true && usrLogin.IsDeleted == false)
+                        var user = (from usrLoc in context.tblUsers where usrLoc.UserId == usrLogin.UserId select usrLoc).SingleOrDefault();
+                        if (user != null && usrLogin.IsBlock == false && usrLogin.IsActive == true && usrLogin.IsDeleted == false)
                         {
                             if (!string.IsNullOrEmpty(userLogin.deviceToken))
                             {
-                                updateUsrLocationDetails.DeviceToken = userLogin.deviceToken;
+                                user.DeviceToken = userLogin.deviceToken;
                             }
-                            updateUsrLocationDetails.IsInvisible = false;
-                            updateUsrLocationDetails.DateOfInvisible = DateTime.UtcNow;
-                            updateUsrLocationDetails.DeviceType = userLogin.deviceType;
-                            updateUsrLocationDetails.UpdatedDate = DateTime.UtcNow;
-                            updateUsrLocationDetails.LoginType = userLogin.loginType;
+                            user.IsInvisible = false;
+                            user.DateOfInvisible = DateTime.UtcNow;
+                            user.DeviceType = userLogin.deviceType;
+                            user.UpdatedDate = DateTime.UtcNow;
+                            user.LoginType = userLogin.loginType;
 
                             context.SaveChanges();
-                            if (updateUsrLocationDetails.ProfileState == 2)
+                            if (user.ProfileState == 2)
                             { objLoginResponse.IsChangePending = true; }
                             // User details retrieved from database
-                            objLoginResponse.UserId = updateUsrLocationDetails.UserId;
-                            objLoginResponse.EmailId = updateUsrLocationDetails.EmailId ?? "";
-                            objLoginResponse.DeviceType = updateUsrLocationDetails.DeviceType ?? 0;
-                            objLoginResponse.DeviceToken = updateUsrLocationDetails.DeviceToken ?? "";
-                            objLoginResponse.IdentificationNo = updateUsrLocationDetails.IdentificationNo ?? "";
-                            objLoginResponse.FirstName = updateUsrLocationDetails.FirstName ?? "";
-                            objLoginResponse.LastName = updateUsrLocationDetails.LastName ?? "";
-                            objLoginResponse.City = updateUsrLocationDetails.City ?? "";
-                            objLoginResponse.State = updateUsrLocationDetails.State ?? "";
-                            objLoginResponse.Country = updateUsrLocationDetails.Country ?? "";
-                            objLoginResponse.ZipCode = updateUsrLocationDetails.ZipCode ?? "";
-                            objLoginResponse.UserType = updateUsrLocationDetails.UserType ?? 0;
-                            objLoginResponse.loginType = updateUsrLocationDetails.LoginType ?? 0;
-                            objLoginResponse.PhoneNumber = updateUsrLocationDetails.PhoneNumber ?? "";
-                            objLoginResponse.ProfileImage = updateUsrLocationDetails.ProfileImage ?? "";
-                            objLoginResponse.SocialId = updateUsrLocationDetails.SocialId ?? "";
-                            objLoginResponse.SocialEmailId = updateUsrLocationDetails.SocialEmailId ?? "";
-                            objLoginResponse.HelthRate = updateUsrLocationDetails.HelthRate ?? 0;
-                            objLoginResponse.Speciality = updateUsrLocationDetails.Speciality ?? "";
-                            objLoginResponse.OtherSpeciality = updateUsrLocationDetails.OtherSpeciality ?? "";
-                            objLoginResponse.OtherInterests = updateUsrLocationDetails.OtherInterests ?? "";
-                            objLoginResponse.Philosophy = updateUsrLocationDetails.Philosophy ?? "";
-                            objLoginResponse.Bio = updateUsrLocationDetails.Bio ?? "";
-                            objLoginResponse.Education = updateUsrLocationDetails.Education ?? "";
-                            objLoginResponse.Website = updateUsrLocationDetails.Website ?? "";
-                            objLoginResponse.UserName = updateUsrLocationDetails.UserName ?? "";
-                            objLoginResponse.RegistrationStep = Convert.ToInt32(updateUsrLocationDetails.RegistrationStep);
-                            objLoginResponse.followCount = context.tblFollows.Count(x => x.FollowByUserId == updateUsrLocationDetails.UserId);
+                            objLoginResponse.UserId = user.UserId;
+                            objLoginResponse.EmailId = user.EmailId ?? "";
+                            objLoginResponse.DeviceType = user.DeviceType ?? 0;
+                            objLoginResponse.DeviceToken = user.DeviceToken ?? "";
+                            objLoginResponse.IdentificationNo = user.IdentificationNo ?? "";
+                            objLoginResponse.FirstName = user.FirstName ?? "";
+                            objLoginResponse.LastName = user.LastName ?? "";
+                            objLoginResponse.City = user.City ?? "";
+                            objLoginResponse.State = user.State ?? "";
+                            objLoginResponse.Country = user.Country ?? "";
+                            objLoginResponse.ZipCode = user.ZipCode ?? "";
+                            objLoginResponse.UserType = user.UserType ?? 0;
+                            objLoginResponse.loginType = user.LoginType ?? 0;
+                            objLoginResponse.PhoneNumber = user.PhoneNumber ?? "";
+                            objLoginResponse.ProfileImage = user.ProfileImage ?? "";
+                            objLoginResponse.SocialId = user.SocialId ?? "";
+                            objLoginResponse.SocialEmailId = user.SocialEmailId ?? "";
+                            objLoginResponse.HelthRate = user.HelthRate ?? 0;
+                            objLoginResponse.Speciality = user.Speciality ?? "";
+                            objLoginResponse.OtherSpeciality = user.OtherSpeciality ?? "";
+                            objLoginResponse.OtherInterests = user.OtherInterests ?? "";
+                            objLoginResponse.Philosophy = user.Philosophy ?? "";
+                            objLoginResponse.Bio = user.Bio ?? "";
+                            objLoginResponse.Education = user.Education ?? "";
+                            objLoginResponse.Website = user.Website ?? "";
+                            objLoginResponse.UserName = user.UserName ?? "";
+                            objLoginResponse.RegistrationStep = Convert.ToInt32(user.RegistrationStep);
+                            objLoginResponse.followCount = context.tblFollows.Count(x => x.FollowByUserId == user.UserId);
                             //Token generation
                             var tokenModel = new TokenRequest
                             {
                                 DeviceToken = userLogin.deviceToken,
                                 DeviceType = userLogin.deviceType,
-                                UserId = updateUsrLocationDetails.UserId
+                                UserId = user.UserId
                             };
                             // token generated and assigned in login response
                             var tokenObj = new TokenRepository();

@@ -78,14 +78,14 @@ namespace  GalnoVo.Infrastructure.Repository
                     // Builds a comma-separated list of positive category ids for the procedure,
                     // e.g. [3, 0, 7, -1] gives "3,7"; a null or empty list, or one with no
                     // positive ids, gives an empty string.
-                    string Srno = string.Empty;
+                    string categoryIds = string.Empty;
                     if (request.CategoryList != null && request.CategoryList.Count > 0)
                     {
                         foreach (var cat in request.CategoryList)
                         {
                             if (cat > 0)
                             {
-                                Srno += (!string.IsNullOrEmpty(Srno) ? "," : "") + cat;
+                                categoryIds += (!string.IsNullOrEmpty(categoryIds) ? "," : "") + cat;
                             }
                         }
                     }
@@ -95,7 +95,7 @@ namespace  GalnoVo.Infrastructure.Repository
                     objPostList = context.Database.SqlQuery<ResponseDiscoverPost>(
                         "EXEC usp_SearchUserPost @UserId,@Searchtext,@ShowFbUser,@Category,@PageSize,@PageNo",
                          new SqlParameter("@UserId", request.userId), new SqlParameter("@Searchtext", request.Search),
-                         new SqlParameter("@ShowFbUser", request.showFbUser), new SqlParameter("@Category", Srno),
+                         new SqlParameter("@ShowFbUser", request.showFbUser), new SqlParameter("@Category", categoryIds),
                          new SqlParameter("@PageSize", pageSize), new SqlParameter("@PageNo", request.pageNo))
                         .Select(x => new ResponseDiscoverPost()
                         {

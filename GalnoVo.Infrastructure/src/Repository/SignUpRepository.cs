@@ -264,10 +264,10 @@ namespace GalnoVo.Infrastructure.Repository
                             var userDetail = db.tblUsers
                                              .Where(x => x.EmailId == model.EmailId)
                                              .FirstOrDefault();
-                            var isPresent = db.tblUsers
+                            var socialUser = db.tblUsers
                                               .Where(x => x.SocialId == model.SocialId && !string.IsNullOrEmpty(model.SocialId))
                                               .FirstOrDefault();
-                            if (userDetail != null || isPresent != null)
+                            if (userDetail != null || socialUser != null)
                             {
                                 SignUpFirstStepResult.loginType = 0;
                                 SignUpFirstStepResult.IsSuccess = false;
@@ -279,14 +279,14 @@ namespace GalnoVo.Infrastructure.Repository
                                 {
                                     SignUpFirstStepResult.UserType = userDetail.UserType.Value;
                                 }
-                                else if (isPresent != null)
+                                else if (socialUser != null)
                                 {
-                                    SignUpFirstStepResult.UserType = isPresent.UserType.Value;
+                                    SignUpFirstStepResult.UserType = socialUser.UserType.Value;
                                 }
 
-                                if (!string.IsNullOrEmpty(model.SocialId) && isPresent != null)
+                                if (!string.IsNullOrEmpty(model.SocialId) && socialUser != null)
                                 {
-                                    SignUpFirstStepResult.loginType = isPresent.LoginType ?? default(int);
+                                    SignUpFirstStepResult.loginType = socialUser.LoginType ?? default(int);
                                 }
                             }
                             else
@@ -562,10 +562,10 @@ namespace GalnoVo.Infrastructure.Repository
                             {
                                 if (!string.IsNullOrEmpty(model.IdentificationNo))
                                 {
-                                    var isPresent = db.tblInvites.Where(x => x.EmailId == model.EmailId
+                                    var invite = db.tblInvites.Where(x => x.EmailId == model.EmailId
                                                                        && x.IdentificationNo == model.IdentificationNo)
                                           .FirstOrDefault();
-                                    if (isPresent == null)
+                                    if (invite == null)
                                     {
                                         SignUpFirstStepResult.IsSuccess = false;
                                         SignUpFirstStepResult.SignUpStep = Convert.ToInt32(model.RegistrationStep);
@@ -589,8 +589,8 @@ namespace GalnoVo.Infrastructure.Repository
                                     objUserDetails.RegistrationStep = model.RegistrationStep;
                                     objUserDetails.UserType = 1;
 
-                                    isPresent.FullName = model.FirstName + " " + model.LastName;
-                                    isPresent.IsAccepted = true;
+                                    invite.FullName = model.FirstName + " " + model.LastName;
+                                    invite.IsAccepted = true;
 
                                     db.SaveChanges();
 
@@ -698,10 +698,10 @@ namespace GalnoVo.Infrastructure.Repository
                             {
                                 if (!string.IsNullOrEmpty(model.IdentificationNo))
                                 {
-                                    var isPresent = db.tblInvites.Where(x => x.EmailId == objUserDetails.EmailId
+                                    var invite = db.tblInvites.Where(x => x.EmailId == objUserDetails.EmailId
                                                                       && x.IdentificationNo == model.IdentificationNo)
                                          .FirstOrDefault();
-                                    if (isPresent != null)
+                                    if (invite != null)
                                     {
                                         objUserDetails.ProfileImage = model.ProfileImage;
                                         objUserDetails.IdentificationNo = model.IdentificationNo;
@@ -1176,19 +1176,19 @@ namespace GalnoVo.Infrastructure.Repository
 
                     if (objUsersResult != null && objUsersResult.Count > 0)
                     {
-                        foreach (var objDescriptionResult in objUsersResult.Where(x => !string.IsNullOrEmpty(x.Departments)))
+                        foreach (var discoverUser in objUsersResult.Where(x => !string.IsNullOrEmpty(x.Departments)))
                         {
                             var departments = new List<DepartmentList>();
                             List<DepartmentList> obj = (from ele in
-                                                            XDocument.Parse(objDescriptionResult.Departments).Element("Departments").Elements("DepartmentId")
+                                                            XDocument.Parse(discoverUser.Departments).Element("Departments").Elements("DepartmentId")
                                                         select new DepartmentList
                                                         {
                                                             DepartmentId = Convert.ToInt32(ele.Element("DepartmentId").Value)
                                                         }).ToList();
                             if (obj != null && obj.Count > 0)
                             {
-                                objDescriptionResult.DepartmentList = obj;
-                                objDescriptionResult.Departments = string.Empty;
+                                discoverUser.DepartmentList = obj;
+                                discoverUser.Departments = string.Empty;
                             }
                         }
 

@@ -22,17 +22,17 @@ namespace GalnoVo.Infrastructure.Repository.Admin
                     {
                         try
                         {
-                            string mailType = string.Empty;
+                            string templateFile = string.Empty;
                             if (request.IsProfessional)
                             {
-                                mailType = MailerTypes.Professional_Invitation;
+                                templateFile = MailerTypes.Professional_Invitation;
                             }
                             else
                             {
-                                mailType = MailerTypes.Invitation;
+                                templateFile = MailerTypes.Invitation;
                             }
                             SignUpRepository urepository = new SignUpRepository();
-                            string mailFormat = urepository.ReadEmailformats(mailType);
+                            string mailFormat = urepository.ReadEmailformats(templateFile);
                             mailFormat = mailFormat.Replace("#sender", "Galnovo Administration");
                             List<tblInvite> invites = new List<tblInvite>();
                             List<EmailModel> emailModels = new List<EmailModel>();

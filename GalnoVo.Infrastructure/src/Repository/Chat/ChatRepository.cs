@@ -321,32 +321,32 @@ namespace GalnoVo.Infrastructure.Repository.Chat
                 {
                     var chat = ctx.tblChats.Where(x => x.receiverId == request.receiverId && x.senderId==request.senderId).ToList();
                     var reverseChat = ctx.tblChats.Where(x => x.senderId == request.receiverId && x.receiverId ==request.senderId).ToList();
-                    var response = new List<tblDeletedChat>();
+                    var deletedChats = new List<tblDeletedChat>();
                     if (chat != null && chat.Count>0)
                     {
                         foreach(tblChat item in chat)
                         {
-                            tblDeletedChat deType = new tblDeletedChat();
-                            deType.chatId = item.id;
-                            deType.userId = request.userId;
-                            response.Add(deType);
+                            tblDeletedChat deletedChat = new tblDeletedChat();
+                            deletedChat.chatId = item.id;
+                            deletedChat.userId = request.userId;
+                            deletedChats.Add(deletedChat);
                         }
                     }
                     if (reverseChat != null && reverseChat.Count>0)
                     {
                         foreach(tblChat item in reverseChat)
                         {
-                            tblDeletedChat deType = new tblDeletedChat();
-                            deType.chatId = item.id;
-                            deType.userId = request.userId;
-                            response.Add(deType);
+                            tblDeletedChat deletedChat = new tblDeletedChat();
+                            deletedChat.chatId = item.id;
+                            deletedChat.userId = request.userId;
+                            deletedChats.Add(deletedChat);
                         }
                     }
                   
 
-                    if (response != null && response.Count > 0)
+                    if (deletedChats != null && deletedChats.Count > 0)
                     {
-                        ctx.tblDeletedChats.AddRange(response);
+                        ctx.tblDeletedChats.AddRange(deletedChats);
                         ctx.SaveChanges();
                         return true;
                     }
