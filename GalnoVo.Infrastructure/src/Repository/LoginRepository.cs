@@ -1,5 +1,6 @@
 using GalnoVo.Common.Interface;
 using GalnoVo.Common.Model;
+using GalnoVo.Common.Utilities;
 using GalnoVo.Infrastructure;
 using System;
 using System.Collections.Generic;
@@ -189,7 +190,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     user.UpdatedDate = DateTime.UtcNow;
                                     user.LoginType = userLogin.loginType;
                                     context.SaveChanges();
-                                    if (user.ProfileState == 2)
+                                    if (user.ProfileState == (int)ProfileStateTypes.SwitchedAccount)
                                     { objLoginResponse.IsChangePending = true; }
                                     // User details retrieved from database
                                     objLoginResponse.UserId = user.UserId;
@@ -223,13 +224,13 @@ namespace GalnoVo.Infrastructure.Repository
                                     objLoginResponse.UserCategory = context.tblUserCategories.Where(x => x.UserId == user.UserId).Select(x => x.CategoryId).ToList();
                                     objLoginResponse.UserDepartment = context.tblUserDepartments.Where(x => x.UserId == user.UserId).Select(x => x.DepartmentId).ToList();
                                     objLoginResponse.UserIntrest = context.tblUserInterests.Where(x => x.UserId == user.UserId).Select(x => x.InterestId).ToList();
-                                    objLoginResponse.StatusCode = 1;
+                                    objLoginResponse.StatusCode = (int)LoginStausCode.ValidUser;
                                     usrLogin.DeviceToken = userLogin.deviceToken;
                                     transaction.Commit();
                                 }
                                 else if (user.IsBlock.Value)
                                 {
-                                    objLoginResponse.StatusCode = 3;
+                                    objLoginResponse.StatusCode = (int)LoginStausCode.Blocked;
                                 }
                             }
                             #endregion
@@ -242,7 +243,7 @@ namespace GalnoVo.Infrastructure.Repository
                     }
                     else
                     {
-                        objLoginResponse.StatusCode = 4;
+                        objLoginResponse.StatusCode = (int)LoginStausCode.UserNotExist;
                         return objLoginResponse;
                     }
                 }
@@ -300,7 +301,7 @@ namespace GalnoVo.Infrastructure.Repository
                             usrLogin.LoginType = userLogin.loginType;
                             usrLogin.IsInvisible = false;
                             context.SaveChanges();
-                            if (usrLogin.ProfileState == 2)
+                            if (usrLogin.ProfileState == (int)ProfileStateTypes.SwitchedAccount)
                             { objLoginResponse.IsChangePending = true; }
                             // User details retrieved from database
                             objLoginResponse.UserId = usrLogin.UserId;
@@ -334,7 +335,7 @@ namespace GalnoVo.Infrastructure.Repository
                             objLoginResponse.UserCategory = context.tblUserCategories.Where(x => x.UserId == usrLogin.UserId).Select(x => x.CategoryId).ToList();
                             objLoginResponse.UserDepartment = context.tblUserDepartments.Where(x => x.UserId == usrLogin.UserId).Select(x => x.DepartmentId).ToList();
                             objLoginResponse.UserIntrest = context.tblUserInterests.Where(x => x.UserId == usrLogin.UserId).Select(x => x.InterestId).ToList();
-                            objLoginResponse.StatusCode = 1;
+                            objLoginResponse.StatusCode = (int)LoginStausCode.ValidUser;
                             objLoginResponse.followCount = context.tblFollows.Count(x => x.FollowByUserId == objLoginResponse.UserId);
                             //Token generation functionality added (9-8-2018)
                             var tokenModel = new TokenRequest
@@ -349,11 +350,11 @@ namespace GalnoVo.Infrastructure.Repository
                             if (tokenResponse != null && !string.IsNullOrEmpty(tokenResponse.TokenValue))
                             {
                                 objLoginResponse.TokenValue = tokenResponse.TokenValue;
-                                objLoginResponse.StatusCode = 1;
+                                objLoginResponse.StatusCode = (int)LoginStausCode.ValidUser;
                             }
                             else
                             {
-                                objLoginResponse.StatusCode = 5;
+                                objLoginResponse.StatusCode = (int)LoginStausCode.TokenNotGenerated;
                             }
                             // update device token
                             if (!string.IsNullOrEmpty(userLogin.deviceToken))
@@ -362,7 +363,7 @@ namespace GalnoVo.Infrastructure.Repository
                         }
                         else if (usrLogin.IsBlock.Value)
                         {
-                            objLoginResponse.StatusCode = 3;
+                            objLoginResponse.StatusCode = (int)LoginStausCode.Blocked;
                         }
                         #endregion
                         return objLoginResponse;
@@ -370,7 +371,7 @@ namespace GalnoVo.Infrastructure.Repository
                     }
                     else
                     {
-                        objLoginResponse.StatusCode = 4;
+                        objLoginResponse.StatusCode = (int)LoginStausCode.UserNotExist;
                         return objLoginResponse;
                     }
                 }
@@ -432,7 +433,7 @@ namespace GalnoVo.Infrastructure.Repository
                             user.LoginType = userLogin.loginType;
 
                             context.SaveChanges();
-                            if (user.ProfileState == 2)
+                            if (user.ProfileState == (int)ProfileStateTypes.SwitchedAccount)
                             { objLoginResponse.IsChangePending = true; }
                             // User details retrieved from database
                             objLoginResponse.UserId = user.UserId;
@@ -476,23 +477,23 @@ namespace GalnoVo.Infrastructure.Repository
                             if (tokenResponse != null && !string.IsNullOrEmpty(tokenResponse.TokenValue))
                             {
                                 objLoginResponse.TokenValue = tokenResponse.TokenValue;
-                                objLoginResponse.StatusCode = 1;
+                                objLoginResponse.StatusCode = (int)LoginStausCode.ValidUser;
                             }
                             else
                             {
-                                objLoginResponse.StatusCode = 5;
+                                objLoginResponse.StatusCode = (int)LoginStausCode.TokenNotGenerated;
                             }
                         }
                         else
                         {
-                            objLoginResponse.StatusCode = 3;
+                            objLoginResponse.StatusCode = (int)LoginStausCode.Blocked;
                         }
                         return objLoginResponse;
 
                     }
                     else
                     {
-                        objLoginResponse.StatusCode = 4;
+                        objLoginResponse.StatusCode = (int)LoginStausCode.UserNotExist;
                         return objLoginResponse;
                     }
                 }
