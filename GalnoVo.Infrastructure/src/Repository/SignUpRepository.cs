@@ -143,7 +143,7 @@ namespace GalnoVo.Infrastructure.Repository
                                         userDetail.ProfileImage = model.ProfileImage;
                                     }
 
-                                    userDetail.UserType = 0;
+                                    userDetail.UserType = (int)UserType.Individual;
 
 
                                     db.SaveChanges();
@@ -213,8 +213,8 @@ namespace GalnoVo.Infrastructure.Repository
                                     objuser.IsActive = true;
                                     objuser.IsDeleted = false;
                                     objuser.IsBlock = false;
-                                    objuser.UserType = 0;
-                                    objuser.ProfileState = 0;
+                                    objuser.UserType = (int)UserType.Individual;
+                                    objuser.ProfileState = (int)ProfileStateTypes.Individual;
                                     objuser.IsInvisible = false;
                                     objuser.DateOfInvisible = DateTime.UtcNow;
                                     objuser.BadgeCount = 0;
@@ -339,8 +339,8 @@ namespace GalnoVo.Infrastructure.Repository
                                 objuser.IsActive = true;
                                 objuser.IsDeleted = false;
                                 objuser.IsBlock = false;
-                                objuser.UserType = 0;
-                                objuser.ProfileState = 0;
+                                objuser.UserType = (int)UserType.Individual;
+                                objuser.ProfileState = (int)ProfileStateTypes.Individual;
                                 objuser.IsInvisible = false;
                                 objuser.DateOfInvisible = DateTime.UtcNow;
                                 objuser.ThumbImage = "";
@@ -486,8 +486,8 @@ namespace GalnoVo.Infrastructure.Repository
                         objuser.IsActive = true;
                         objuser.IsDeleted = false;
                         objuser.IsBlock = false;
-                        objuser.UserType = 0;
-                        objuser.ProfileState = 0;
+                        objuser.UserType = (int)UserType.Individual;
+                        objuser.ProfileState = (int)ProfileStateTypes.Individual;
                         objuser.IsInvisible = false;
                         objuser.DateOfInvisible = DateTime.UtcNow;
                         objuser.ThumbImage = "";
@@ -587,7 +587,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     objUserDetails.ZipCode = model.ZipCode;
                                     objUserDetails.IsFacebookFriend = model.isFacebookFriend;
                                     objUserDetails.RegistrationStep = model.RegistrationStep;
-                                    objUserDetails.UserType = 1;
+                                    objUserDetails.UserType = (int)UserType.Professional;
 
                                     invite.FullName = model.FirstName + " " + model.LastName;
                                     invite.IsAccepted = true;
@@ -617,7 +617,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     objUserDetails.ZipCode = model.ZipCode;
                                     objUserDetails.IsFacebookFriend = model.isFacebookFriend;
                                     objUserDetails.RegistrationStep = model.RegistrationStep;
-                                    objUserDetails.UserType = 0;
+                                    objUserDetails.UserType = (int)UserType.Individual;
                                     db.SaveChanges();
 
                                     SignUpFirstStepResult.IsSuccess = true;
@@ -716,7 +716,7 @@ namespace GalnoVo.Infrastructure.Repository
                                         objUserDetails.ZipCode = model.ZipCode;
                                         objUserDetails.IsFacebookFriend = model.isFacebookFriend;
                                         objUserDetails.RegistrationStep = model.RegistrationStep;
-                                        objUserDetails.UserType = 1;
+                                        objUserDetails.UserType = (int)UserType.Professional;
 
                                         db.SaveChanges();
 
@@ -754,7 +754,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     objUserDetails.ZipCode = model.ZipCode;
                                     objUserDetails.IsFacebookFriend = model.isFacebookFriend;
                                     objUserDetails.RegistrationStep = model.RegistrationStep;
-                                    objUserDetails.UserType = 0;
+                                    objUserDetails.UserType = (int)UserType.Individual;
                                     db.SaveChanges();
 
                                     SignUpFirstStepResult.IsSuccess = true;
@@ -1025,7 +1025,7 @@ namespace GalnoVo.Infrastructure.Repository
                                             string body = content;
                                             emaillist.Add(new EmailModel
                                             {
-                                                mailType = 1,
+                                                mailType = (int)MailTypes.NORAMALINVITE,
                                                 subject = Utility.MSG_TITLE_NORMAL_INVITATION,
                                                 body = body.Replace("friend", "friend " + user.UserName + " "),
                                                 userEmail = item,

@@ -54,13 +54,13 @@ namespace GalnoVo.Infrastructure.Repository
                             {
                                 if (!string.IsNullOrEmpty(model.IdentificationNo))  // this is a professional
                                 {
-                                    ObjUser.UserType = 1;
-                                    ObjUser.ProfileState = 1;
+                                    ObjUser.UserType = (int)UserType.Professional;
+                                    ObjUser.ProfileState = (int)ProfileStateTypes.Professional;
                                 }
                                 else // if not a professsional then user type is 0
                                 {
-                                    ObjUser.UserType = 0;
-                                    ObjUser.ProfileState = 0;
+                                    ObjUser.UserType = (int)UserType.Individual;
+                                    ObjUser.ProfileState = (int)ProfileStateTypes.Individual;
                                 }
                                 ObjUser.IdentificationNo = model.IdentificationNo;
                                 ObjUser.FirstName = model.FirstName;
@@ -190,9 +190,9 @@ namespace GalnoVo.Infrastructure.Repository
                             }
                             switch (ObjUser.ProfileState)
                             {
-                                case 2: // profile state = 2 change pending
+                                case (int)ProfileStateTypes.SwitchedAccount: // profile state = 2 change pending
                                     response.IsChangeComplete = true;
-                                    ObjUser.ProfileState = 1;
+                                    ObjUser.ProfileState = (int)ProfileStateTypes.Professional;
                                     ObjUser.RegistrationStep = 3;
                                     context.SaveChanges();
                                     response.RegistrationStep = 3;
@@ -309,7 +309,7 @@ namespace GalnoVo.Infrastructure.Repository
                                         lstInvite.Add(invite);
                                         lstEmail.Add(new EmailModel
                                         {
-                                            mailType = 1,
+                                            mailType = (int)MailTypes.NORAMALINVITE,
                                             subject = Utility.MSG_TITLE_NORMAL_INVITATION,
                                             userEmail = item,
                                             userName = "",
