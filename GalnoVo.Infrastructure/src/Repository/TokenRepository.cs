@@ -128,22 +128,22 @@ namespace GalnoVo.Infrastructure.Repository
 
         public int ValidateAuthenticaion(ServiceAuthenticationRequest request)
         {
-            int result = 0;
+            int result = (int)TokenStatusCode.Invalid;
             if (EnabledTokenSecurity)
             {
                 if (!string.IsNullOrWhiteSpace(request.Token) && request.Type > 0)
                 {
                     using (var context = new GalnoVoContext())
                     {
-                        if (request.Type == 1)
+                        if (request.Type == (int)TokenType.TempToken)
                         {
                             if (context.tblTempTokens.Where(x => x.TokenValue == request.Token).FirstOrDefault() != null)
                             {
-                                result = 1;
+                                result = (int)TokenStatusCode.Success;
                             }
                             else
                             {
-                                result = 2;
+                                result = (int)TokenStatusCode.Failed;
                             }
                         }
                         else
@@ -161,13 +161,13 @@ namespace GalnoVo.Infrastructure.Repository
                                     }
                                     context.SaveChanges();
                                 }
-                                result = 1;
+                                result = (int)TokenStatusCode.Success;
                                 tokenVal.ExpiryTime = GetTokenExpiryTime();
                                 context.SaveChanges();
                             }
                             else
                             {
-                                result = 2;
+                                result = (int)TokenStatusCode.Failed;
                             }
                         }
                     }
@@ -175,14 +175,14 @@ namespace GalnoVo.Infrastructure.Repository
             }
             else
             {
-                result = 1;
+                result = (int)TokenStatusCode.Success;
             }
             return result;
         }
 
         public int ValidateBothToken(ServiceAuthenticationRequest request)
         {
-            int result = 0;
+            int result = (int)TokenStatusCode.Invalid;
             try
             {
                 if (!string.IsNullOrWhiteSpace(request.Token) && request.Type > 0)
@@ -191,7 +191,7 @@ namespace GalnoVo.Infrastructure.Repository
                     {
                         if (context.tblTempTokens.Where(x => x.TokenValue == request.Token).FirstOrDefault() != null)
                         {
-                            result = 1;
+                            result = (int)TokenStatusCode.Success;
                         }
                         else if (result != 1)
                         {
@@ -199,13 +199,13 @@ namespace GalnoVo.Infrastructure.Repository
                             var session = context.tblSessionTokens.Where(x => x.TokenValue == request.Token && x.IsDeleted == false && x.ExpiryTime > now).FirstOrDefault();
                             if (session != null)
                             {
-                                result = 1;
+                                result = (int)TokenStatusCode.Success;
                                 session.ExpiryTime = GetTokenExpiryTime();
                                 context.SaveChanges();
                             }
                             else
                             {
-                                result = 2;
+                                result = (int)TokenStatusCode.Failed;
                             }
                         }
                     }
