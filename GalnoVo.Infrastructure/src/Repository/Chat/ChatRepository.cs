@@ -134,23 +134,23 @@ namespace GalnoVo.Infrastructure.Repository.Chat
 
                         if(receiverDetails.IsBlockedByUser==true)
                         {
-                            response.Status = 2;
+                            response.Status = (int)ChatUserStatus.Blocked;
                             response.Message = "You can no longer chat with " + receiverDetails.UserName + ".";
                         }
-                        else if (receiverDetails.Messaging == 0)
+                        else if (receiverDetails.Messaging == (int)MessaginSetting.NoOne)
                         {
-                            response.Status = 4;
+                            response.Status = (int)ChatUserStatus.NoOneMessageMe;
                             response.Message = "You can no longer chat with " + receiverDetails.UserName + ".";
                         }
-                        else if (receiverDetails.Messaging == 2 && !senderDetails.IsFriend)
+                        else if (receiverDetails.Messaging == (int)MessaginSetting.Following && !senderDetails.IsFriend)
                         {
-                        response.Status = 3;
+                        response.Status = (int)ChatUserStatus.NotFollowing;
                         response.Message= "You can no longer chat with " + receiverDetails.UserName + ".";
                     }
                         else
                         {
                         response.Message = "You can chat with " + receiverDetails.UserName + ".";
-                        response.Status = 1;
+                        response.Status = (int)ChatUserStatus.AbleToChat;
                     }
                         
                     }
@@ -268,7 +268,7 @@ namespace GalnoVo.Infrastructure.Repository.Chat
             try
             {
                 
-                response.ChatType = 2;
+                response.ChatType = (int)ChatTypes.SharedPost;
                 response.time = request.CreatedDate.ToString();
                 UserPostRepository obj = new UserPostRepository();
                 ResponseUserPost userPost = obj.createUserPost(request);
