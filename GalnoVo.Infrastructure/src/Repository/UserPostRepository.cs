@@ -148,7 +148,7 @@ namespace GalnoVo.Infrastructure.Repository
                                             CommentNotification notification = new CommentNotification();
                                             PushNotificationModel model = new PushNotificationModel();
 
-                                            if (postUser.LikeTagGroupId != 0)
+                                            if (postUser.LikeTagGroupId != (int)LikeTagGroup.OFF)
                                             {
                                                 if (postUser.LikeTagGroupId == (int)Privacy.AnyOne)
                                                 {
@@ -422,7 +422,7 @@ namespace GalnoVo.Infrastructure.Repository
                                                     CommentNotification notification = new CommentNotification();
                                                     PushNotificationModel model = new PushNotificationModel();
 
-                                                    if (postUser.LikeTagGroupId != 0)
+                                                    if (postUser.LikeTagGroupId != (int)LikeTagGroup.OFF)
                                                     {
                                                         if (postUser.LikeTagGroupId == (int)Privacy.AnyOne)
                                                         {
@@ -1118,7 +1118,7 @@ namespace GalnoVo.Infrastructure.Repository
                     var tblnotification = db.tblNotifications.Where(x => x.UserId == request.UserId && x.pkId == request.NotificationId).FirstOrDefault();
                     if (tblnotification != null)
                     {
-                        if (tblnotification.NotificationType == 1)
+                        if (tblnotification.NotificationType == (int)PushType.FollowRequest)
                         {
                             var NotificationFollowData = db.tblFollows.Where(x => x.FollowByUserId == tblnotification.senderId && x.UserId == tblnotification.UserId).ToList();
                             db.tblFollows.RemoveRange(NotificationFollowData);

@@ -57,7 +57,7 @@ namespace GalnoVo.Infrastructure.Repository
 
                                 var receiver = new CommonMethods().GetUser(request.UserId, 0);
                                 var sender = new CommonMethods().GetUser(request.FollowByUserId, request.UserId);
-                                if (receiver != null && receiver.UserId > 0 && sender != null && sender.UserId > 0 && receiver.FollowerRequestGroupId == 1)
+                                if (receiver != null && receiver.UserId > 0 && sender != null && sender.UserId > 0 && receiver.FollowerRequestGroupId == (int)FollowRequestNotificationSetting.Everyone)
                                 {
                                     var count = db.tblNotifications.Where(x => x.UserId == receiver.UserId && x.isRead == false).Count();
                                     FollowFriendNotification obj = new FollowFriendNotification();
@@ -235,7 +235,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     data.isSuccess = true;
                                     var currentReceiver = new CommonMethods().GetUser(item.UserId, 0);
 
-                                    if (currentReceiver != null && currentReceiver.UserId > 0 && currentSender != null && currentSender.UserId > 0 && currentReceiver.FollowerRequestGroupId == 1)
+                                    if (currentReceiver != null && currentReceiver.UserId > 0 && currentSender != null && currentSender.UserId > 0 && currentReceiver.FollowerRequestGroupId == (int)FollowRequestNotificationSetting.Everyone)
                                     {
                                         var count = db.tblNotifications.Where(x => x.UserId == currentReceiver.UserId && x.isRead == false).Count();
                                         FollowFriendNotification obj = new FollowFriendNotification();
@@ -1072,7 +1072,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     followExist.IsFriend = request.IsAccept;
                                     followExist.IsFollow = true;
                                     followExist.IsNotificationsOn = false;
-                                    data.Status = 1;
+                                    data.Status = (int)FriendRequetTypes.Accept;
                                     data.Message = "Accepted your follow request.";
                                     RequestAcceptNotification obj = new RequestAcceptNotification();
                                     { //send Notification
@@ -1144,7 +1144,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     db.tblNotifications.Remove(followedNotification);
                                 }
                                 db.tblFollows.Remove(followExist);
-                                data.Status = 2;
+                                data.Status = (int)FriendRequetTypes.Reject;
                                 data.Message = "Reject your follow request.";
                             }
                             db.SaveChanges();
@@ -1303,7 +1303,7 @@ namespace GalnoVo.Infrastructure.Repository
             {
                 try
                 {
-                    return db.Database.SqlQuery<ResponseNotificationCount>("EXEC usp_GetNotificationCount @userID,@notificationType", new SqlParameter("@userID", request.userId), new SqlParameter("@notificationType", 3)).FirstOrDefault();
+                    return db.Database.SqlQuery<ResponseNotificationCount>("EXEC usp_GetNotificationCount @userID,@notificationType", new SqlParameter("@userID", request.userId), new SqlParameter("@notificationType", (int)PushType.NewPost)).FirstOrDefault();
                 }
                 catch (System.Exception ex)
                 {
@@ -1465,7 +1465,7 @@ namespace GalnoVo.Infrastructure.Repository
             {
                 try
                 {
-                    return db.Database.SqlQuery<ResponseNotificationCount>("EXEC usp_GetNotificationCount @userID,@notificationType", new SqlParameter("@userID", request.userId), new SqlParameter("@notificationType", 3)).FirstOrDefault().followCount;
+                    return db.Database.SqlQuery<ResponseNotificationCount>("EXEC usp_GetNotificationCount @userID,@notificationType", new SqlParameter("@userID", request.userId), new SqlParameter("@notificationType", (int)PushType.NewPost)).FirstOrDefault().followCount;
                 }
                 catch (System.Exception ex)
                 {
