@@ -1,5 +1,6 @@
 using GalnoVo.Common.Interface;
 using GalnoVo.Common.Model;
+using GalnoVo.Common.Utilities;
 using System;
 using System.Configuration;
 using System.Data.SqlClient;
@@ -64,7 +65,7 @@ namespace GalnoVo.Infrastructure.Repository
                             UserId = (int)t.usr.UserId,
                             FileType = t.up.FileType.Value,
                             FileUrl = attach != null ? attach.AttachmentUrl : "",
-                            ImageUrl = attach != null ? (t.up.FileType == 2) ? videoImage : attach.AttachmentUrl : defaultImage,
+                            ImageUrl = attach != null ? (t.up.FileType == (int)FileType.Video) ? videoImage : attach.AttachmentUrl : defaultImage,
 
                         })).FirstOrDefault();
                     if (data != null)

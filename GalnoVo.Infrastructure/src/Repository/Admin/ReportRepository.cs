@@ -4,6 +4,7 @@ using GalnoVo.Common.Interface;
 using GalnoVo.Common.Interface.Admin;
 using GalnoVo.Common.Model.Admin;
 using GalnoVo.Common.Model.FUser;
+using GalnoVo.Common.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -131,7 +132,7 @@ namespace GalnoVo.Infrastructure.Repository.Admin
                                     FileType = (int)up.FileType,
                                     FileUrl = attach != null ? attach.AttachmentUrl : "",
                                     ImageUrl = attach != null
-                                    ? (up.FileType == 2)
+                                    ? (up.FileType == (int)FileType.Video)
                                         ? videoImage : attach.AttachmentUrl
                                     : defaultImage,
                                 }).FirstOrDefault();
