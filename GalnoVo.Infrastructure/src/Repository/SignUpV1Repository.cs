@@ -126,7 +126,7 @@ namespace GalnoVo.Infrastructure.Repository
                             else if(!string.IsNullOrEmpty(model.IdentificationNo) && !isMatch)
                             {
                                 response.IsSuccess = false;
-                                response.RegistrationStep = Convert.ToInt32(model.RegistrationStep);
+                                response.RegistrationStep = model.RegistrationStep;
                                 response.IsIdentificationMatch = false;
                                 response.UserId = model.UserId;
                                 response.UserType = 0;

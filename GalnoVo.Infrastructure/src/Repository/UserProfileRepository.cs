@@ -75,7 +75,7 @@ namespace GalnoVo.Infrastructure.Repository
                                         obj.ReceiverId = receiver.UserId;
                                         obj.UniqueKey = uniqCode;
                                         obj.UserName = sender.UserName;
-                                        obj.UserType = (int)sender.UserType;
+                                        obj.UserType = sender.UserType;
                                         obj.UserId = sender.UserId;
                                         obj.ProfileImage = sender.ProfileImage;
                                         obj.CreatedDate = currDT;
@@ -103,7 +103,7 @@ namespace GalnoVo.Infrastructure.Repository
                                         obj.ReceiverId = receiver.UserId;
                                         obj.UniqueKey = uniqCode;
                                         obj.UserName = sender.UserName;
-                                        obj.UserType = (int)sender.UserType;
+                                        obj.UserType = sender.UserType;
                                         obj.UserId = sender.UserId;
                                         obj.ProfileImage = sender.ProfileImage;
                                         obj.CreatedDate = currDT;
@@ -439,7 +439,7 @@ namespace GalnoVo.Infrastructure.Repository
                                             LikeCount = x.LikeCount,
                                             ViewCount = x.ViewCount,
                                             CommentCount = x.CommentCount,
-                                            isSavedFromChat = Convert.ToBoolean(x.isSavedFromChat)
+                                            isSavedFromChat = x.isSavedFromChat
                                         }).ToList();
                     }
                     else
@@ -1082,7 +1082,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     }
                                     obj.UserName = sender.UserName;
                                     obj.UniqueKey = CommonFunction.RandomString(10);
-                                    obj.UserType = (int)sender.UserType;
+                                    obj.UserType = sender.UserType;
                                     obj.UserId = sender.UserId;
                                     obj.ProfileImage = sender.ProfileImage;
                                     obj.CreatedDate = request.CreatedDate;
@@ -1328,7 +1328,7 @@ namespace GalnoVo.Infrastructure.Repository
                     try
                     {
                         var user = db.tblUsers.SingleOrDefault(usr => usr.UserId == model.UserId);
-                        user.UserType = Convert.ToInt32(model.UserType);
+                        user.UserType = model.UserType;
                         db.SaveChanges();
                         transaction.Commit();
                         resp.IsSuccess = true;

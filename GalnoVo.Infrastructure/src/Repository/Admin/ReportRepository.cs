@@ -127,7 +127,7 @@ namespace GalnoVo.Infrastructure.Repository.Admin
                                     ReportedCount = (int)up.ReportedCount,
                                     Likes = (int)up.LikeCount,
                                     Comments = (int)up.CommentCount,
-                                    UserPostId = (long)up.UserPostId,
+                                    UserPostId = up.UserPostId,
                                     UserId = (int)usr.UserId,
                                     FileType = (int)up.FileType,
                                     FileUrl = attach != null ? attach.AttachmentUrl : "",
