@@ -156,7 +156,6 @@ namespace GalnoVo.Infrastructure.Repository
                             {
                                 if (userLogin.deviceToken != usrLogin.DeviceToken)
                                 {
-                                    PushNotificationRepository pushNotificationRepository = new PushNotificationRepository();
                                     PushNotificationModel notificationModel = new PushNotificationModel();
                                     notificationModel.deviceKey = usrLogin.DeviceToken;
                                     if (usrLogin.DeviceType == 1)
@@ -529,11 +528,9 @@ namespace GalnoVo.Infrastructure.Repository
             {
                 try
                 {
-                    Dictionary<string, object> parameters = new Dictionary<string, object>();
                     tblUser tbl = context.tblUsers.Where(tkn => tkn.EmailId == email && tkn.IsActive == true && tkn.IsDeleted == false).SingleOrDefault();
                     if (tbl != null)
                     {
-                        parameters.Add("Email", email);
                         tbl.ResetToken = resetToken;
                         context.SaveChanges();
                         return true;
@@ -629,34 +626,31 @@ namespace GalnoVo.Infrastructure.Repository
         public bool ChangePassword(ResetPasswordViewModel model)
         {
             bool isChanged = false;
-            using (GalnoVoContext context = new GalnoVoContext())
+            try
             {
-                try
+                using (var context = new GalnoVoContext())
                 {
-                    using (var context2 = new GalnoVoContext())
+                    var tbl = string.IsNullOrEmpty(model.token) ? null : context.tblUsers.Where(x => x.ResetToken == model.token).FirstOrDefault();
+                    if (tbl != null)
                     {
-                        var tbl = string.IsNullOrEmpty(model.token) ? null : context2.tblUsers.Where(x => x.ResetToken == model.token).FirstOrDefault();
-                        if (tbl != null)
+                        var response = new PBKDF2().HashPassword(model.password);
+                        if (response != null)
                         {
-                            var response = new PBKDF2().HashPassword(model.password);
-                            if (response != null)
-                            {
-                                tbl.hashedPassword = response.hashedPassword;
-                                tbl.hashedSalt = response.slatBytes;
-                                tbl.ResetToken = string.Empty;
-                                isChanged = true;
-                                context2.SaveChanges();
-                            }
+                            tbl.hashedPassword = response.hashedPassword;
+                            tbl.hashedSalt = response.slatBytes;
+                            tbl.ResetToken = string.Empty;
+                            isChanged = true;
+                            context.SaveChanges();
                         }
                     }
-                
+                }
+            
 
-                }
-               
-                catch (Exception ex)
-                {
-                    ExtensionMethods.ErrorLog(ex.Message, "ChangePassowrd", "LoginRepository.cs");
-                }
+            }
+           
+            catch (Exception ex)
+            {
+                ExtensionMethods.ErrorLog(ex.Message, "ChangePassowrd", "LoginRepository.cs");
             }
             return isChanged;
         }

@@ -1178,7 +1178,6 @@ namespace GalnoVo.Infrastructure.Repository
                     {
                         foreach (var discoverUser in objUsersResult.Where(x => !string.IsNullOrEmpty(x.Departments)))
                         {
-                            var departments = new List<DepartmentList>();
                             List<DepartmentList> obj = (from ele in
                                                             XDocument.Parse(discoverUser.Departments).Element("Departments").Elements("DepartmentId")
                                                         select new DepartmentList
@@ -1293,7 +1292,6 @@ namespace GalnoVo.Infrastructure.Repository
         public RootEventObject DiscoverPostUsersListV2(RequestDiscoverPostNew req)
         {
             var userId = req.userId;
-            var pageNo = req.pageNo;
             var page = AppConstant.PageSize;
             RootEventObject outputObj = new RootEventObject();
             

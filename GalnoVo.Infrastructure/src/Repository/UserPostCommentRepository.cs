@@ -189,7 +189,6 @@ namespace GalnoVo.Infrastructure.Repository
 
         public List<ResponseComment> commentList(RequestCommentList request)
         {
-            var commentList = new List<ResponseComment>();
             using (var context = new GalnoVoContext())
             {
                 try
@@ -215,7 +214,6 @@ namespace GalnoVo.Infrastructure.Repository
 
         public List<ResponseCommentReplyList> commentReplyList(RequestCommentReplyList request)
         {
-            var commentList = new List<ResponseCommentReplyList>();
             using (var context = new GalnoVoContext())
             {
                 try

@@ -803,8 +803,6 @@ namespace GalnoVo.Infrastructure.Repository
                     {
                         if (!string.IsNullOrEmpty(item.Departments))
                         {
-                            var _item_1 = new List<DepartmentList>();
-
                             var xml = System.Xml.Linq.XDocument.Parse((item.Departments));
                             var departments = xml.Element("Departments").Elements("DepartmentId").Select(x =>
                             new DepartmentList
@@ -904,8 +902,6 @@ namespace GalnoVo.Infrastructure.Repository
                     {
                         if (!string.IsNullOrEmpty(item.Departments))
                         {
-                            var _item_1 = new List<DepartmentList>();
-
                             var xml = System.Xml.Linq.XDocument.Parse((item.Departments));
                             var departments = xml.Element("Departments").Elements("DepartmentId").Select(x =>
                             new DepartmentList
@@ -1185,7 +1181,6 @@ namespace GalnoVo.Infrastructure.Repository
         public BlockUserResponse RemoveFollower(RemoveFolloerRequest request)
         {
             BlockUserResponse BlockUser = new BlockUserResponse();
-            var utcNow = DateTime.UtcNow;
 
             using (GalnoVoContext db = new GalnoVoContext())
             {
@@ -1226,7 +1221,6 @@ namespace GalnoVo.Infrastructure.Repository
         public BlockUserResponse UnBlockUser(BlockUserRequest request)
         {
             BlockUserResponse BlockUser = new BlockUserResponse();
-            var utcNow = DateTime.UtcNow;
 
             using (GalnoVoContext db = new GalnoVoContext())
             {

@@ -491,7 +491,6 @@ namespace GalnoVo.Infrastructure.Repository
             }
 
             long CurrentUserId = req.UserId;
-            int PageNo = req.PageNo;
             var pageSize = AppConstant.PageSize;
 
             RootEventObject rooteventobject = new RootEventObject();
@@ -707,7 +706,6 @@ namespace GalnoVo.Infrastructure.Repository
                     {
                         if (!string.IsNullOrEmpty(item.Departments))
                         {
-                            var departments = new List<DepartmentList>();
                             var dpt = XDocument.Parse(item.Departments).Element("Departments").Elements("DepartmentId").Select(x => new DepartmentList()
                             {
                                 DepartmentId = Convert.ToInt32(x.Element("DepartmentId").Value),
@@ -753,7 +751,6 @@ namespace GalnoVo.Infrastructure.Repository
                     {
                         if (!string.IsNullOrEmpty(item.Departments))
                         {
-                            var departments = new List<DepartmentList>();
                             var dpt = XDocument.Parse(item.Departments).Element("Departments").Elements("DepartmentId").Select(x => new DepartmentList()
                             {
                                 DepartmentId = Convert.ToInt32(x.Element("DepartmentId").Value),
@@ -1298,7 +1295,6 @@ namespace GalnoVo.Infrastructure.Repository
         /// </summary>
         public ResponseNotificationCount GetNotificationCount(RequestNotification request)
         {
-            var data = new ResponseNotificationCount();
             using (GalnoVoContext db = new GalnoVoContext())
             {
                 try
@@ -1367,7 +1363,6 @@ namespace GalnoVo.Infrastructure.Repository
                     {
                         if (!string.IsNullOrEmpty(item.Departments))
                         {
-                            var departments = new List<DepartmentList>();
                             var dpt = XDocument.Parse(item.Departments).Element("Departments").Elements("DepartmentId").Select(x => new DepartmentList()
                             {
                                 DepartmentId = Convert.ToInt32(x.Element("DepartmentId").Value),
@@ -1460,7 +1455,6 @@ namespace GalnoVo.Infrastructure.Repository
         #region Get Follow Notification Count
         public long GetFollowCount(RequestNotification request)
         {
-            var data = new ResponseNotificationCount();
             using (GalnoVoContext db = new GalnoVoContext())
             {
                 try
