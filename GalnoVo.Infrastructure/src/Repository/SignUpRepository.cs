@@ -153,7 +153,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     SignUpFirstStepResult.IsEmailExist = false;
                                     SignUpFirstStepResult.UserId = model.UserId;
                                     SignUpFirstStepResult.loginType = model.LoginType ?? default(int);
-                                    SignUpFirstStepResult.followCount = db.tblFollows.Count(x => x.FollowByUserId == model.UserId && x.FollowByUserId==model.UserId);
+                                    SignUpFirstStepResult.followCount = db.tblFollows.Count(x => x.FollowByUserId == model.UserId);
                                 }
                             }
                             else
@@ -347,7 +347,7 @@ namespace GalnoVo.Infrastructure.Repository
                                 objuser.IdentificationNo = string.Empty;
                                 objuser.IsFacebookFriend = false;
                                 objuser.LoginType = objuser.HelthRate = objuser.BadgeCount = 0;
-                                objuser.FirstName = objuser.LastName = objuser.City = objuser.State = objuser.State = objuser.Country = objuser.ZipCode = objuser.PhoneNumber = objuser.UserName = objuser.SocialEmailId = objuser.Education = objuser.ThumbImage = objuser.Speciality = objuser.OtherSpeciality = objuser.ProfRecommendations = objuser.OtherInterests = objuser.Philosophy = objuser.Bio = objuser.Website = objuser.Announce = objuser.ResetToken = string.Empty;
+                                objuser.FirstName = objuser.LastName = objuser.City = objuser.State = objuser.Country = objuser.ZipCode = objuser.PhoneNumber = objuser.UserName = objuser.SocialEmailId = objuser.Education = objuser.ThumbImage = objuser.Speciality = objuser.OtherSpeciality = objuser.ProfRecommendations = objuser.OtherInterests = objuser.Philosophy = objuser.Bio = objuser.Website = objuser.Announce = objuser.ResetToken = string.Empty;
                                 objuser.IsLinkExpired = objuser.isAdminAction = false;
                                 objuser.CreatedDate = dateTimeNow;
                                 objuser.UpdatedDate = dateTimeNow;
@@ -494,7 +494,7 @@ namespace GalnoVo.Infrastructure.Repository
                         objuser.IdentificationNo = string.Empty;
                         objuser.IsFacebookFriend = false;
                         objuser.LoginType = objuser.HelthRate = objuser.BadgeCount = 0;
-                        objuser.FirstName = objuser.LastName = objuser.City = objuser.State = objuser.State = objuser.Country = objuser.ZipCode = objuser.PhoneNumber = objuser.UserName = objuser.SocialEmailId = objuser.Education = objuser.ThumbImage = objuser.Speciality = objuser.OtherSpeciality = objuser.ProfRecommendations = objuser.OtherInterests = objuser.Philosophy = objuser.Bio = objuser.Website = objuser.Announce = objuser.ResetToken = "";
+                        objuser.FirstName = objuser.LastName = objuser.City = objuser.State = objuser.Country = objuser.ZipCode = objuser.PhoneNumber = objuser.UserName = objuser.SocialEmailId = objuser.Education = objuser.ThumbImage = objuser.Speciality = objuser.OtherSpeciality = objuser.ProfRecommendations = objuser.OtherInterests = objuser.Philosophy = objuser.Bio = objuser.Website = objuser.Announce = objuser.ResetToken = "";
                         objuser.IsLinkExpired = objuser.isAdminAction = false;
                         objuser.CreatedDate = dateTimeNow;
                         objuser.UpdatedDate = dateTimeNow;

@@ -105,8 +105,6 @@ namespace GalnoVo.Infrastructure.Repository
                                     tblNotification.isRead = false;
                                     tblNotification.IsDeleted = false;
                                     tblNotification.CreatedDate = date;
-                                    tblNotification.isRead = false;
-                                    tblNotification.IsDeleted = false;
                                     
                                     context.tblNotifications.Add(tblNotification);
 

@@ -236,7 +236,6 @@ namespace GalnoVo.Infrastructure.Repository
                                             notification.UserType = reqUser.UserType;
                                             notification.UserId = reqUser.UserId;
                                             notification.UserPostId = objPst.UserPostId;
-                                            notification.ProfileImage = reqUser.ProfileImage;
                                             notification.FileUrl = objPst.FileUrl;
                                             notification.FileType = objPst.FileType.Value;
                                             notification.CreatedDate = utcNow;

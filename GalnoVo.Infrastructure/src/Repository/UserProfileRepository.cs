@@ -1109,15 +1109,12 @@ namespace GalnoVo.Infrastructure.Repository
                                     notification.isRead = false;
                                     notification.IsDeleted = false;
                                     notification.CreatedDate = request.CreatedDate;
-                                    notification.isRead = false;
-                                    notification.IsDeleted = false;
                                     db.tblNotifications.Add(notification);//Save receiver notificaion
 
                                     followExistNotification.NotificationType = Convert.ToInt32(PushNotificationType.FF);
                                     obj.UniqueKey = uninqueId;
                                     obj.UserId = receiver.UserId;
                                     obj.UserType = receiver.UserType;
-                                    obj.UserId = receiver.UserId;
                                     obj.ProfileImage = receiver.ProfileImage;
                                     obj.CreatedDate = request.CreatedDate;
                                     obj.UserName = receiver.UserName;
