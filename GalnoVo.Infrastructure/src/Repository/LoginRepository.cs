@@ -515,7 +515,6 @@ namespace GalnoVo.Infrastructure.Repository
 
                 catch (Exception ex)
                 {
-                    ex.Message.ToString();
                     throw ex;
                 }
             }
@@ -542,7 +541,6 @@ namespace GalnoVo.Infrastructure.Repository
                 }
                 catch (Exception ex)
                 {
-                    ex.Message.ToString();
                     throw ex;
                 }
             }
@@ -608,7 +606,6 @@ namespace GalnoVo.Infrastructure.Repository
                 }
                 catch (Exception ex)
                 {
-                    ex.Message.ToString();
                     throw ex;
                 }
             }

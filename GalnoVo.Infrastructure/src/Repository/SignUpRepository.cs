@@ -1096,7 +1096,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     friendNotification.CreatedDate = dateTimeNow;
                                     PushNotificationModel model1 = new PushNotificationModel();
                                     NotificationJsonResponse<PushTypeTwo> response = new NotificationJsonResponse<PushTypeTwo>();
-                                    response.aps = JsonConvert.DeserializeObject<PushTypeTwo>(JsonConvert.SerializeObject(friendNotification)); ;
+                                    response.aps = JsonConvert.DeserializeObject<PushTypeTwo>(JsonConvert.SerializeObject(friendNotification));
                                     model1.message = JsonConvert.SerializeObject(response);
                                     friendNotification.alert = "Your fb friend joined GalnoVo.";
                                     model1.deviceKey = item.DeviceToken;

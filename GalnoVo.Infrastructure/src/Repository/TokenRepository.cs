@@ -193,7 +193,7 @@ namespace GalnoVo.Infrastructure.Repository
                         {
                             result = (int)TokenStatusCode.Success;
                         }
-                        else if (result != 1)
+                        else
                         {
                             DateTime now = DateTime.UtcNow;
                             var session = context.tblSessionTokens.Where(x => x.TokenValue == request.Token && x.IsDeleted == false && x.ExpiryTime > now).FirstOrDefault();

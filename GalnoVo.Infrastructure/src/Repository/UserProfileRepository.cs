@@ -31,10 +31,6 @@ namespace GalnoVo.Infrastructure.Repository
                         var existingFollow = db.tblFollows.Where(x => x.FollowByUserId == request.FollowByUserId
                                                                        && x.UserId == request.UserId).FirstOrDefault();
                         var currDT = DateTime.UtcNow;
-                        if (currDT == DateTime.MinValue)
-                        {
-                            currDT = DateTime.UtcNow;
-                        }
                         if (existingFollow == null)
                         {
                             if (followerRequestGroup.FollowerRequestGroupId == Convert.ToInt32(FollowerRequestGroupType.EveryBody))

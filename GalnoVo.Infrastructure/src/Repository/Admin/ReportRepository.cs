@@ -105,7 +105,7 @@ namespace GalnoVo.Infrastructure.Repository.Admin
             {
                 // If the SiteUrl setting is missing, the concatenation gives the bare
                 // "/images/No_Image.jpg".
-                string defaultImage = System.Configuration.ConfigurationManager.AppSettings["SiteUrl"] + "/images/No_Image.jpg"; ;
+                string defaultImage = System.Configuration.ConfigurationManager.AppSettings["SiteUrl"] + "/images/No_Image.jpg";
                 string videoImage = System.Configuration.ConfigurationManager.AppSettings["SiteUrl"] + "/images/No_Image.jpg";
                 using (var dbContext = new GalnoVoContext())
                 {
