@@ -466,7 +466,7 @@ CREATE TABLE tblUserSocialMediaSetting (
 
 -- Profiles, a user's posts, follows, notifications and blocks
 
--- Procedures of UserProfileRepository (issue 8), as PostgreSQL functions.
+-- Procedures of UserProfileRepository, as PostgreSQL functions.
 -- Readings used throughout (taken from how the C# code writes the tables):
 --   tblFollow: UserId is followed by FollowByUserId; IsFollow = IsFriend = true once accepted,
 --     both false while the request is pending (ProtectMyPosts); IsDeleted is never set true.
@@ -1761,7 +1761,7 @@ $$;
 
 -- Chat
 
--- Chat procedures (issue 12), called from ChatRepository.
+-- Chat procedures, called from ChatRepository.
 -- Shared rules, the same way the C# writes the tables:
 --   friends: a tblFollow row with IsFriend = true and IsDeleted not true, in either direction
 --            (CommonMethods.GetUser);
