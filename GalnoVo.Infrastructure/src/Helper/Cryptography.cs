@@ -11,8 +11,3 @@ namespace GalnoVo.Infrastructure
         }
     }
 }
-
-// SignUpRepository and ReportRepository import this namespace; nothing else is kept in it.
-namespace GalnoVo.Common.Helper
-{
-}

@@ -1,5 +1,4 @@
 using System;
-using GalnoVo.Common.Helper;
 using GalnoVo.Common.Model;
 using GalnoVo.Common.Utilities;
 using System.Linq;

@@ -1,5 +1,4 @@
 using GalnoVo.Common;
-using GalnoVo.Common.Helper;
 using GalnoVo.Common.Interface;
 using GalnoVo.Common.Interface.Admin;
 using GalnoVo.Common.Model.Admin;
