@@ -1101,7 +1101,7 @@ namespace GalnoVo.Infrastructure.Repository
                                     notification.UserId = receiver.UserId;
                                     notification.UniqueId = uninqueId;
                                     notification.senderId = request.UserId;
-                                    notification.NotificationType = Convert.ToInt32(PushNotificationType.FF);//change to FollowB ack
+                                    notification.NotificationType = Convert.ToInt32(PushNotificationType.FF);
                                     notification.isRead = false;
                                     notification.IsDeleted = false;
                                     notification.CreatedDate = request.CreatedDate;
